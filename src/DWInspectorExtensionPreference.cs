@@ -1,0 +1,7 @@
+public class DWInspectorExtensionPreference
+{
+    //============================================================
+    public DWInspectorExtensionPreference()
+    {
+    }
+}

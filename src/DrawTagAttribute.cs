@@ -1,0 +1,23 @@
+/// <summary>
+/// Always replaces the field's drawing, whatever its type.
+/// </summary>
+[System.AttributeUsage(System.AttributeTargets.Field | System.AttributeTargets.Property)]
+public class DrawTagAttribute : System.Attribute, IAttributeReplaceDrawing
+{
+    public DrawTagAttribute()
+    {
+
+    }
+
+    //============================================================
+
+    public bool IsReplace(AttributeVariable variable)
+    {
+        return true;
+    }
+
+    public void DrawReplace(AttributeVariable variable)
+    {
+
+    }
+}

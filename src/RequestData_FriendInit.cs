@@ -1,0 +1,6 @@
+/// <summary>
+/// No parameters; loads the whole friend screen.
+/// </summary>
+public class RequestData_FriendInit : RequestData_Base
+{
+}

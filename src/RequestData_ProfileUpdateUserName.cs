@@ -1,0 +1,7 @@
+/// <summary>
+/// New display name.
+/// </summary>
+public class RequestData_ProfileUpdateUserName : RequestData_Base
+{
+	public string user_name;
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// No parameters.
+/// </summary>
+public class RequestData_ShopProductList : RequestData_Base
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// No parameters.
+/// </summary>
+public class RequestData_TutorialTutorialBattleDecision : RequestData_Base
+{
+}

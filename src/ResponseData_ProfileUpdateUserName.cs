@@ -1,0 +1,6 @@
+/// <summary>
+/// Empty response.
+/// </summary>
+public class ResponseData_ProfileUpdateUserName : ResponseData_Base
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Empty response.
+/// </summary>
+public class ResponseData_TutorialSetProgress : ResponseData_Base
+{
+}

@@ -1,0 +1,11 @@
+using AI;
+
+/// <summary>
+/// ジョブコマンド
+/// </summary>
+namespace Trait
+{
+	public class TraitJobCommandData : AIJobCommandData
+	{
+	}
+}

@@ -1,0 +1,11 @@
+using AI;
+
+/// <summary>
+/// ジョブ
+/// </summary>
+namespace Trait
+{
+	public class TraitJobData : AIJobData
+	{
+	}
+}

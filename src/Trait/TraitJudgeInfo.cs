@@ -1,0 +1,8 @@
+using AI;
+
+namespace Trait
+{
+	public class TraitJudgeInfo : AIJudgeInfo
+	{
+	}
+}

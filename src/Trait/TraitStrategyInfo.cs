@@ -1,0 +1,8 @@
+using AI;
+
+namespace Trait
+{
+	public class TraitStrategyInfo : AIStrategyInfo
+	{
+	}
+}
