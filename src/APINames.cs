@@ -1,4 +1,3 @@
-using HttpPost;
 
 /// <summary>
 /// Every endpoint is one shared static instance, so all callers use the same HttpRequestData

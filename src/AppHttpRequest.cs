@@ -172,12 +172,11 @@ public static class AppHttpRequest
 	/// <returns></returns>
 	private static ResponseData_Base GetDummyResponse (HttpRequestData api, RequestData_Base req)
 	{
-		// The action is split on '/' and needs at least one slash. The first part is title-cased
-		// with the current culture and the second is used as it stands. For example,
+		// The action is split on '/' and needs at least one slash. The first part gets its first
+		// letter upper-cased and the second is used as it stands. For example,
 		// "short_ranking/Init" looks up GetShort_rankingInit.
 		string apiName = api.action.Split ('/')[0];
-		TextInfo textInfo = Thread.CurrentThread.CurrentCulture.TextInfo;
-		apiName = textInfo.ToTitleCase (apiName);
+		apiName = char.ToUpperInvariant (apiName [0]) + apiName.Substring (1);
 		Type type = typeof(AppHttpRequest);
 		string methodName = "Get" + apiName + api.action.Split ('/')[1];
 		// Only methods declared on this class are found. Each one must take exactly one request
@@ -1299,7 +1298,7 @@ public static class AppHttpRequest
 		int stageNum = 1; //stage_idが1のみを強制的に達成済みとしてデータ作成
 		res.mission_data_group = CreateMissionDataGroup_Dummy (stageNum, true);
 
-        MissionContentsData[] contentsData = res.mission_data_group.Convert(null);
+        MissionContentsData[] contentsData = res.mission_data_group.Convert((MissionAchievementData[])null);
         List<MissionAchievementData> achievementData = new List<MissionAchievementData>();
         foreach (MissionContentsData d in contentsData)
         {
@@ -2022,7 +2021,7 @@ public static class AppHttpRequest
 		errorTitle = string.Empty;
 		errorMessage = string.Empty;
 		resultCode = ResultCode.ToTitle;
-		ResultCode definedResult;
+		ResultCode definedResult = ResultCode.ToTitle;
 		// errorMessage is always empty here, so only a known error code enters this branch.
 		// Unknown codes fall to the generic message below.
 		if (string.IsNullOrEmpty (errorMessage) && ErrorDialogTypeDefine.GetResultCodeFromErrorCode (errorCode, out definedResult))
@@ -2223,7 +2222,8 @@ public static class AppHttpRequest
 			req.resource_version = ApplicationSetting.ResourceVersion;
 			req.platform = "android";
 
-			HttpMsgPackRequest requester = HttpMsgPackRequest.Create<T> (url, req, (HttpMsgPackRequest msgreq, T response) =>
+			Action<HttpMsgPackRequest, T> onResponse = null;
+			HttpMsgPackRequest requester = HttpMsgPackRequest.Create<T> (url, req, onResponse = (HttpMsgPackRequest msgreq, T response) =>
 			{
 				// A missing response body becomes an empty response with code 100. It then goes
 				// through the same error mapping as a server-side error.
@@ -2260,7 +2260,7 @@ public static class AppHttpRequest
 						// when no success callback was given.
 						if (null != raw)
 						{
-							raw (response, msgreq.RequestWWW.bytes);
+							raw (response, null == msgreq.RequestWWW ? null : msgreq.RequestWWW.bytes);
 						}
 						if (null != success)
 						{
@@ -2284,7 +2284,24 @@ public static class AppHttpRequest
 			// are checked and inflated by the pair below.
 			requester.RequestBytesConvertChain.Add (Compress, 0);
 			requester.ResponseBytesConvertChain.Add (Decompress, 0);
-			yield return HttpRequestManager.Send (requester, true);
+			// Offline mode takes the answer from the dummy responses instead of HTTP, a frame later,
+			// and handles it as a response that arrived.
+			if (NetworkSetting.UseOfflineMode)
+			{
+				yield return null;
+				T dummy = GetDummyResponse (api, req) as T;
+				if (null != dummy)
+				{
+					dummy.response_code = 1;
+					dummy.server_time = (int)TimeUtility.DateTimeToUnixTime (DateTime.Now);
+				}
+				requester.ResponseStatus = HttpResponseStatus.Success;
+				onResponse (requester, dummy);
+			}
+			else
+			{
+				yield return HttpRequestManager.Send (requester, true);
+			}
 
 			if (ResultCode.Success == resultCode)
 			{

@@ -527,7 +527,7 @@ public class AppSceneBase : SceneBase, IAwakeLinkPrefabListener
 		initResponseData = null;
 
 		// グローバルメニューを初期化する。
-		GlobalMenu.SetStyle( this.m_VisibleGlobalMenu ? GlobalMenu.Style.DEFAULT : GlobalMenu.Style.CLOSE );
+		GlobalMenu.SetStyle( this.m_VisibleGlobalMenu ? GlobalMenu.Style.Both : GlobalMenu.Style.None );
 
 		// シーンの初期化を実行する。
 		yield return this.StartCoroutine( this.Initialize() );

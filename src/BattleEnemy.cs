@@ -839,7 +839,7 @@ public class BattleEnemy : BattleUnit
 
         // aiEnable carries whether pos is a target. The plain path passes Vector3.zero with
         // aiEnable false.
-        BattleBullet.StatusData status = new BattleBullet.StatusData(m_Present.m_AttackCount, this, 0, bulletNo, m_BulletManager.enemyParent, m_EnemyCollider.transform.localPosition, 0, null, 0, 0f, 1f, null, false, pos, aiEnable, false);
+        BattleBullet.StatusData status = new BattleBullet.StatusData(m_Present.m_AttackCount, this, 0, bulletNo, m_BulletManager.enemyParent, m_EnemyCollider.transform.localPosition, 0, null, 0, 0, 1f, null, false, pos, aiEnable, false);
 
         // An out-of-range or null attack entry creates no bullet, but the attack count and time
         // below still advance.

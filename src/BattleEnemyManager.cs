@@ -179,7 +179,7 @@ public class BattleEnemyManager : DWBehaviour
 			{
 				continue;
 			}
-			if (enemyData.enemyMode != BattleEnemy.EEnemyMode.eNone)
+			if (enemyData.enemyMode != BattleEnemy.EEnemyMode.eNon)
 			{
 				continue;
 			}
@@ -191,9 +191,9 @@ public class BattleEnemyManager : DWBehaviour
 				appearCheck = true;
 				break;
 			case BattleEnemy.EAppearType.eNext:
-				// eNext waits for the previous asset entry (not the previous group) to be at eLose
+				// eNext waits for the previous asset entry (not the previous group) to be at eEnd
 				// or later; the first entry spawns at once.
-				if (no == 0 || m_AssetEnemys[no-1].enemyMode >= BattleEnemy.EEnemyMode.eLose)
+				if (no == 0 || m_AssetEnemys[no-1].enemyMode >= BattleEnemy.EEnemyMode.eEnd)
 				{
 					appearCheck = true;
 				}
@@ -434,8 +434,8 @@ public class BattleEnemyManager : DWBehaviour
 		{
 			foreach (var data in m_AssetEnemys)
 			{
-				// Relies on EEnemyMode ordering: eLose and every later value count as defeated.
-				if (data.enemyMode >= BattleEnemy.EEnemyMode.eLose)
+				// Relies on EEnemyMode ordering: eEnd and every later value count as defeated.
+				if (data.enemyMode >= BattleEnemy.EEnemyMode.eEnd)
 				{
 					store_ids.Add(data.data.enemy_id);
 				}
@@ -457,7 +457,7 @@ public class BattleEnemyManager : DWBehaviour
 			{
 				if (data.data.order_no == order_no)
 				{
-					if (data.enemyMode >= BattleEnemy.EEnemyMode.eLose)
+					if (data.enemyMode >= BattleEnemy.EEnemyMode.eEnd)
 					{
 						return true;
 					}

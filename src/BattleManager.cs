@@ -191,7 +191,7 @@ public class BattleManager : DWBehaviour
 	bool									m_NothingEnable = false;
 	float									m_NothingTime = 0.0f;
 	float									m_TotalNothingTime = 0.0f;
-	BattleType.ECountType					m_CountType = BattleType.ECountType.eNon;
+	BattleType.ECountType					m_CountType = BattleType.ECountType.eDown;
 	int										m_ReadCount = 0;
 
 	AI.AIControl							m_AIEnemyCtrl = null;
@@ -606,7 +606,7 @@ public class BattleManager : DWBehaviour
 
 			// 再開データ再生成
 			string strDataResult = JsonMapper.ToJson(comebackData.m_ResultData);
-			m_ResultData = JsonMapper.ToObject(typeof(BattleResultData), strDataResult) as BattleResultData;
+			m_ResultData = JsonMapper.ToObject(strDataResult, typeof(BattleResultData)) as BattleResultData;
 
 			// The combo popup is reopened so a resumed battle shows the combo it was saved with.
 			if( m_ResultData.combo_count > 0 ) {
@@ -618,9 +618,9 @@ public class BattleManager : DWBehaviour
             m_Round = 0;
             m_Territory.SetData(energyDatas, energyMasterList, OnNewEnergyData, m_BattleScene.tutorialEnable, this);
             m_PlayerManager.SetData( this, playerAttackList, playerSkillList, OnPlayerArrival );
-			m_LastRound = m_EnemyManager.SetData( this, m_BulletManager, enemyDatas, enemyAttacks, enemyAttackSpecials, m_AIEnemyCtrl );
+			m_LastRound = m_EnemyManager.SetData( this, m_BulletManager, enemyDatas, enemyAttacks, enemyAttackSpecials, m_AIEnemyCtrl, null );
 
-			m_Field.SetData( this, fieldItemDatas, m_ScrollSpeedField );
+			m_Field.SetData( this, fieldItemDatas, m_ScrollSpeedField, null );
 		}
 
 		m_BattleScene.CreateScreenHpWindow( m_ParentUIGame.transform );
@@ -3764,10 +3764,10 @@ public class BattleManager : DWBehaviour
 
 		float attack = present.m_Attack;
 
-		attack *= present.m_TraitResult.GetParam( BattleTraitManager.EEffect.eBuff, BattleTraitManager.EKind.eMulAttack );
-		attack *= present.m_TraitResult.GetParam( BattleTraitManager.EEffect.eDBuff, BattleTraitManager.EKind.eMulAttack );
-		attack += present.m_TraitResult.GetParam( BattleTraitManager.EEffect.eBuff, BattleTraitManager.EKind.eAddAttack );
-		attack += present.m_TraitResult.GetParam( BattleTraitManager.EEffect.eDBuff, BattleTraitManager.EKind.eAddAttack );
+		attack *= present.m_TraitResult.GetParam( BattleTraitManager.EEffect.eBuff, BattleTraitManager.EKind.eMulAttack, 0 );
+		attack *= present.m_TraitResult.GetParam( BattleTraitManager.EEffect.eDBuff, BattleTraitManager.EKind.eMulAttack, 0 );
+		attack += present.m_TraitResult.GetParam( BattleTraitManager.EEffect.eBuff, BattleTraitManager.EKind.eAddAttack, 0 );
+		attack += present.m_TraitResult.GetParam( BattleTraitManager.EEffect.eDBuff, BattleTraitManager.EKind.eAddAttack, 0 );
 
 		return attack;
 	}
@@ -3778,10 +3778,10 @@ public class BattleManager : DWBehaviour
 		BattleType.PresentData present = unit.m_Present;
 
 		float attack = present.m_MagicAttack;
-		attack *= present.m_TraitResult.GetParam(BattleTraitManager.EEffect.eBuff, BattleTraitManager.EKind.eMulAttack);
-		attack *= present.m_TraitResult.GetParam(BattleTraitManager.EEffect.eDBuff, BattleTraitManager.EKind.eMulAttack);
-		attack += present.m_TraitResult.GetParam(BattleTraitManager.EEffect.eBuff, BattleTraitManager.EKind.eAddAttack);
-		attack += present.m_TraitResult.GetParam(BattleTraitManager.EEffect.eDBuff, BattleTraitManager.EKind.eAddAttack);
+		attack *= present.m_TraitResult.GetParam(BattleTraitManager.EEffect.eBuff, BattleTraitManager.EKind.eMulAttack, 0);
+		attack *= present.m_TraitResult.GetParam(BattleTraitManager.EEffect.eDBuff, BattleTraitManager.EKind.eMulAttack, 0);
+		attack += present.m_TraitResult.GetParam(BattleTraitManager.EEffect.eBuff, BattleTraitManager.EKind.eAddAttack, 0);
+		attack += present.m_TraitResult.GetParam(BattleTraitManager.EEffect.eDBuff, BattleTraitManager.EKind.eAddAttack, 0);
 
 		return attack;
 	}
@@ -3882,10 +3882,10 @@ public class BattleManager : DWBehaviour
 
 			defense = present.m_Defense;
 
-			defense *= present.m_TraitResult.GetParam( BattleTraitManager.EEffect.eBuff, BattleTraitManager.EKind.eMulDefense );
-			defense *= present.m_TraitResult.GetParam( BattleTraitManager.EEffect.eDBuff, BattleTraitManager.EKind.eMulDefense );
-			defense += present.m_TraitResult.GetParam( BattleTraitManager.EEffect.eBuff, BattleTraitManager.EKind.eAddDefense );
-			defense += present.m_TraitResult.GetParam( BattleTraitManager.EEffect.eDBuff, BattleTraitManager.EKind.eAddDefense );
+			defense *= present.m_TraitResult.GetParam( BattleTraitManager.EEffect.eBuff, BattleTraitManager.EKind.eMulDefense, 0 );
+			defense *= present.m_TraitResult.GetParam( BattleTraitManager.EEffect.eDBuff, BattleTraitManager.EKind.eMulDefense, 0 );
+			defense += present.m_TraitResult.GetParam( BattleTraitManager.EEffect.eBuff, BattleTraitManager.EKind.eAddDefense, 0 );
+			defense += present.m_TraitResult.GetParam( BattleTraitManager.EEffect.eDBuff, BattleTraitManager.EKind.eAddDefense, 0 );
 		}
 		return defense;
 	}

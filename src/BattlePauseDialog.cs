@@ -47,7 +47,7 @@ public class BattlePauseDialog : CommonDialog
 		// データセット前に呼ばなければならない(テキストの色やフォントが設定前に呼ばれるので)
 		SetData(string.Empty, string.Empty, string.Empty, DialogButtonStyle.YesNo, delegate(DialogResult result) {
 			// Only an explicit No resumes; every other result goes to the retire callback.
-			if(result == DialogResult.No) {
+			if(result == DialogResult.Cancel) {
 				// コールバックを通常通り(ポーズを抜ける)
 				if(funcPauseClose != null) {
 					funcPauseClose();

@@ -31,7 +31,7 @@ public class BattleRetireDialog : CommonDialog
 	{
 		this.SetData(string.Empty, string.Empty, string.Empty, DialogButtonStyle.YesNo, (result) =>
 		{
-			if(result == DialogResult.YES)
+			if(result == DialogResult.OK)
 			{
 				if(callback != null) callback();
 			}

@@ -466,7 +466,7 @@ public class BattleScene : AppSceneBase
             //一度コンティニューデータを読み込んだらフラグを削る
             m_ContinueEnable = false;
             m_Mode = EMode.eWait;
-            MenuManager.OpenPaymentSelectDialogWithShopRequest(PaymentMasterDataManager.PaymentMethod.GOLD,
+            MenuManager.OpenPaymentSelectDialogWithShopRequest(ShopCategory.BATTLE_CONTINUE,
                     () =>
                     {
                         BattleStartContinue();
@@ -534,7 +534,7 @@ public class BattleScene : AppSceneBase
         {
             m_Mode = EMode.eWait;
             Destroy(m_ControllerGameOver);
-            MenuManager.OpenPaymentSelectDialogWithShopRequest(PaymentMasterDataManager.PaymentMethod.GOLD,
+            MenuManager.OpenPaymentSelectDialogWithShopRequest(ShopCategory.BATTLE_CONTINUE,
                      () =>
                      {
                          Restart();
@@ -665,7 +665,7 @@ public class BattleScene : AppSceneBase
             else
             {
                 //遷移経路情報がクエストホーム画面以降のみとなっていますので修正
-                AppSceneBase.BackMenu((int)EMenu.Quest, true);
+                AppSceneBase.BackMenu(3, true);
             }
         }
         else if (scene_name == "Home")
@@ -1787,7 +1787,7 @@ public class BattleScene : AppSceneBase
     {
         CreatePointArrow();
 
-        m_ControllerPointArrow.Open(pos, targetPoss);
+        m_ControllerPointArrow.Open(pos, targetPoss, 1.0f);
     }
 
     public void ClosePointArrow()
@@ -2091,7 +2091,7 @@ public class BattleScene : AppSceneBase
         req.score = m_BattleManager.score;
         // Remaining time in milliseconds, truncated, so 12.3456 s is sent as 12345.
         req.clear_time = (int)(m_BattleManager.timeLeft * 1000);        //残り
-        if (m_BattleManager.countType == BattleManager.ECountType.eDown)
+        if (m_BattleManager.countType == BattleType.ECountType.eDown)
         {
             //経過タイム
             req.progress_time = (int)((m_BattleManager.battleTimeMax - m_BattleManager.timeLeft) * 1000);
@@ -2198,7 +2198,7 @@ public class BattleScene : AppSceneBase
         if (m_TutorialEnable)
         {
             result_data.tutorial_enable = m_TutorialEnable;
-            yield return StartCoroutine(TutorialManager.SaveProgress((int)TutorialManager.ProgressNo.BATTLE_TAP));
+            yield return StartCoroutine(TutorialManager.SaveProgress(MainTutorialProgress.BATTLE));
         }
 
         // Set last, after the tutorial progress save, so the result screen opens only when

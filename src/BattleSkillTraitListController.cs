@@ -248,7 +248,7 @@ public class BattleSkillTraitListController : DWBehaviour
 		{
 			//プレイヤース以外　スキル以外　バフ以外を除く
 			if(trait.unit_type != BattleType.EUnitType.ePlayer
-				|| (trait.skillKind != BattleTraitManager.ESkillKind.eSelf && trait.skillKind != BattleTraitManager.ESkillKind.eEnemy)
+				|| (trait.skillKind != BattleTraitManager.ESkillKind.eNormal && trait.skillKind != BattleTraitManager.ESkillKind.eEnemy)
 				|| (trait.effectType != BattleTraitManager.EEffect.eBuff && trait.effectType != BattleTraitManager.EEffect.eDBuff))
 			{
 				continue;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using VelveRix;
-using BattleDefine;
 
 /// <summary>
 /// バトル魔法陣クラス

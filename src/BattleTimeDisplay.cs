@@ -179,7 +179,7 @@ public class BattleTimeDisplay : DWBehaviour
 				if( sec == 9 ) {
 					var scene = SceneManager.CurrentScene as BattleScene;
 					if( scene != null ) {
-						scene.PlayLeaderVoice( BattleDefine.LeaderResponseType.QUEST_LIMIT );
+						scene.PlayLeaderVoice( VoiceType.TIME_ALERT );
 					}
 				}
 			}

@@ -2,17 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using VelveRix;
-using DWUtils;
-using DWDefines;
-using DWDefinesBattle;
-using DWDefinesEvent;
-using DWDefinesItem;
-using DWDefinesLogicGrid;
-using DWDefinesMst;
-using DWDefinesView;
-using DWLocalize;
-using DWUI;
-using Galvitia;
 
 /// <summary>
 /// Runs trait (special ability) effects for one unit. Trait data is read through SetData, matched
@@ -943,7 +932,7 @@ public class BattleTraitManager : DWBehaviour
 	/// </summary>
 	protected bool Cnd043(List<TraitTarget> list, List<TraitTarget> targetList, int param)
 	{
-		if (m_Battle.countType == BattleManager.ECountType.TIME && m_Battle.timeLeft >= (param / 10000.0f))
+		if (m_Battle.countType == BattleType.ECountType.eDown && m_Battle.timeLeft >= (param / 10000.0f))
 		{
 			return true;
 		}
@@ -951,7 +940,7 @@ public class BattleTraitManager : DWBehaviour
 	}
 	protected bool Cnd044(List<TraitTarget> list, List<TraitTarget> targetList, int param)
 	{
-		if (m_Battle.countType == BattleManager.ECountType.TIME && m_Battle.timeLeft <= (param / 10000.0f))
+		if (m_Battle.countType == BattleType.ECountType.eDown && m_Battle.timeLeft <= (param / 10000.0f))
 		{
 			return true;
 		}
@@ -988,11 +977,11 @@ public class BattleTraitManager : DWBehaviour
 	{
 		if (m_EnergyNums == null) return false;
 
-		int sum = m_EnergyNums[(int)DWDefinesMst.EnergyMstAttribute.fire];
-		sum += m_EnergyNums[(int)DWDefinesMst.EnergyMstAttribute.water];
-		sum += m_EnergyNums[(int)DWDefinesMst.EnergyMstAttribute.wind];
-		sum += m_EnergyNums[(int)DWDefinesMst.EnergyMstAttribute.light];
-		sum += m_EnergyNums[(int)DWDefinesMst.EnergyMstAttribute.dark];
+		int sum = m_EnergyNums[(int)BattleType.EGridAttribute.eFire];
+		sum += m_EnergyNums[(int)BattleType.EGridAttribute.eWater];
+		sum += m_EnergyNums[(int)BattleType.EGridAttribute.eGrass];
+		sum += m_EnergyNums[(int)BattleType.EGridAttribute.eLight];
+		sum += m_EnergyNums[(int)BattleType.EGridAttribute.eDarkness];
 
 		if (sum >= param)
 		{
@@ -1005,7 +994,7 @@ public class BattleTraitManager : DWBehaviour
 	{
 		if (m_EnergyNums == null) return false;
 
-		int sum = m_EnergyNums[(int)DWDefinesMst.EnergyMstAttribute.fire];
+		int sum = m_EnergyNums[(int)BattleType.EGridAttribute.eFire];
 		if (sum >= param)
 		{
 			if (list != null) list.AddRange(targetList);
@@ -1017,7 +1006,7 @@ public class BattleTraitManager : DWBehaviour
 	{
 		if (m_EnergyNums == null) return false;
 
-		int sum = m_EnergyNums[(int)DWDefinesMst.EnergyMstAttribute.water];
+		int sum = m_EnergyNums[(int)BattleType.EGridAttribute.eWater];
 		if (sum >= param)
 		{
 			if (list != null) list.AddRange(targetList);
@@ -1029,7 +1018,7 @@ public class BattleTraitManager : DWBehaviour
 	{
 		if (m_EnergyNums == null) return false;
 
-		int sum = m_EnergyNums[(int)DWDefinesMst.EnergyMstAttribute.wind];
+		int sum = m_EnergyNums[(int)BattleType.EGridAttribute.eGrass];
 		if (sum >= param)
 		{
 			if (list != null) list.AddRange(targetList);
@@ -1041,7 +1030,7 @@ public class BattleTraitManager : DWBehaviour
 	{
 		if (m_EnergyNums == null) return false;
 
-		int sum = m_EnergyNums[(int)DWDefinesMst.EnergyMstAttribute.light];
+		int sum = m_EnergyNums[(int)BattleType.EGridAttribute.eLight];
 		if (sum >= param)
 		{
 			if (list != null) list.AddRange(targetList);
@@ -1053,7 +1042,7 @@ public class BattleTraitManager : DWBehaviour
 	{
 		if (m_EnergyNums == null) return false;
 
-		int sum = m_EnergyNums[(int)DWDefinesMst.EnergyMstAttribute.dark];
+		int sum = m_EnergyNums[(int)BattleType.EGridAttribute.eDarkness];
 		if (sum >= param)
 		{
 			if (list != null) list.AddRange(targetList);

@@ -109,10 +109,10 @@ public class CmnBannerListItem : ListItemGeneric<BannerData>
                 int quest_id = 0;
                 if (int.TryParse(m_Data.param, out quest_id))
                 {
-                    mode = (int)QuestScene.QuestType.RANKING_EVENT;
+                    mode = BattleCategory.RANKING_EVENT_QUEST;
                     param = new QuestScene.QuestSceneParam()
                     {
-                        quest_type = (int)QuestScene.QuestType.RANKING_EVENT,
+                        quest_type = BattleCategory.RANKING_EVENT_QUEST,
                         select_quest_id = quest_id,
                     };
                 }
@@ -129,7 +129,7 @@ public class CmnBannerListItem : ListItemGeneric<BannerData>
                     mode = 1;
                     param = new QuestScene.QuestSceneParam()
                     {
-                        quest_type = (int)QuestScene.QuestType.EVENT,
+                        quest_type = BattleCategory.EVENT_QUEST,
                         select_quest_id = quest_id,
                     };
                 }
@@ -149,13 +149,13 @@ public class CmnBannerListItem : ListItemGeneric<BannerData>
                     switch (m_Data.param)
                     {
                         case "Normal":
-                            mode = (int)QuestScene.QuestType.NORMAL;
+                            mode = BattleCategory.NORMAL_QUEST;
                             break;
                         case "Hard":
-                            mode = (int)QuestScene.QuestType.HARD;
+                            mode = BattleCategory.FORCE_QUEST;
                             break;
                         case "Event":
-                            mode = (int)QuestScene.QuestType.EVENT;
+                            mode = BattleCategory.EVENT_QUEST;
                             break;
                     }
 

@@ -1,4 +1,3 @@
-using DWTUtility;
 using System;
 using UnityEngine;
 using VelveRix;

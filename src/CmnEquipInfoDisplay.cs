@@ -1,7 +1,5 @@
-using DWTUtility;
 using System;
 using UnityEngine;
-using DralaVia;
 using VelveRix;
 
 public class CmnEquipInfoDisplay : DWBehaviour

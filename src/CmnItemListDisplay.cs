@@ -313,10 +313,10 @@ public class CmnItemListDisplay : DWBehaviour
 	/// <param name="_result">ボタンの結果</param>
 	public void EquipSortFunc(DialogResult _result, SDSortData.SortState _sort_state)
 	{
-		// The new sort state is taken only on the Right result. The list is then rebuilt and
+		// The new sort state is taken only on the OK result. The list is then rebuilt and
 		// scrolled back to the top, because the old scroll position no longer matches the new
 		// order.
-		if (_result == DialogResult.Right)
+		if (_result == DialogResult.OK)
 		{
 			this.m_SortState = _sort_state;
 			this.CreateList();

@@ -92,7 +92,7 @@ public class CmnItemListItem : DWBehaviour, IListItem
 				{
 					SEPlayer.Play("SE_SE_0001");
 					AppSceneBase.CommonMenuManager.OpenCharaInfoDialog(TextData.GetText(50103)
-						, unit_data);
+						, unit_data, false);
 				};
 			}
 

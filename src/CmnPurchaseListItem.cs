@@ -170,9 +170,9 @@ public class CmnPurchaseListItem : VelveRix.ListItemGeneric<CmnPurchaseListItem.
 						m_ButtonBuy.gameObject.SetActive(true);
 						m_ButtonBuy.Label = this.m_Data.button_label;
 						// An item that cannot be bought keeps its button visible under the
-						// NotProvide category.
-						m_ButtonBuy.Category = _shop_data.buy_enable ? DialogButtonCategory.Select
-																	  : DialogButtonCategory.NotProvide;
+						// Disable category.
+						m_ButtonBuy.Category = _shop_data.buy_enable ? DialogButtonCategory.Positive
+																	  : DialogButtonCategory.Disable;
 					}
 				}
 				break;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using VelveRix;
-using Master;
 
 /// <summary>
 /// ランキングの報酬の情報をまとめたダイアログ

@@ -72,7 +72,7 @@ public class CmnSaleConfirmationDialog : CommonDialog {
 		}
 		// Result gets a single close button; Confirm gets the common button pair.
 		SetData(positiveMessage, title, message, 
-			type == DialogType.Result ? DialogButtonStyle.Close : DialogButtonStyle.Common, 
+			type == DialogType.Result ? DialogButtonStyle.Close : DialogButtonStyle.YesNo, 
 			callback
 		);
 

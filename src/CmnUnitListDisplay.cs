@@ -260,7 +260,7 @@ public class CmnUnitListDisplay : DWBehaviour
 	/// <param name="_sort_state">Sort state.</param>
 	void UnitSortFunc(DialogResult _result, SDSortData.SortState _sort_state)
 	{
-		if (_result == DialogResult.Yes)
+		if (_result == DialogResult.OK)
 		{
 			m_SortState = _sort_state;
 			

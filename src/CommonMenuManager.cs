@@ -391,7 +391,7 @@ public class CommonMenuManager : MenuManager
 						//Closeイベントを解除
 						dlgConf.OnCloseStart -= onClose;
 						
-						if(dlgResult == DialogResult.Yes)
+						if(dlgResult == DialogResult.OK)
 						{
 							if(decideCallback != null)
 							{
@@ -426,7 +426,7 @@ public class CommonMenuManager : MenuManager
 		{
 			dlg.SetData(TextData.GetText(30510, shortageNum), TextData.GetText(30500), null, DialogButtonStyle.YesNo, (result) =>
 			{
-				if(result == DialogResult.Yes)
+				if(result == DialogResult.OK)
 				{
 					DialogBase.DialogEventDelegate onClosed = null;
 					onClosed = (_dlg) =>
@@ -514,7 +514,7 @@ public class CommonMenuManager : MenuManager
 						{
 							confirmDlg.SetData(confirmMessage, TextData.GetText(30300), null, DialogButtonStyle.YesNo, (confirmResult) =>
 							{
-								if (confirmResult == DialogResult.Yes)
+								if (confirmResult == DialogResult.OK)
 								{
 									openPurchaseList(confirmDlg, purchaseLimit);
 								}
@@ -563,7 +563,7 @@ public class CommonMenuManager : MenuManager
 				{
 					dlgConfirm.SetData(selectItem, (dlgBtnResult) => 
 					{
-						if(dlgBtnResult == DialogResult.Yes)
+						if(dlgBtnResult == DialogResult.OK)
 						{
 							StartCoroutine(RequestPurchase(dlgPurchase, selectItem, purchaseFinidh));
 						}
@@ -744,7 +744,7 @@ public class CommonMenuManager : MenuManager
 			{
 				this.OpenNameInputConfirmationDialog(_input_text, (name_confirm_result) =>
 				{
-					if(name_confirm_result == DialogResult.Yes)
+					if(name_confirm_result == DialogResult.OK)
 					{
 						// Sending the same name again would make a needless request. The callback
 						// still runs and the dialog closes as if the name had been saved.
@@ -921,7 +921,7 @@ public class CommonMenuManager : MenuManager
 		{
 			CommonDialog.OnButtonClickDelegate callback = (_result) => 
 			{
-				if (_result == DialogResult.Yes)
+				if (_result == DialogResult.OK)
 				{
 					List<int> equip_slot_no_list = new List<int>();
 					List<int> unit_slot_no_list = new List<int>();
@@ -967,7 +967,7 @@ public class CommonMenuManager : MenuManager
 							dialog_menu.SetData((is_equip_sell == true) ? TextData.GetText(50904) : TextData.GetText(50924),
 												(is_equip_sell == true) ? TextData.GetText(50905) : TextData.GetText(50925),
 							                    DialogButtonStyle.OK, CurrencyType.GameMoney,
-							                    before_money, RuntimeData.GameMoney);
+							                    before_money, RuntimeData.GameMoney, null);
 							
 							this.Open(dialog_menu, false);
 						}, false);
@@ -999,7 +999,7 @@ public class CommonMenuManager : MenuManager
 			};
 			
 			//ダイアログのメッセージを設定
-			menu.SetData(_type, _data_list, (_type == CmnSaleConfirmationDialog.DialogType.eConfirm) ? callback : null);
+			menu.SetData(_type, _data_list, (_type == CmnSaleConfirmationDialog.DialogType.Confirm) ? callback : null);
 			menu.SetButtonSE("SE_SE_0003");
 			menu.SetButtonSE("SE_SE_0053", "SE_SE_0002");
 			
@@ -1124,7 +1124,7 @@ public class CommonMenuManager : MenuManager
 								, null, DialogButtonStyle.OK
 								, (extend_result) => 
 								{
-									if(extend_result == DialogResult.Yes)
+									if(extend_result == DialogResult.OK)
 									{
 										if(_extend_success_func != null)
 										{
@@ -1168,7 +1168,7 @@ public class CommonMenuManager : MenuManager
 									, null, DialogButtonStyle.OK
 									, (extend_result) => 
 									{
-										if(extend_result == DialogResult.Yes)
+										if(extend_result == DialogResult.OK)
 										{
 											if(_extend_success_func != null)
 											{
@@ -1225,7 +1225,7 @@ public class CommonMenuManager : MenuManager
 								dialog_menu.SetData(TextData.GetText(51013), TextData.GetText(51014), null, DialogButtonStyle.OK
 								, (recovery_result) => 
 								{
-									if(recovery_result == DialogResult.Yes)
+									if(recovery_result == DialogResult.OK)
 									{
 										if(_success_callback != null)
 										{
@@ -1421,7 +1421,7 @@ public class CommonMenuManager : MenuManager
 				,
 				(_result) =>
 				{
-					if(_result == DialogResult.Yes)
+					if(_result == DialogResult.OK)
 					{
 						var request = new RequestData_FriendDeleteFollow();
 						request.target_user_id = (target_user_id <= 0) ? 0 : target_user_id;
@@ -1464,7 +1464,7 @@ public class CommonMenuManager : MenuManager
 				,
 				(_result) =>
 				{
-					if(_result == DialogResult.Yes)
+					if(_result == DialogResult.OK)
 					{
 						var request = new RequestData_FriendDeleteFollower();
 						request.target_user_id = (target_user_id <= 0) ? 0 : target_user_id;

@@ -30,7 +30,7 @@ public class CommonPaymentSelectDialog : AppDialogBase
 	}
 
 	[SerializeField]
-	[DrawSeparator(hasLine=false)]
+	[DrawSeparator(false)]
 	[DisplayName("タイトルラベル")]
 	protected UILabel m_LabelTitle;
 

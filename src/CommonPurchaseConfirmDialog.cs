@@ -6,7 +6,7 @@ using VelveRix;
 /// </summary>
 public class CommonPurchaseConfirmDialog : CommonDialog
 {
-	[DrawSeparator(hasLine=false)]
+	[DrawSeparator(false)]
 	[SerializeField]
 	[DisplayName("販売物表示オブジェクト")]
 	private CmnPurchaseListItem m_PurchaseItem;

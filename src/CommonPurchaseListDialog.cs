@@ -35,7 +35,7 @@ public class CommonPurchaseListDialog : CommonDialog
 	public void SetData(int limit, OnSelectDelegate onSelect)
 	{
 		// Clearing the adapter drops rows from a previous open before the new list arrives.
-		base.SetData(null, TextData.GetText(30400), null, DialogButtonStyle.Close);//T30400:チャージ（課金石のご購入）
+		base.SetData(null, TextData.GetText(30400), null, DialogButtonStyle.Close, null);//T30400:チャージ（課金石のご購入）
 		m_PurchaseLimit = limit;
 		m_SelectCallback = onSelect;
 		if(null != m_Adapter)

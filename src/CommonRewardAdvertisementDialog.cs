@@ -50,7 +50,7 @@ public class CommonRewardAdvertisementDialog : CommonDialog
 		m_LabelCaution.SafeText(TextData.GetText(53303));//T53303:再生中に動画がスキップされた場合は報酬はもらえませんので、ご注意ください。
 
 		SetData(strMessage, strTitle, strYes, DialogButtonStyle.YesNo, delegate(DialogResult result) {
-			if(DialogResult.Yes == result)
+			if(DialogResult.OK == result)
 			{
 				// If no ad is loaded, Yes does nothing and no reward type is recorded.
 				if(AppLovin.IsIncentInterstitialReady())

@@ -65,7 +65,7 @@ public class CommonTransferCodeDialog : CommonDialog
 		{
 			if (callback != null)
 			{
-				if (result == DialogResult.Yes)
+				if (result == DialogResult.OK)
 				{
 					// The code captured when the dialog was set up is passed back, not a later
 					// value.
@@ -122,7 +122,7 @@ public class CommonTransferCodeDialog : CommonDialog
 		{
 			if (callback != null)
 			{
-				if (result == DialogResult.Yes)
+				if (result == DialogResult.OK)
 				{
 					callback(null != m_InputCode ? m_InputCode.value ?? string.Empty : string.Empty);
 				}

@@ -34,7 +34,7 @@ public class CommonUserCodeDialog : CommonDialog
 		{
 			if (callback != null)
 			{
-				if (result == DialogResult.Yes)
+				if (result == DialogResult.OK)
 				{
 					callback(code);
 				}

@@ -83,7 +83,7 @@ public class DownloadMenuManager : CommonMenuManager
 				TextData.GetText( 20007 ),
 				(result)=>{
 					var scene = SceneManager.CurrentScene as DownloadScene;
-					if( result == DialogResult.Yes )
+					if( result == DialogResult.OK )
 					{
 						scene.DownloadRestart();
 					}

@@ -201,8 +201,7 @@ public class DownloadScene : AppSceneBase
 				{
 					downloadList = list;
 				},
-				checkQueueMode: true,
-				checkMD5: true
+				simpleCheck: false
 			);
 
 			if( ( downloadList != null ) && ( 0 < downloadList.Length ) )
@@ -221,7 +220,7 @@ public class DownloadScene : AppSceneBase
 					Param.currentProgress = progress * 0.1f;
 				};
 
-				yield return DWResources.DownloadAndCacheAssetList( downloadList, callback, checkQueueMode: true );
+				yield return DWResources.DownloadAndCacheAssetList( downloadList, callback );
 			}
 		}
 
@@ -262,8 +261,7 @@ public class DownloadScene : AppSceneBase
 				{
 					downloadList = list;
 				},
-				checkQueueMode: false,
-				checkMD5: true
+				simpleCheck: false
 			);
 
 			if( ( downloadList != null ) && ( 0 < downloadList.Length ) )
@@ -327,9 +325,7 @@ public class DownloadScene : AppSceneBase
 				callback.OnError = OnDownloadError;
 
 
-				yield return DWResources.DownloadAndCacheAssetList( downloadList, callback, checkQueueMode: true );
-				// delete: false keeps files of unused assets on disk.
-				DWResources.ClearUnusedCache( assetList, null, delete: false );
+				yield return DWResources.DownloadAndCacheAssetList( downloadList, callback );
 			}
 		}
 

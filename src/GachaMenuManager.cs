@@ -143,7 +143,7 @@ public class GachaMenuManager : CommonMenuManager
 			CommonPaymentSelectDialog.PaymentData obj = new CommonPaymentSelectDialog.PaymentData();
 			obj.amount = payment_data.Master.num;
 			obj.customData = payment_data;
-			obj.textID = (int)eText_Common.DefaultDesc_1;
+			obj.textID = 30002;
 			
 			// 変換して保持する
 			CurrencyType currencyType = AppUtil.getCurrencyTypeFromItemId(payment_data.Master.item_id);
@@ -161,9 +161,9 @@ public class GachaMenuManager : CommonMenuManager
 			}
 		}
 		
-		data.title = TextData.GetText( (int)eText_EventShop.DialogTitle );
-		data.message = TextData.GetText( (int)eText_EventShop.DialogMessage );
-		data.shopcategory = (int)eEventShopCategory.Gacha;
+		data.title = TextData.GetText( 90500 );
+		data.message = TextData.GetText( 90501 );
+		data.shopcategory = ShopCategory.GACHA;
 		
 		OpenPaymentSelectDialog(data,callback);
 	}
@@ -251,7 +251,7 @@ public class GachaMenuManager : CommonMenuManager
 	{
 		// Yes (the positive Decision button) leads to the accept confirmation, and every other
 		// result leads to the redraw confirmation.
-		if (result == DialogResult.Yes)
+		if (result == DialogResult.OK)
 		{
 			OpenDecisionConfirmDialog();
 		}
@@ -292,7 +292,7 @@ public class GachaMenuManager : CommonMenuManager
 				TextData.GetText( (int)eText_Gacha.RedrawNo ),
 				(result) =>
 				{
-					if ( result == DialogResult.Yes )
+					if ( result == DialogResult.OK )
 					{
 						// サーバー通信
 						RequestData_GachaRedraw data = new RequestData_GachaRedraw();
@@ -335,7 +335,7 @@ public class GachaMenuManager : CommonMenuManager
 				TextData.GetText( (int)eText_Gacha.DecisionNo ),
 				(result) =>
 				{
-					if ( result == DialogResult.Yes )
+					if ( result == DialogResult.OK )
 					{
 						// サーバー通信
 						RequestData_GachaDecision data = new RequestData_GachaDecision();

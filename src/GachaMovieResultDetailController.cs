@@ -118,7 +118,7 @@ public class GachaMovieResultDetailController : AppMenuBase {
 		if ( m_Prize.Unit != null  && m_Prize.BonusFirstget )
 		{
 			menuOpen = false;
-			menuManager.OpenCharaInfoDialog( TextData.GetText( (int)eText_CharaInfo.Gacha_GetTitle ),
+			menuManager.OpenCharaInfoDialog( TextData.GetText( 50104 ),
 				m_Prize.Unit,
 				true, false);
 			while ( !menuOpen ) yield return null;

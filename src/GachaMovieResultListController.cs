@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.UI;
 using VelveRix;
 
 /// <summary>
@@ -303,7 +302,7 @@ public class GachaMovieResultListController : AppMenuBase
 
 		// ダイアログ表示
 		menuOpen = false;
-		AppSceneBase.OpenDialog(EnableDialogType.AGAIN);
+		AppSceneBase.OpenDialog((int)GachaScene.MenuType.DialogResultList);
 		while(!menuOpen) 
 		{
 			yield return null;
@@ -313,7 +312,7 @@ public class GachaMovieResultListController : AppMenuBase
 
 		// Runs after the final dialog has opened, restoring the back menu and the Android back
 		// button.
-		AppSceneBase.BackMenu(EnableDialogType.BACK,true);
+		AppSceneBase.BackMenu(1,true);
 		AppSceneBase.IsAndroidBackButton = true;
 	}
 

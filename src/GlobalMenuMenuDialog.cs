@@ -33,7 +33,7 @@ public class GlobalMenuMenuDialog : AppDialogBase {
 				data.sceneName = "Menu";
 				// For "Menu" entries the tab is passed as a numeric string, parsed back to int
 				// when the scene changes.
-				data.param = ((int)MenuMainTabComponent.TabType.NEWS).ToString();
+				data.param = ((int)MenuScene.MenuType.News).ToString();
 				// Badge keys are runtime value ids; 0 is used here for entries without a badge,
 				// and the list item only subscribes when the key exists.
 				data.badgeValueKey = 5;
@@ -44,7 +44,7 @@ public class GlobalMenuMenuDialog : AppDialogBase {
 				GlobalMenuMenuListItem.Data data = new GlobalMenuMenuListItem.Data();
 				data.title = TextData.GetText(100001);
 				data.sceneName = "Menu";
-				data.param = ((int)MenuMainTabComponent.TabType.BIG_SUMMON).ToString();
+				data.param = ((int)MenuScene.MenuType.BigSummon).ToString();
 				data.badgeValueKey = 0;
 				datas.Add(data);
 			}
@@ -53,7 +53,7 @@ public class GlobalMenuMenuDialog : AppDialogBase {
 				GlobalMenuMenuListItem.Data data = new GlobalMenuMenuListItem.Data();
 				data.title = TextData.GetText(100002);
 				data.sceneName = "Menu";
-				data.param = ((int)MenuMainTabComponent.TabType.NOBLESS_NEWS).ToString();
+				data.param = ((int)MenuScene.MenuType.NoblessNews).ToString();
 				data.badgeValueKey = 9;
 				datas.Add(data);
 			}
@@ -107,7 +107,7 @@ public class GlobalMenuMenuDialog : AppDialogBase {
 				GlobalMenuMenuListItem.Data data = new GlobalMenuMenuListItem.Data();
 				data.title = TextData.GetText(100006);
 				data.sceneName = "Menu";
-				data.param = ((int)MenuMainTabComponent.TabType.PURCHASE).ToString();
+				data.param = ((int)MenuScene.MenuType.PurchaseHistory).ToString();
 				data.badgeValueKey = 0;
 				datas.Add(data);
 			}

@@ -159,7 +159,7 @@ public class HomeLoginBonusDialog : AppDialogBase
 					{
 						// 報酬が1種類だけの場合
 						AppSceneBase.CommonMenuManager.OpenItemDialog(
-							m_LoginBonusData.reward_list[0].item_id, m_LoginBonusData.reward_list[0].num, isAnim: true
+							m_LoginBonusData.reward_list[0].item_id, m_LoginBonusData.reward_list[0].num
 						);
 					}
 					else if (1 < m_LoginBonusData.reward_list.Length)
@@ -196,7 +196,6 @@ public class HomeLoginBonusDialog : AppDialogBase
 							, TextData.GetText(110201)	// 注意部分
 							, DialogButtonStyle.OK	// 「OK」だけ
 							, null	// コールバックなし
-							, isAnim:true
 						);
 					}
 				}

@@ -82,7 +82,7 @@ public class HomeMenuManager : CommonMenuManager
         {
             // The title text is formatted with the helper count, so the count shows in the
             // heading.
-            menu.SetData(item_list.ToArray(), TextData.GetText(110301, helper_reward.helper_count), TextData.GetText(110300), TextData.GetText(110302), DialogButtonStyle.OK);
+            menu.SetData(item_list.ToArray(), TextData.GetText(110301, helper_reward.helper_count), TextData.GetText(110300), TextData.GetText(110302), DialogButtonStyle.OK, null);
             menu.SetButtonSE("SE_SE_0003");
             // This sound plays once when the dialog is set up, while the sound set just above
             // plays on the button.
@@ -109,7 +109,7 @@ public class HomeMenuManager : CommonMenuManager
              {
                  // 再開する
                  VelveRix.DialogManager.ClearReserve();
-                 if (result == DialogResult.Yes)
+                 if (result == DialogResult.OK)
                  {
                      // The last-close callback is cleared so nothing waiting on dialog close runs
                      // after leaving Home.
@@ -152,7 +152,7 @@ public class HomeMenuManager : CommonMenuManager
         {
             // Progress is saved before the transfer code dialog, so a restart resumes at the
             // transfer code step rather than the reward.
-            StartCoroutine(TutorialManager.SaveProgress((int)TutorialManager.TutorialProgress.special_reward_completed, true));
+            StartCoroutine(TutorialManager.SaveProgress(MainTutorialProgress.TUTORIAL_REWARD, true));
             OpenTutorialTakeoveCodeDialog();
         });
     }
@@ -163,7 +163,7 @@ public class HomeMenuManager : CommonMenuManager
         this.OpenTransferCodeConfirmDialog(() =>
         {
             // OK押したらチュートリアル終わり
-            StartCoroutine(TutorialManager.SaveProgress((int)TutorialManager.TutorialAdvPhase.finish, true));
+            StartCoroutine(TutorialManager.SaveProgress(MainTutorialProgress.FINISH, true));
 
             // Reloading Home after the final save lets Initialize see the tutorial as finished and
             // run the normal popup sequence.

@@ -100,12 +100,10 @@ public class HomeScene : AppSceneBase
         int nextProgress = TutorialManager.GetNextProgress();
         switch (nextProgress)
         {
-            case (int)TutorialManager.TutorialProgress.gacha_tutorial_completed              :this.StartCoroutine(PlayTutorial_ToGacha());break;       // ホーム遷移チュートリアル
-            case (int)TutorialManager.TutorialProgress.home_explain_menu_completed           :this.StartCoroutine(PlayTutorial_HomeExplain());break;   // ホーム説明チュートリアル
-            // This case uses the tutorial progress enum and the next one uses the ADV phase enum,
-            // so both ranges reach the same switch.
-            case (int)TutorialManager.TutorialProgress.special_reward_completed              :this.MenuManager.OpenTutorialRewardDialog(() => {this.MenuManager.OpenTutorialTakeoveCodeDialog();});break;// 特別報酬アイテムダイアログ開く
-            case (int)TutorialManager.TutorialAdvPhase.finish_phase_start_confirm_takeove_code:this.MenuManager.OpenTutorialTakeoveCodeDialog();break;// 引き継ぎコードダイアログ開く
+            case MainTutorialProgress.GACHA           :this.StartCoroutine(PlayTutorial_ToGacha());break;       // ホーム遷移チュートリアル
+            case MainTutorialProgress.HOME_EXPLAIN    :this.StartCoroutine(PlayTutorial_HomeExplain());break;   // ホーム説明チュートリアル
+            case MainTutorialProgress.TUTORIAL_REWARD :this.MenuManager.OpenTutorialRewardDialog(() => {this.MenuManager.OpenTutorialTakeoveCodeDialog();});break;// 特別報酬アイテムダイアログ開く
+            case MainTutorialProgress.FINISH          :this.MenuManager.OpenTutorialTakeoveCodeDialog();break;// 引き継ぎコードダイアログ開く
             // Any other step only logs a warning and starts no tutorial action.
             default:VelveRix.DWDebug.LogWarning("HomeScene.OnFadeIn() : next tutorial = {0}", nextProgress);break;
         }
@@ -289,7 +287,7 @@ public class HomeScene : AppSceneBase
                         }
                     }
                     // A null reward_list on a row of another type would throw here.
-                    this.MenuManager.OpenItemListDialog( item_list.ToArray(), TextData.GetText( 110200 ), row.name, TextData.GetText( 110201 ) );
+                    this.MenuManager.OpenItemListDialog( item_list.ToArray(), TextData.GetText( 110200 ), row.name, TextData.GetText( 110201 ), DialogButtonStyle.OK, null );
                 }
                 
                 // ダイアログが閉じられるまで待つ
@@ -408,7 +406,7 @@ public class HomeScene : AppSceneBase
     {
         yield return StartCoroutine(PlayAdv("tu_home_explain_menu"));
         // Progress is saved only after the scenario ends, so quitting midway replays it.
-        yield return StartCoroutine(TutorialManager.SaveProgress((int)TutorialManager.TutorialProgress.home_explain_menu_completed, true));
+        yield return StartCoroutine(TutorialManager.SaveProgress(MainTutorialProgress.HOME_EXPLAIN, true));
         this.MenuManager.OpenTutorialRewardDialog(()=>{this.MenuManager.OpenTutorialTakeoveCodeDialog();});
     }
     // ホームからガチャ遷移チュートリアル再生

@@ -76,7 +76,7 @@ public class HomeTopCharacterBalloon : DWBehaviour
         }
         if (SceneManager.IsLoading)
         {
-            SceneManager.PostFadeCallback.Add(OnSceneFadeIn, (int)SceneLayer.Self);
+            SceneManager.PostFadeCallback.Add(OnSceneFadeIn, DelegatePriority.Normal);
         }
         else
         {

@@ -53,11 +53,11 @@ public class HomeTopController : AppMenuBase
         // Checks mirror registration: a handler was added only if that button was linked.
         if (null != m_Buttons[(int)ButtonType.Present])
         {
-            RuntimeValue.RemoveChanged((int)BindDataIndex.PRESENT_BOX_NUM, OnPresentBoxNumChanged);
+            RuntimeValue.RemoveChanged((int)RuntimeValueKind.ePresentBoxBadgeNum, OnPresentBoxNumChanged);
         }
         if (null != m_Buttons[(int)ButtonType.News])
         {
-            RuntimeValue.RemoveChanged((int)BindDataIndex.NEWS_BADGE_NUM, OnNewsNumChanged);
+            RuntimeValue.RemoveChanged((int)RuntimeValueKind.eNewsBadgeNum, OnNewsNumChanged);
         }
     }
 
@@ -75,10 +75,10 @@ public class HomeTopController : AppMenuBase
         {
             // Case values 1 and 2 are Present and News in ButtonType order.
             case 1:// プレゼントBOX
-                RuntimeValue.AddChanged( (int)BindDataIndex.PRESENT_BOX_NUM, OnPresentBoxNumChanged );
+                RuntimeValue.AddChanged( (int)RuntimeValueKind.ePresentBoxBadgeNum, OnPresentBoxNumChanged );
                 break;
             case 2:// お知らせ
-                RuntimeValue.AddChanged( (int)BindDataIndex.NEWS_BADGE_NUM, OnNewsNumChanged );
+                RuntimeValue.AddChanged( (int)RuntimeValueKind.eNewsBadgeNum, OnNewsNumChanged );
                 break;
         }
     }

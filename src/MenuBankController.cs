@@ -132,10 +132,10 @@ public class MenuBankController : AppMenuBase
 		TutorialManager.Initialize(RuntimeData.UserID);
 		if (TutorialManager.IsFinished() == true)
 		{
-			if (TutorialManager.IsClearSubTutorial(SubTutorialKind.BANK_OPEN) == false)
+			if (TutorialManager.IsClearSubTutorial(SubTutorialType.BANK) == false)
 			{
 				// まだ解放されていないようであれば、ダイアログを開く
-				AppSceneBase.CommonMenuManager.OpenSubTutorialDialog(SubTutorialKind.BANK_OPEN);
+				AppSceneBase.CommonMenuManager.OpenSubTutorialDialog(SubTutorialType.BANK);
 			}
 		}
     }
@@ -320,7 +320,7 @@ public class MenuBankController : AppMenuBase
     {
 		MenuScene.Param.bank_peyment_master = m_TargetPaymentData.Master;
         MenuScene.Param.bank_open_confirm_callback = OnBankOpenConfirmDialog;
-        AppSceneBase.OpenDialog(DialogKind.BankOpenConfirm);
+        AppSceneBase.OpenDialog((int)MenuScene.MenuType.BankOpenConfirm);
     }
 
     private void OnBankOpenConfirmDialog(DialogResult result)
@@ -372,7 +372,7 @@ public class MenuBankController : AppMenuBase
 
                 AppSceneBase.CommonMenuManager.OpenItemListDialog(datas.ToArray(),
                         TextData.GetText(100913, bank_point_old, bank_point_new), TextData.GetText(100912), TextData.GetText(100914),
-                        DialogButtonStyle.OK);
+                        DialogButtonStyle.OK, null);
 
 				// Redraws in the same order as SetData so the buy button reflects the new points.
 				SetPiggySize();

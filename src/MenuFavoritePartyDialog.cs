@@ -18,7 +18,7 @@ public class MenuFavoritePartyDialog : CommonDialog
     {
         // The base SetData takes the title and notice first; the party list is then built into the
         // adapter.
-        SetData(string.Empty, title, notice, DialogButtonStyle.OK);
+        SetData(string.Empty, title, notice, DialogButtonStyle.OK, null);
         SetData(partys, itemCallback);
     }
 

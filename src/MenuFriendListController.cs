@@ -108,10 +108,10 @@ public class MenuFriendListController : AppMenuBase
 		TutorialManager.Initialize(RuntimeData.UserID);
         if (TutorialManager.IsFinished() == true)
         {
-            if (TutorialManager.IsClearSubTutorial(SubTutorialKind.FRIEND_OPEN) == false)
+            if (TutorialManager.IsClearSubTutorial(SubTutorialType.FRIEND) == false)
             {
                 // まだ解放されていないようであれば、ダイアログを開く
-                AppSceneBase.CommonMenuManager.OpenSubTutorialDialog(SubTutorialKind.FRIEND_OPEN);
+                AppSceneBase.CommonMenuManager.OpenSubTutorialDialog(SubTutorialType.FRIEND);
             }
         }
     }

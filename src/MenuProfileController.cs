@@ -131,9 +131,9 @@ public class MenuProfileController : AppMenuBase
 		// sub-tutorial opens only on the player's own profile, only after the main tutorial is
 		// finished, and only while the PROFILE flag is still uncleared.
 		TutorialManager.Initialize(RuntimeData.UserID);
-        if (RuntimeData.UserID == profile_data.user_id && TutorialManager.IsFinished() && !TutorialManager.IsClearSubTutorial(ProjectTutorialDefine.SubTutorialFlag.PROFILE))
+        if (RuntimeData.UserID == profile_data.user_id && TutorialManager.IsFinished() && !TutorialManager.IsClearSubTutorial(SubTutorialType.PROFILE))
         {
-            AppSceneBase.CommonMenuManager.OpenSubTutorialDialog(ProjectTutorialDefine.SubTutorialFlag.PROFILE);
+            AppSceneBase.CommonMenuManager.OpenSubTutorialDialog(SubTutorialType.PROFILE);
         }
     }
 
@@ -342,7 +342,7 @@ public class MenuProfileController : AppMenuBase
         // can report back to this screen.
         scene.ProfileCommentDelegate = UpdateProfileResultFunc;
         // 編集ダイアログ呼び出し
-        AppSceneBase.OpenDialog(ProjectSceneDefine.MenuDialogID.PROFILE_COMMENT_EDIT);
+        AppSceneBase.OpenDialog((int)MenuScene.MenuType.ProfileUpdateComment);
     }
 
     /// <summary>
@@ -353,7 +353,7 @@ public class MenuProfileController : AppMenuBase
         MenuScene scene = SceneManager.CurrentScene as MenuScene;
         scene.PartyDelegate = UpdateFavoritePartyResultFunc;
 
-        AppSceneBase.OpenDialog(ProjectSceneDefine.MenuDialogID.PROFILE_FAVORITE_SELECT_PARTY);
+        AppSceneBase.OpenDialog((int)MenuScene.MenuType.SelectFavoritePerty);
     }
 
     /// <summary>
@@ -366,7 +366,7 @@ public class MenuProfileController : AppMenuBase
         // changes nothing on screen.
         scene.NetworkSuccessFunc = AddFollowResultFunc;
 
-        AppSceneBase.OpenDialog(ProjectSceneDefine.MenuDialogID.PROFILE_ADD_FOLLOW);
+        AppSceneBase.OpenDialog((int)MenuScene.MenuType.AddFollow);
     }
 
     /// <summary>
@@ -377,7 +377,7 @@ public class MenuProfileController : AppMenuBase
         MenuScene scene = SceneManager.CurrentScene as MenuScene;
         scene.NetworkSuccessFunc = DeleteFollowResultFunc;
 
-        AppSceneBase.OpenDialog(ProjectSceneDefine.MenuDialogID.PROFILE_DELETE_FOLLOW);
+        AppSceneBase.OpenDialog((int)MenuScene.MenuType.DeleteFollow);
     }
 
     /// <summary>
@@ -388,7 +388,7 @@ public class MenuProfileController : AppMenuBase
         MenuScene scene = SceneManager.CurrentScene as MenuScene;
         scene.NetworkSuccessFunc = DeleteFollowerResultFunc;
 
-        AppSceneBase.OpenDialog(ProjectSceneDefine.MenuDialogID.PROFILE_DELETE_FOLLOWER);
+        AppSceneBase.OpenDialog((int)MenuScene.MenuType.DeleteFollower);
     }
 
     /// <summary>
@@ -396,7 +396,7 @@ public class MenuProfileController : AppMenuBase
     /// </summary>
     public void OnClickHelperDetailButton()
     {
-        AppSceneBase.OpenDialog(ProjectSceneDefine.MenuDialogID.PROFILE_HELPER_DETAIL);
+        AppSceneBase.OpenDialog((int)MenuScene.MenuType.CharaInfo);
     }
 
     /// <summary>

@@ -144,6 +144,6 @@ public class MenuPurchaseHistoryTopController : AppMenuBase
 		// 月の情報
 		MenuScene.Param.focus_purchase_month = _purchase_month;
 		
-		AppSceneBase.OpenDialog(ProjectSceneDefine.MenuDialogID.PURCHASE_HISTORY_DETAIL_INFO);
+		AppSceneBase.OpenDialog((int)MenuScene.MenuType.PurchaseHistoryDetail);
 	}
 }

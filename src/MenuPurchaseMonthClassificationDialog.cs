@@ -1,4 +1,3 @@
-using MasterDataTable;
 using VelveRix;
 using System;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using System;
-using MasterDataTable;
 using VelveRix;
 using UnityEngine;
 

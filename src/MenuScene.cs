@@ -32,6 +32,9 @@ public class MenuScene : AppSceneBase
 		PurchaseHistoryDetail,
 		PresentRecieve,
 		BankOpenConfirm,
+		News,
+		BigSummon,
+		NoblessNews,
 	}
 
 	//===============================================================================
@@ -398,7 +401,7 @@ public class MenuScene : AppSceneBase
 		{
 			PartyData package_data = AppUtil.GetFavoritePartyData(Param.FocusProfile.party_data_group.Convert());
 			// Only the first unit of the favourite party is shown.
-			MenuManager.OpenCharaInfoDialog( VelveRix.TextData.GetText (50100), package_data.UnitList[0] );
+			MenuManager.OpenCharaInfoDialog( VelveRix.TextData.GetText (50100), package_data.UnitList[0], Param.FocusProfile.user_id == RuntimeData.UserID );
 			break;
 		}
 		case MenuType.PurchaseHistoryDetail:

@@ -124,7 +124,7 @@ public class PartyEquipController : AppMenuBase
 	public void SelectCategory( int _category )
 	{
 		PartyScene.Param.select_category = _category;
-		AppSceneBase.OpenMenu( (int)PartyScene.MenuType.EquipRemove , true );
+		AppSceneBase.OpenMenu( (int)PartyScene.MenuType.EquipSelect , true );
 	}
 
 	/// @brief 武器アイコン（の付近）を長押し
@@ -159,7 +159,7 @@ public class PartyEquipController : AppMenuBase
 		}
 		
 		PartyScene.Param.detail_equip = _equip;
-		AppSceneBase.OpenDialog( DialogType.EquipmentParameter );
+		AppSceneBase.OpenDialog( (int)PartyScene.MenuType.EquipInfo );
 	}
 
 	/// @brief 「外見切り替え」リスト項目が生成された際に呼ばれるコールバック
@@ -385,9 +385,9 @@ public class PartyEquipController : AppMenuBase
 			else
 			{
 				m_DressFixButton.Label = TextData.GetText( 80705 );
-				// Touch marks the unfixed state when no dress equipment exists; Positive is used
+				// Disable marks the unfixed state when no dress equipment exists; Positive is used
 				// when there is one.
-				m_DressFixButton.Category = m_UnitData.DressEquipMaster == null ? DialogButtonCategory.Touch : DialogButtonCategory.Positive;
+				m_DressFixButton.Category = m_UnitData.DressEquipMaster == null ? DialogButtonCategory.Disable : DialogButtonCategory.Positive;
 			}
 		}
 	}

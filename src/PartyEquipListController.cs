@@ -157,7 +157,7 @@ public class PartyEquipListController : AppMenuBase
 				foreach( CmnItemListDisplayListItem.Data disp_list_item in all_disp_list )
 				{
 					// 進化条件確認
-					if( disp_list_item.equip_data.CheckEvolveCondition( PartyScene.Param.item_list ) != EquipEvolveConditionType.Success ) // 成功条件ではない
+					if( disp_list_item.equip_data.CheckEvolveCondition( PartyScene.Param.item_list ) != EquipEvolveError.OK ) // 成功条件ではない
 					{
 						disp_list_item.mask = true;
 						disp_list_item.mask_message = TextData.GetText( 80406 );
@@ -278,10 +278,10 @@ public class PartyEquipListController : AppMenuBase
 		{
 		case PartyScene.MenuType.EquipReinforce: // 装備強化
 			// When return_to_material_select is set, the selection returns one menu back instead
-			// of opening the reinforce text menu.
+			// of opening the material select menu.
 			if( !PartyScene.Param.return_to_material_select )
 			{
-				AppSceneBase.OpenMenu( (int)PartyScene.MenuType.EquipReinforceSelectText , true );
+				AppSceneBase.OpenMenu( (int)PartyScene.MenuType.EquipReinforceMaterialSelect , true );
 			}
 			else
 			{
@@ -289,7 +289,7 @@ public class PartyEquipListController : AppMenuBase
 			}
 			break;
 		case PartyScene.MenuType.EquipEvolve: // 装備進化
-			AppSceneBase.OpenMenu( (int)PartyScene.MenuType.EquipEvolveSelectText , true );
+			AppSceneBase.OpenMenu( (int)PartyScene.MenuType.EquipEvolveInfo , true );
 			break;
 		}
 	}
@@ -301,7 +301,7 @@ public class PartyEquipListController : AppMenuBase
 		PartyScene.Param.detail_equip = _item.GetData().equip_data;
 		
 		// 装備詳細ダイアログオープン
-		AppSceneBase.OpenDialog( DialogType.EquipmentParameter );
+		AppSceneBase.OpenDialog( (int)PartyScene.MenuType.EquipInfo );
 	}
 
 	/// @brief ボタンタブのリスト項目が生成された際に呼ばれるコールバック

@@ -28,9 +28,9 @@ public class PartyEquipReinforceEvolveTopController : AppMenuBase
 		TutorialManager.Initialize(RuntimeData.UserID);
 		// The equipment level-up sub-tutorial opens only after the main tutorial is finished and
 		// only until it is cleared.
-		if ( TutorialManager.IsFinished () && !TutorialManager.IsClearSubTutorial (TutorialSubId.EQUIP_LEVELUP))
+		if ( TutorialManager.IsFinished () && !TutorialManager.IsClearSubTutorial (SubTutorialType.EQUIP_POWER_UP_TOP))
 		{
-			AppSceneBase.CommonMenuManager.OpenSubTutorialDialog(TutorialSubId.EQUIP_LEVELUP);
+			AppSceneBase.CommonMenuManager.OpenSubTutorialDialog(SubTutorialType.EQUIP_POWER_UP_TOP);
 		}
 	}
 
@@ -38,14 +38,14 @@ public class PartyEquipReinforceEvolveTopController : AppMenuBase
 	public void OnClickEquipReinforce()
 	{
 		// メニュー遷移
-		AppSceneBase.OpenMenu( (int)PartyScene.MenuType.EquipReinforceTarget , true );
+		AppSceneBase.OpenMenu( (int)PartyScene.MenuType.EquipReinforce , true );
 	}
 
 	/// @brief 進化ボタンを押した際に呼ばれるコールバック
 	public void OnClickEquipEvolve()
 	{
 		// メニュー遷移
-		AppSceneBase.OpenMenu( (int)PartyScene.MenuType.EquipEvolveTarget , true );
+		AppSceneBase.OpenMenu( (int)PartyScene.MenuType.EquipEvolve , true );
 	}
 
 	/// @brief ボタングループリスト項目が生成された際に呼ばれるコールバック

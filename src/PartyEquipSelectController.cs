@@ -202,7 +202,7 @@ public class PartyEquipSelectController : AppMenuBase
         if (_item.GetData().equip_data == null) { return; }
 
         PartyScene.Param.detail_equip = _item.GetData().equip_data;
-        AppSceneBase.OpenDialog(DialogId.PartyEquipLongPress);
+        AppSceneBase.OpenDialog((int)PartyScene.MenuType.EquipInfo);
 
     }
 
@@ -254,7 +254,7 @@ public class PartyEquipSelectController : AppMenuBase
         {
             var s = VelveRix.SceneManager.CurrentScene as PartyScene;
             s.MemberEquipConfirmFunc = MemberEquipConfirmFunc;
-            AppSceneBase.OpenDialog(DialogId.PartyMemberEquipConfirm);
+            AppSceneBase.OpenDialog((int)PartyScene.MenuType.EquipMemberEquipConfirm);
         }
         else
         {
@@ -263,7 +263,7 @@ public class PartyEquipSelectController : AppMenuBase
     }
     private void MemberEquipConfirmFunc( DialogResult _result)
     {
-        if (_result == DialogResult.Yes)
+        if (_result == DialogResult.OK)
         {
             StartCoroutine(RequestEquipChange());
         }

@@ -169,7 +169,7 @@ public class PartyEvolveConfirmDialog : AppDialogBase
                 Close();
 
                 //進化画面を開く
-                AppSceneBase.OpenMenu((int)DefaultMenuId.PartyEquipEvolve, true, false, false);
+                AppSceneBase.OpenMenu((int)PartyScene.MenuType.EquipEvolveMovie, true, false, false);
 
             }
         );

@@ -343,7 +343,7 @@ public class PartyEvolveInfoController : AppMenuBase
 	public void OnClickDecideButton()
 	{
 		// 進化確認ダイアログ
-		AppSceneBase.OpenDialog( AppDialogList.DialogID.PARTY_EQUIP_EVOLVE_CONFIRM );
+		AppSceneBase.OpenDialog( (int)PartyScene.MenuType.EquipEvolveConfirm );
 	}
 	#endregion
 

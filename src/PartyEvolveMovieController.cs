@@ -78,7 +78,7 @@ public class PartyEvolveMovieController : AppMenuBase
 		}
 
 		m_IsFinish = true;
-		AppSceneBase.OpenMenu( AppMenuList.MenuID.PARTY_EVOLVE_INFO, true, false, false );
+		AppSceneBase.OpenMenu( (int)PartyScene.MenuType.EquipEvolveMovieResult, true, false, false );
 	}
 
 	#region 各イベントコンポーネント用

@@ -375,7 +375,7 @@ public class PartyFormationController : AppMenuBase
 		}
 
 		PartyScene.Param.focus_unit_slot_no = _unit.InventoryData.slot_no;
-		AppSceneBase.OpenDialog( AppDialogList.DialogID.PARTY_AROW );
+		AppSceneBase.OpenDialog( (int)PartyScene.MenuType.CharaInfo );
 	}
 	
 	/// <summary>
@@ -457,7 +457,7 @@ public class PartyFormationController : AppMenuBase
 		(
 			( DialogResult result ) =>
 			{
-				if( result == DialogResult.Yes )
+				if( result == DialogResult.OK )
 				{
 					_is_update = true;
 				}
@@ -554,7 +554,7 @@ public class PartyFormationController : AppMenuBase
 		// 選択したユニットの保持
 		PartyScene.Param.focus_unit_slot_no = _icon.Unit.InventoryData.slot_no;
 		// 装備ブーストメニューに遷移
-		AppSceneBase.OpenMenu( AppMenuList.MenuID.PARTY_EQUIP_BOOST, true, true, false );
+		AppSceneBase.OpenMenu( (int)PartyScene.MenuType.Equip, true, true, false );
 	}
 	
 	/// <summary>
@@ -574,7 +574,7 @@ public class PartyFormationController : AppMenuBase
 			}
 			else
 			{
-				AppSceneBase.OpenMenu( AppMenuList.MenuID.PARTY_EQUIP_UNIT_SELECT, true, true, true );
+				AppSceneBase.OpenMenu( (int)PartyScene.MenuType.EquipUnitSelect, true, true, true );
 			}
 			break;
 			
@@ -588,7 +588,7 @@ public class PartyFormationController : AppMenuBase
 			}
 			else
 			{
-				AppSceneBase.OpenMenu( AppMenuList.MenuID.PARTY_FORMATION, true, true, true );
+				AppSceneBase.OpenMenu( (int)PartyScene.MenuType.Formation, true, true, true );
 			}
 			break;
 

@@ -534,7 +534,7 @@ public class PartyFormationTopController : AppMenuBase
 		if (_unit == null) return;
 
 		PartyScene.Param.focus_unit_slot_no = _unit.InventoryData.slot_no;
-		AppSceneBase.OpenDialog(PartyDialogIndex.DetailUnit);
+		AppSceneBase.OpenDialog((int)PartyScene.MenuType.CharaInfo);
 	}
 
 	/// <summary>
@@ -543,7 +543,7 @@ public class PartyFormationTopController : AppMenuBase
 	/// <param name="_icon"></param>
 	public void PartyUnitSelectFunc(CmnDetailUnitIcon _icon)
 	{
-		AppSceneBase.OpenMenu(PartyMenuIndex.Formation, true, true, false);
+		AppSceneBase.OpenMenu((int)PartyScene.MenuType.Formation, true, true, false);
 		PartyScene.Param.enter_fomation_type = PartyScene.FormationEnterType.Formation;
 	}
 
@@ -564,7 +564,7 @@ public class PartyFormationTopController : AppMenuBase
 				m_PartyNameLabel.SafeText(m_SelectParty.Formation.PartyName);	// パーティ名
 			}
 
-			AppSceneBase.OpenDialog(PartyDialogIndex.FormationEnd);
+			AppSceneBase.OpenDialog((int)PartyScene.MenuType.PartyNameUpdateSuccess);
 		}
 		else
 		{
@@ -583,7 +583,7 @@ public class PartyFormationTopController : AppMenuBase
 		// Keeps the current name so a cancelled rename can restore it.
 		m_PrePartyName = m_SelectParty.Formation.PartyName;
 
-		AppSceneBase.OpenDialog(PartyDialogIndex.ChangeName);
+		AppSceneBase.OpenDialog((int)PartyScene.MenuType.PartyName);
 	}
 
 	/// <summary>

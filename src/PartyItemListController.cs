@@ -373,7 +373,7 @@ public class PartyItemListController : AppMenuBase
 		// The callback is set on the scene before the dialog opens, so the dialog can report the
 		// new maximum back.
 		partyScene.PossessExtendSuccessFunc = PossessExtendSuccessCallback;
-		AppSceneBase.OpenDialog(SEED_DIALOG_ITEM_PROPERTY.ID.POSSESSION_EXTEND);
+		AppSceneBase.OpenDialog((int)PartyScene.MenuType.PossessExtend);
 	}
 
 	public void OnClickSaleButton()
@@ -383,7 +383,7 @@ public class PartyItemListController : AppMenuBase
 		// A snapshot of the marked entries is passed to the dialog. Marks made after it opens do
 		// not change the sale list.
 		PartyScene.Param.sale_list_item = m_BadgeItemList.ToArray();
-		AppSceneBase.OpenDialog(SEED_DIALOG_ITEM_PROPERTY.ID.SELL_ITEM_CONFIRM);
+		AppSceneBase.OpenDialog((int)PartyScene.MenuType.SaleConfirm);
 	}
 
 	public void OnClickSaleReleaseButton()
@@ -434,7 +434,7 @@ public class PartyItemListController : AppMenuBase
 	public void EquipLongPressFunc(CmnItemListDisplayListItem _item)
 	{
 		PartyScene.Param.detail_equip = _item.GetData().equip_data;
-		AppSceneBase.OpenDialog(SEED_DIALOG_ITEM_PROPERTY.ID.EQUIP_DETAIL);
+		AppSceneBase.OpenDialog((int)PartyScene.MenuType.EquipInfo);
 	}
 
 	public void SaleDialogCallback()

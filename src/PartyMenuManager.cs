@@ -1,7 +1,6 @@
 using UnityEngine;
 using VelveRix;
 using VelveRix.Sound;
-using Miscellaneous;
 
 
 /// <summary>
@@ -36,7 +35,7 @@ public class PartyMenuManager : CommonMenuManager
 	{
 		CreateCommonDialog((CommonDialog dialog_menu) =>
 		{
-			dialog_menu.SetData(TextData.GetText(81401), TextData.GetText(81400), null, DialogButtonStyle.Close);
+			dialog_menu.SetData(TextData.GetText(81401), TextData.GetText(81400), null, DialogButtonStyle.Close, null);
 			this.Open(dialog_menu, false);
 		});
 	}
@@ -59,7 +58,7 @@ public class PartyMenuManager : CommonMenuManager
 	{
 		CreateCommonDialog((CommonDialog dialog_menu) =>
 		{
-			dialog_menu.SetData(TextData.GetText(80303), TextData.GetText(80302), null, DialogButtonStyle.OK);
+			dialog_menu.SetData(TextData.GetText(80303), TextData.GetText(80302), null, DialogButtonStyle.OK, null);
 			this.Open(dialog_menu, false);
 		});
 	}

@@ -1,4 +1,5 @@
 using UnityEngine;
+using VelveRix;
 
 /// <summary>
 /// Previews the equipment as it would be after consuming the selected materials, and exposes the

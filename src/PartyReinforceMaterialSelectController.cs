@@ -1,4 +1,5 @@
 using UnityEngine;
+using VelveRix;
 using System;
 using System.Collections.Generic;
 
@@ -269,7 +270,7 @@ public class PartyReinforceMaterialSelectController : AppMenuBase
         // Saves the current picks so SetData can restore them on return from base selection.
         PartyScene.Param.return_to_material_select = true;
         PartyScene.Param.select_equip_list = GetSelectMaterialEquipList();
-        AppSceneBase.OpenMenu((int)SceneDefine.eAppMenu.PARTY_REINFORCE_BASE_SELECT, true, true, false);
+        AppSceneBase.OpenMenu((int)PartyScene.MenuType.EquipReinforce, true, true, false);
     }
 
     /// <summary>
@@ -307,7 +308,7 @@ public class PartyReinforceMaterialSelectController : AppMenuBase
     public void EquipLongPressFunc(CmnItemListDisplayListItem _item)
     {
         PartyScene.Param.detail_equip = _item.GetData().equip_data;
-        AppSceneBase.OpenDialog((int)SceneDefine.eAppDialog.PARTY_EQUIP_DETAIL_INFO);
+        AppSceneBase.OpenDialog((int)PartyScene.MenuType.EquipInfo);
     }
 
     /// <summary>
@@ -354,7 +355,7 @@ public class PartyReinforceMaterialSelectController : AppMenuBase
     public void OnClickDecideButton()
     {
         PartyScene.Param.select_equip_list = GetSelectMaterialEquipList();
-        AppSceneBase.OpenDialog((int)SceneDefine.eAppDialog.PARTY_REINFORCE_CONFIRM);
+        AppSceneBase.OpenDialog((int)PartyScene.MenuType.EquipReinforceConfirm);
     }
 
     /// <summary>

@@ -1,4 +1,5 @@
 using UnityEngine;
+using VelveRix;
 
 /// <summary>
 /// Plays the reinforce result: shows before and material icons and the exp gauge, then moves to the
@@ -107,7 +108,7 @@ public class PartyReinforceMovieController : AppMenuBase
             
         }
         m_IsFinish = true;
-        AppSceneBase.OpenMenu((int)SceneDefine.eAppMenu.PARTY_REINFORCE_FINISH, true, false, false);
+        AppSceneBase.OpenMenu((int)PartyScene.MenuType.EquipReinforceMovieResult, true, false, false);
     }
     
     /// <summary>

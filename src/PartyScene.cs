@@ -691,12 +691,12 @@ public class PartyScene : AppSceneBase
             case MenuType.PossessExtend:
                 // Opens the purchase flow with the current slot maximum. On success,
                 // PossessExtendSuccessFunc receives the new maximum.
-                MenuManager.OpenPaymentSelectDialogWithShopRequest(Shop.Request.ProfessionSlotAdd, null, null
+                MenuManager.OpenPaymentSelectDialogWithShopRequest(ShopCategory.EQUIP_SLOT_EXTEND, null, null
                         , Param.equip_slot_max, PossessExtendSuccessFunc);
                 break;
 
             case MenuType.UnitPossessExtend:
-                MenuManager.OpenPaymentSelectDialogWithShopRequest(Shop.Request.UnitSlotAdd, null, null
+                MenuManager.OpenPaymentSelectDialogWithShopRequest(ShopCategory.UNIT_SLOT_EXTEND, null, null
                         , Param.unit_slot_max, PossessExtendSuccessFunc);
                 break;
 
@@ -714,7 +714,7 @@ public class PartyScene : AppSceneBase
     /// <param name="_input_text"></param>
     public void InputDialogButtonFunc(DialogResult _result, string _input_text)
     {
-        if (_result == DialogResult.Yes)
+        if (_result == DialogResult.OK)
         {
             // The name is changed in local data before the server request. It is not rolled back
             // if the request fails.

@@ -111,7 +111,7 @@ public class QuestMenuManager :
 			              (result) => {
 
 				// Callback runs only on YES; any other result just closes.
-				if (result == DialogResult.YES &&
+				if (result == DialogResult.OK &&
 				    _callback != null) {
 					
 					_callback ();
@@ -158,7 +158,7 @@ public class QuestMenuManager :
 
 			dlg.SetData (53401.ToText (), 53400.ToText (), null, 53403.ToText (), 53402.ToText (), (btnResult) => {
 
-				if (btnResult == DialogResult.YES) {
+				if (btnResult == DialogResult.OK) {
 					TrackReviewButton("Step1", "Yes");
 					OpenReviewDialogStep2();
 				} else {
@@ -181,7 +181,7 @@ public class QuestMenuManager :
 			
 			dlg.SetData (53404.ToText (), 53400.ToText (), null, 53406.ToText (), 53405.ToText (), (btnResult) => {
 
-				if (btnResult == DialogResult.YES) {
+				if (btnResult == DialogResult.OK) {
 
 					TrackReviewButton("Step2", "Yes");
 
@@ -221,7 +221,7 @@ public class QuestMenuManager :
 			dlg.SetData (53407.ToText (), 53400.ToText (), null, 20000.ToText (), 20001.ToText (), (btnResult) => {
 
 
-				if (btnResult == DialogResult.YES) {
+				if (btnResult == DialogResult.OK) {
 					
 					TrackReviewButton("Step3", "Yes");
 				

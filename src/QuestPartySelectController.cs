@@ -352,7 +352,7 @@ public class QuestPartySelectController : AppMenuBase
 
 		QuestScene.Param.focus_unit = _unit;
 
-		AppSceneBase.OpenDialog(eDialogType.UnitDetail);
+		AppSceneBase.OpenDialog((int)QuestScene.MenuType.CharaInfo);
 	}
 
 	/// <summary>
@@ -363,7 +363,7 @@ public class QuestPartySelectController : AppMenuBase
 	{
 		QuestScene.Param.focus_unit = _friend.LeaderUnit;
 
-		AppSceneBase.OpenDialog(eDialogType.FriendUnitDetail);
+		AppSceneBase.OpenDialog((int)QuestScene.MenuType.HelperInfo);
 	}
 
     /// <summary>
@@ -376,7 +376,7 @@ public class QuestPartySelectController : AppMenuBase
 		// Assumes a party has been chosen; with no party selected this throws.
 		party_param.select_party_id = QuestScene.Param.select_party.Formation.party_id;
 		party_param.param_enhance_enabled = true;	// 強化ボタンを有効にする
-		AppSceneBase.ChangeScene("Party", true, eMenuPartyType.Formation, party_param);
+		AppSceneBase.ChangeScene("Party", true, (int)PartyScene.MenuType.Formation, party_param);
     }
 
 	/// <summary>
@@ -387,7 +387,7 @@ public class QuestPartySelectController : AppMenuBase
 		PartyScene.PartySceneParam party_param = new PartyScene.PartySceneParam();
 		party_param.select_party_id = QuestScene.Param.select_party.Formation.party_id;
 		party_param.param_enhance_enabled = true;
-		AppSceneBase.ChangeScene("Party", true, eMenuPartyType.ChangeEquip, party_param);
+		AppSceneBase.ChangeScene("Party", true, (int)PartyScene.MenuType.EquipUnitSelect, party_param);
 	}
 
 	/// <summary>
@@ -424,23 +424,23 @@ public class QuestPartySelectController : AppMenuBase
 			RuntimeData.CurrentStamina < QuestScene.Param.select_stage.Master.consume_stamina)
 		{
 			// 戦闘回復アイテム使用確認ダイアログ
-			AppSceneBase.OpenDialog(eDialogType.AlertHaveItem);
+			AppSceneBase.OpenDialog((int)QuestScene.MenuType.StaminaShortage);
 		}
 		else if (RuntimeData.CurrentStamina < QuestScene.Param.select_stage.Master.consume_stamina)
 		{
 			// ダイヤ回復警告ダイアログ
-			AppSceneBase.OpenDialog(eDialogType.AlertLack);
+			AppSceneBase.OpenDialog((int)QuestScene.MenuType.PointRecovery);
 		}
 		else if (QuestScene.Param.equip_quantity.max < QuestScene.Param.equip_quantity.num ||
 				 QuestScene.Param.unit_quantity.max < QuestScene.Param.unit_quantity.num)
 		{
 			// 袋溢れ警告ダイアログ
-			AppSceneBase.OpenDialog(eDialogType.AlertPackOver);
+			AppSceneBase.OpenDialog((int)QuestScene.MenuType.PossessExtend);
 		}
 		else
 		{
 			// 戦闘出撃確認ダイアログ
-			AppSceneBase.OpenDialog(eDialogType.ConfirmIsSortie);
+			AppSceneBase.OpenDialog((int)QuestScene.MenuType.SortieConfirm);
 		}
 	}
 

@@ -99,11 +99,11 @@ public class QuestQuestSelectController : AppMenuBase
 		TutorialManager.Initialize(RuntimeData.UserID);
 		if (TutorialManager.IsFinished())
 		{
-			if (!TutorialManager.IsClearSubTutorial(SubTutorialIDList.OFFICER_CHANGE))
+			if (!TutorialManager.IsClearSubTutorial(SubTutorialType.QUEST))
 			{
-				AppSceneBase.CommonMenuManager.OpenSubTutorialDialog(SubTutorialIDList.OFFICER_CHANGE);
+				AppSceneBase.CommonMenuManager.OpenSubTutorialDialog(SubTutorialType.QUEST);
 			}
-			else if (!TutorialManager.IsClearSubTutorial(SubTutorialIDList.PRESENT_FIRST))
+			else if (!TutorialManager.IsClearSubTutorial(SubTutorialType.GO_PARTY))
 			{
 				int s1_01_stage_id = MasterDataManager.GetConstantMaster<int>("subtutorial_party_stage_id");
 				// The dialog opens for every quest holding the cleared stage, so it may open more
@@ -118,7 +118,7 @@ public class QuestQuestSelectController : AppMenuBase
 
 					if (s1_01_data.IsClear)
 					{
-						AppSceneBase.CommonMenuManager.OpenSubTutorialDialog(SubTutorialIDList.PRESENT_FIRST);
+						AppSceneBase.CommonMenuManager.OpenSubTutorialDialog(SubTutorialType.GO_PARTY);
 					}
 				}
 			}
@@ -347,7 +347,7 @@ public class QuestQuestSelectController : AppMenuBase
 					QuestScene.Param.ranking_event = response;
 
 					// 現在のクエストを保持し、画面遷移
-					AppSceneBase.OpenMenu(AppMenuID.QuestRankEvent, true, true);
+					AppSceneBase.OpenMenu((int)QuestScene.MenuType.RankingEventTop, true, true);
 				}
 			);
 		}
@@ -357,7 +357,7 @@ public class QuestQuestSelectController : AppMenuBase
 			ParamData.EffectItemMasterList = null;
 
 			// 現在のクエストを保持し、画面遷移
-			AppSceneBase.OpenMenu(AppMenuID.QuestPartySelect, true, true);
+			AppSceneBase.OpenMenu((int)QuestScene.MenuType.StageInfo, true, true);
 		}
 	}
 

@@ -125,7 +125,7 @@ public class QuestRankingEventQuestSelectController : AppMenuBase
 			QuestScene.Param.select_quest_id = _quest.Master.quest_id;
 		// The chosen quest id goes into the shared scene parameters before the detail menu opens,
 		// so that menu can pick it up there.
-		AppSceneBase.OpenMenu(AppData.MenuType.rankingEventQuestSelectDetail, true, true);
+		AppSceneBase.OpenMenu((int)QuestScene.MenuType.RankingEventStageInfo, true, true);
 		}
 	
 	#endregion コールバック

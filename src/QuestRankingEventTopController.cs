@@ -393,7 +393,7 @@ public class QuestRankingEventTopController : AppMenuBase
 		// the list request has completed.
 		yield return StartCoroutine(scene.RequestQuestRankingEventQuestList());
 		// ランキングイベントクエスト選択画面に遷移
-		AppSceneBase.OpenMenu(AppData.MenuType.rankingEventQuestSelect, true, true);
+		AppSceneBase.OpenMenu((int)QuestScene.MenuType.RankingEventQuestSelect, true, true);
 	}
 	
 	/// <summary>
@@ -436,7 +436,7 @@ public class QuestRankingEventTopController : AppMenuBase
 		range.event_id = m_RankingEventData.event_data.event_id;
 		range.range_list = m_RankingEventData.range_list;
 		
-		AppSceneBase.CommonMenuManager.OpenRankingDialog(CmnRankingDialog.ViewType.eRankingEvent, m_RankingEventData.event_data.event_id, new RankingRange[]{ range } );
+		AppSceneBase.CommonMenuManager.OpenRankingDialog(CmnRankingDialog.ViewType.eRankingEvent, m_RankingEventData.event_data.event_id, new RankingRange[]{ range }, null );
 	}
 	
 	/// <summary>
@@ -593,7 +593,7 @@ public class QuestRankingEventTopController : AppMenuBase
 	/// </summary>
 	public void OnClickEffectItemButton()
 	{
-		AppSceneBase.OpenDialog(AppData.MenuType.rankingEffectItemList);
+		AppSceneBase.OpenDialog((int)QuestScene.MenuType.EventEffectItemDialog);
 	}
 	
 	/// <summary>

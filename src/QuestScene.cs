@@ -15,7 +15,7 @@ public class QuestScene : AppSceneBase
     /// </summary>
     public class QuestSceneParam : AppSceneBase.SceneControlParam
     {
-        public int quest_type = (int)QuestListType.Normal;                          // 選択中のクエストリストタイプ
+        public int quest_type = BattleCategory.NORMAL_QUEST;                          // 選択中のクエストリストタイプ
 
         public int current_event_type;                                              // 現在のイベントタイプ
         public QuantityData equip_quantity;                                         // 装備枠数
@@ -119,7 +119,7 @@ public class QuestScene : AppSceneBase
         // レスポンスデータ解析
         switch(Param.quest_type)
         {
-            case (int)QuestListType.Normal:
+            case BattleCategory.NORMAL_QUEST:
                 {
                     // The cast yields null if initResponseData is of another response type, and
                     // the next member access would then throw, so quest_type must match the
@@ -139,7 +139,7 @@ public class QuestScene : AppSceneBase
                     Param.user_bank_open_bonus= normal_data.user_bank_open_bonus;
                 }
             break;
-            case (int)QuestListType.Force:
+            case BattleCategory.FORCE_QUEST:
                 {
                     var force_data = Param.initResponseData as ResponseData_QuestForceQuestList;
                     m_ForceQuest = new List<QuestData>();
@@ -156,8 +156,8 @@ public class QuestScene : AppSceneBase
                     Param.user_bank_open_bonus= force_data.user_bank_open_bonus;
                 }
             break;
-            case (int)QuestListType.StoryEvent:
-            case (int)QuestListType.RankingEvent:
+            case BattleCategory.EVENT_QUEST:
+            case BattleCategory.RANKING_EVENT_QUEST:
                 {
                     var event_data = Param.initResponseData as ResponseData_QuestEventQuestList;
                     m_EventQuest = new List<QuestData>();
@@ -216,14 +216,14 @@ public class QuestScene : AppSceneBase
             if(AppLovin.IsIncentInterstitialReady())
             {
                 var param = new RequestData_ApplovinCheckInterstitial();
-                param.reward_type = (int)SvDefines.RewardType.Stamina;
+                param.reward_type = RewardedVideoType.STAMINA_RECOVER;
 
                 yield return AppHttpRequest.Send<ResponseData_ApplovinCheckInterstitial>(
                     APINames.APPLOVIN_CHECKINTERSTITIAL, param,
                     (ResponseData_ApplovinCheckInterstitial response) => {
                         if(response.is_show)
                         {
-                            MenuManager.OpenRewardedVideoConfirmDialog((int)SvDefines.RewardType.Stamina);
+                            MenuManager.OpenRewardedVideoConfirmDialog(RewardedVideoType.STAMINA_RECOVER);
                             openReward = true;
                         }
                     },
@@ -401,10 +401,10 @@ public class QuestScene : AppSceneBase
     {
         switch(_type)
         {
-            case (int)QuestListType.Normal:         return NormalQuest;
-            case (int)QuestListType.Force:          return ForceQuest;
-            case (int)QuestListType.StoryEvent:
-            case (int)QuestListType.RankingEvent:   return EventQuest;
+            case BattleCategory.NORMAL_QUEST:         return NormalQuest;
+            case BattleCategory.FORCE_QUEST:          return ForceQuest;
+            case BattleCategory.EVENT_QUEST:
+            case BattleCategory.RANKING_EVENT_QUEST:   return EventQuest;
         }
         return null;
     }

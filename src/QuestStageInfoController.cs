@@ -151,9 +151,9 @@ public class QuestStageInfoController : AppMenuBase
 		}
 
 		//現在のステージ情報表示
-		if (_quest.Master.event_type == Def.QUEST_EVENT_TYPE.ERECTION_FESTIVAL)
+		if (_quest.Master.event_type == EventQuestType.RANKING)
 		{
-			// ERECTION_FESTIVAL quests use the event panel; every other event type uses the normal
+			// RANKING quests use the event panel; every other event type uses the normal
 			// panel.
 			m_CurrentStageInfoDisp = m_StageInfoDispEvent;
 		}
@@ -188,8 +188,8 @@ public class QuestStageInfoController : AppMenuBase
 		if (m_ShortRankingInfo != null)
 		{
 			// The short ranking is hidden when no ranking data is passed, and always for
-			// ERECTION_FESTIVAL quests.
-			if (_ranking_info == null || _quest.Master.event_type == Def.QUEST_EVENT_TYPE.ERECTION_FESTIVAL)
+			// RANKING quests.
+			if (_ranking_info == null || _quest.Master.event_type == EventQuestType.RANKING)
 			{
 				//非表示
 				m_ShortRankingInfo.SafeActive(false);
@@ -308,7 +308,7 @@ public class QuestStageInfoController : AppMenuBase
 		QuestScene scene = SceneManager.CurrentScene as QuestScene;
 		// The helper menu opens only after the helper list request coroutine has completed.
 		yield return StartCoroutine(scene.RequestQuestHelperList());
-		AppSceneBase.OpenMenu(Def.MENU_KIND.HELPER_SELECT, true);	//戻る可
+		AppSceneBase.OpenMenu((int)QuestScene.MenuType.HelperSelect, true);	//戻る可
 	}
 
 	/// <summary>
@@ -324,7 +324,7 @@ public class QuestStageInfoController : AppMenuBase
 			return;
 		}
 
-		AppSceneBase.OpenDialog(Def.DIALOG_KIND.QUEST_TARGET_INFO);
+		AppSceneBase.OpenDialog((int)QuestScene.MenuType.StageMission);
 	}
 
 	/// <summary>
@@ -333,6 +333,6 @@ public class QuestStageInfoController : AppMenuBase
 	public void OnClickShortRanking()
 	{
 		// Leaves the quest scene for the menu scene and opens the ranking info menu there.
-		AppSceneBase.ChangeScene("Menu", true, Def.MENU_KIND.RANKING_INFO);
+		AppSceneBase.ChangeScene("Menu", true, (int)MenuScene.MenuType.ShortRanking);
 	}
 }

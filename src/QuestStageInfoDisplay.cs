@@ -313,7 +313,7 @@ public class QuestStageInfoDisplay : DWBehaviour
 		//クリア時の残り時間
 		if (m_MissionClearLeftTimeIcon != null)
 		{
-			var mission_clear_left_time = _stage.GetMissionContents(Def.QUEST_MISSION_TYPE.SPEED_CLEAR);
+			var mission_clear_left_time = _stage.GetMissionContents(MissionType.LEFT_TIME);
 			// A missing mission or missing clear data gives rank 0. The two icons below follow the
 			// same rule.
 			var clear_rank = (mission_clear_left_time == null || mission_clear_left_time.ClearData == null) ? 0 : mission_clear_left_time.ClearData.rank;
@@ -323,7 +323,7 @@ public class QuestStageInfoDisplay : DWBehaviour
 		//最大エナジー数
 		if (m_MissionMaxEnergyCountIcon != null)
 		{
-			var mission_stock = _stage.GetMissionContents(Def.QUEST_MISSION_TYPE.MAX_ENERGY);
+			var mission_stock = _stage.GetMissionContents(MissionType.MAX_ENERGY);
 			var clear_rank = (mission_stock == null || mission_stock.ClearData == null) ? 0 : mission_stock.ClearData.rank;
 			m_MissionMaxEnergyCountIcon.SetData(clear_rank);
 		}
@@ -331,7 +331,7 @@ public class QuestStageInfoDisplay : DWBehaviour
 		//被ダメージ回数
 		if (m_MissionDamageCountIcon != null)
 		{
-			var mission_receive_damage_count = _stage.GetMissionContents(Def.QUEST_MISSION_TYPE.RECEVIE_DAMAGE_COUNT);
+			var mission_receive_damage_count = _stage.GetMissionContents(MissionType.DAMAGE_COUNT);
 			var clear_rank = (mission_receive_damage_count == null || mission_receive_damage_count.ClearData == null) ? 0 : mission_receive_damage_count.ClearData.rank;
 			m_MissionDamageCountIcon.SetData(clear_rank);
 		}

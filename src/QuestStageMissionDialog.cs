@@ -55,6 +55,6 @@ public class QuestStageMissionDialog : AppDialogBase
         QuestScene.Param.focus_mission = _mission;
 
         // ダイアログを開く
-        AppSceneBase.OpenDialog((int)AppDialogList.QuestMissionDialog);
+        AppSceneBase.OpenDialog((int)QuestScene.MenuType.StageMissionDetail);
     }
 }

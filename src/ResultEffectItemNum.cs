@@ -28,7 +28,7 @@ public class ResultEffectItemNum : ResultEffectBase
 
         if (m_ItemIcon != null)
         {
-            m_ItemIcon.SetData(null);
+            m_ItemIcon.SetData((ItemData)null);
         }
 
         if(m_NumDisp != null)
@@ -53,8 +53,8 @@ public class ResultEffectItemNum : ResultEffectBase
                     foreach(var reward in rewardData)
                     {
                         var itemMaster = reward.ConvertToItemMaster();
-                        if(itemMaster.category == (int)ItemCategory.GoldItem ||
-                            itemMaster.category == (int)ItemCategory.CoinItem)
+                        if(itemMaster.category == (int)ItemCategory.GMONEY_CHARGE ||
+                            itemMaster.category == (int)ItemCategory.GMONEY_FREE)
                         {
                             m_Amount += reward.num;
                         }

@@ -74,7 +74,7 @@ public class ResultMenuManager : CommonMenuManager
 	{
 		CreateCommonDialog((CommonDialog menu) =>
 		{
-			menu.SetData(_message, _title, _notice, DialogButtonStyle.OK);
+			menu.SetData(_message, _title, _notice, DialogButtonStyle.OK, null);
 			Open(menu, false);
 		}, "2D");
 	}

@@ -216,7 +216,7 @@ public class ResultScene : AppSceneBase {
 				}
 				// The reward dialog is opened before the tutorial scene starts, and the coroutine
 				// is not awaited.
-				MenuManager.OpenItemListDialog(data_rec_list.ToArray(), TextData.GetText(70301), TextData.GetText(70300));
+				MenuManager.OpenItemListDialog(data_rec_list.ToArray(), TextData.GetText(70301), TextData.GetText(70300), null, DialogButtonStyle.OK, null);
 
 				if (Param.result_data.tutorial_enable)
 				{
@@ -258,7 +258,7 @@ public class ResultScene : AppSceneBase {
 						}
 					}
 				}
-				MenuManager.OpenItemListDialog(mission_reward_list.ToArray(), TextData.GetText(70311), TextData.GetText(70310));
+				MenuManager.OpenItemListDialog(mission_reward_list.ToArray(), TextData.GetText(70311), TextData.GetText(70310), null, DialogButtonStyle.OK, null);
 				break;
 				
 			case MenuType.RankEventPtReward:
@@ -274,7 +274,7 @@ public class ResultScene : AppSceneBase {
 						}
 					}
 				}
-				MenuManager.OpenItemListDialog(rank_event_pt_reward_list.ToArray(), TextData.GetText(70321), TextData.GetText(70320));
+				MenuManager.OpenItemListDialog(rank_event_pt_reward_list.ToArray(), TextData.GetText(70321), TextData.GetText(70320), null, DialogButtonStyle.OK, null);
 				break;
 
 			case MenuType.FriendRequest:

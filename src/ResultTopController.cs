@@ -258,7 +258,7 @@ public class ResultTopController : AppMenuBase
             // wait_dialog is cleared before each open. The OnOpenedMenu callback sets it again,
             // and the sequence waits until that next menu has opened.
             wait_dialog = false;
-            AppSceneBase.OpenDialog(ResultScene.DialogKey.FIRST_CLEAR_REWARD);
+            AppSceneBase.OpenDialog((int)ResultScene.MenuType.FirstClearReward);
             isOpenDialog = true;
 
             // The wait is only for the dialog to open, not to close. Later dialogs are opened on
@@ -275,7 +275,7 @@ public class ResultTopController : AppMenuBase
                 var item = reward.ConvertToItemMaster();
                 // registered_help keeps a unit that appears in both the first-clear and the
                 // mission rewards from showing its info dialog twice.
-                if (item.category == ItemCategory.unit && !registered_help.Contains(item.item_id))
+                if (item.category == ItemCategory.UNIT && !registered_help.Contains(item.item_id))
                 {
                     var checkUnit = ResultScene.Param.result_data.first_get_item_ids;
                     // A unit info dialog is shown only for units listed in first_get_item_ids,
@@ -287,7 +287,7 @@ public class ResultTopController : AppMenuBase
                         // ユニット情報を表示する
                         var unit_data = reward.ConvertToUnitData();
                         wait_dialog = false;
-                        AppSceneBase.CommonMenuManager.OpenCharaInfoDialog(TextData.GetText(50104), unit_data);
+                        AppSceneBase.CommonMenuManager.OpenCharaInfoDialog(TextData.GetText(50104), unit_data, false);
                         isOpenDialog = true;
 
                         
@@ -305,7 +305,7 @@ public class ResultTopController : AppMenuBase
             ResultScene.Param.result_data.mission_data.Length > 0 )
         {
             wait_dialog = false;
-            AppSceneBase.OpenDialog(ResultScene.DialogKey.MISSION_TEXT_POPUP);
+            AppSceneBase.OpenDialog((int)ResultScene.MenuType.StageMission);
             isOpenDialog = true;
 
             
@@ -317,7 +317,7 @@ public class ResultTopController : AppMenuBase
             ResultScene.Param.result_data.mission_reward.Length > 0)
         {
             wait_dialog = false;
-            AppSceneBase.OpenDialog(ResultScene.DialogKey.MISSION_REWARD);
+            AppSceneBase.OpenDialog((int)ResultScene.MenuType.StageMissionReward);
             isOpenDialog = true;
 
             
@@ -334,7 +334,7 @@ public class ResultTopController : AppMenuBase
                 var item = reward.ConvertToItemMaster();
                 // This applies the same newly-obtained unit rule as the first-clear rewards and
                 // shares registered_help with them.
-                if (item.category == ItemCategory.unit && !registered_help.Contains(item.item_id))
+                if (item.category == ItemCategory.UNIT && !registered_help.Contains(item.item_id))
                 {
                     var checkUnit = ResultScene.Param.result_data.first_get_item_ids;
                     if (checkUnit != null && Array.Exists(checkUnit, x => x == item.item_id))
@@ -344,7 +344,7 @@ public class ResultTopController : AppMenuBase
                         // ユニット情報を表示する
                         var unit_data = reward.ConvertToUnitData();
                         wait_dialog = false;
-                        AppSceneBase.CommonMenuManager.OpenCharaInfoDialog(TextData.GetText(50104), unit_data);
+                        AppSceneBase.CommonMenuManager.OpenCharaInfoDialog(TextData.GetText(50104), unit_data, false);
                         isOpenDialog = true;
 
                         
@@ -362,7 +362,7 @@ public class ResultTopController : AppMenuBase
             ResultScene.Param.result_data.after_user_data.stamina_max > ResultScene.Param.result_data.before_user_data.stamina_max)
         {
             wait_dialog = false;
-            AppSceneBase.OpenDialog(ResultScene.DialogKey.STAMINA);
+            AppSceneBase.OpenDialog((int)ResultScene.MenuType.StaminaShard);
             isOpenDialog = true;
 
             
@@ -374,7 +374,7 @@ public class ResultTopController : AppMenuBase
             ResultScene.Param.result_data.rank_event_pt_reward.Length > 0 )
         {
             wait_dialog = false;
-            AppSceneBase.OpenDialog(ResultScene.DialogKey.RANK_EVENT_REWARD);
+            AppSceneBase.OpenDialog((int)ResultScene.MenuType.RankEventPtReward);
             isOpenDialog = true;
 
             
@@ -385,7 +385,7 @@ public class ResultTopController : AppMenuBase
         if (ResultScene.Param.result_data.sale_price > 0)
         {
             wait_dialog = false;
-            AppSceneBase.OpenDialog(ResultScene.DialogKey.SALE_REWARD);
+            AppSceneBase.OpenDialog((int)ResultScene.MenuType.AutoSale);
             isOpenDialog = true;
 
             
@@ -398,7 +398,7 @@ public class ResultTopController : AppMenuBase
             ResultScene.Param.result_data.helper_data.user_id != 2000000001)
         {
             wait_dialog = false;
-            AppSceneBase.OpenDialog(ResultScene.DialogKey.FOLLOW);
+            AppSceneBase.OpenDialog((int)ResultScene.MenuType.FriendRequest);
             isOpenDialog = true;
 
             
@@ -410,7 +410,7 @@ public class ResultTopController : AppMenuBase
             ResultScene.Param.result_data.notice.Length > 0)
         {
             wait_dialog = false;
-            AppSceneBase.OpenDialog( ResultScene.DialogKey.NOTICE_REVIEW );
+            AppSceneBase.OpenDialog( (int)ResultScene.MenuType.Notice );
             isOpenDialog = true;
             
             yield return new WaitWhile( () => !wait_dialog );
@@ -467,7 +467,7 @@ public class ResultTopController : AppMenuBase
             param.quest_type = quest_type;
             AppSceneBase.ChangeScene("Quest", false, 0, param);
         }
-        else if( first_quest_clear == true && quest_type != QuestCategory.limited )
+        else if( first_quest_clear == true && quest_type != BattleCategory.EVENT_QUEST )
         {
             // 段階ストーリーがある場合の戻り先
             AppSceneBase.BackMenu(4, true);

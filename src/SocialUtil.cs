@@ -88,7 +88,7 @@ public class SocialUtil
 	{
 		// The callback runs only for a Yes result; any other result just closes the dialog.
 		AppSceneBase.CommonMenuManager.OpenAlertDialog( title, message, dlg_button_style, ( DialogResult result ) => {
-			if ( result == DialogResult.Yes ) {
+			if ( result == DialogResult.OK ) {
 				if ( yes_callback != null ) {
 					yes_callback();
 				}

@@ -76,7 +76,7 @@ public static class StartupInitController
             if( isCached == false )
             {
                 yield return DWResources.DownloadAndCacheAssetList(
-                    new AssetData[] { TitleCallAssetData }
+                    new AssetData[] { TitleCallAssetData }, null
                     );
             }
         }

@@ -68,9 +68,9 @@ public class StartupScene : AppSceneBase
 			if (0 < RuntimeData.UserID)
 			{
 				TutorialManager.Initialize(RuntimeData.UserID);
-				// Once progress reaches the wait-pack step, all assets are checked; before that
+				// Once progress reaches the battle step, all assets are checked; before that
 				// only tutorial assets are, so the first download stays small.
-				if(TutorialManager.IsFinished() || (int)TutorialProgress.TutorialWaitPackTutorial <= TutorialManager.GetProgress())
+				if(TutorialManager.IsFinished() || MainTutorialProgress.BATTLE <= TutorialManager.GetProgress())
 				{
 					// チュートリアル終了してたら全てのアセット確認
 					assetList = MasterDataManager.GetAssetBundleMasterList();
@@ -123,7 +123,7 @@ public class StartupScene : AppSceneBase
 
 		var param					= new TitleScene.TitleSceneParam();
 		param.validCacheExist		= m_ValidCacheExist;
-		AppSceneBase.ChangeScene("Title", delay : 0, ctrlParam : param, syncDataLoad: false);
+		AppSceneBase.ChangeScene("Title", param : param);
 	}
 
 	private IEnumerator OnFadeOut(SceneEventArgs args)

@@ -84,11 +84,11 @@ public class TitleMenuManager : CommonMenuManager
 							inputDlg.SetDataInput(
 								(code) =>
 								{
-									// A null code from the input dialog opens the Sale dialog
+									// A null code from the input dialog opens the Transfer dialog again
 									// instead of calling inputCallback.
 									if (null == code)
 									{
-										AppSceneBase.OpenDialog(AppSceneBase.DialogType.Sale);
+										AppSceneBase.OpenDialog((int)TitleScene.MenuType.Transfer);
 									}
 									else
 									{
@@ -334,7 +334,7 @@ public class TitleMenuManager : CommonMenuManager
 		CreateCommonDialog(
 			(menu) =>
 			{
-				menu.SetData(TextData.GetText(120310, 1), TextData.GetText(10000), null, DialogButtonStyle.OK);
+				menu.SetData(TextData.GetText(120310, 1), TextData.GetText(10000), null, DialogButtonStyle.OK, null);
 
 				Open(menu);
 			});

@@ -346,8 +346,8 @@ public class TitleScene : AppSceneBase
 		yield return TextData.Load( "Text/TipsTextData", "Tips" );
 		yield return TextData.Load( "Text/ErrorTextData", "Error" );
 
-		yield return DWResources.Load( "Settings/AdvSetting" );
-		yield return DWResources.Load( "Settings/SoundSetting" );
+		yield return DWResources.Load( "Settings/AdvSetting", null );
+		yield return DWResources.Load( "Settings/SoundSetting", null );
 
 		// Setting系統はここでアンロード
 		DWResources.UnloadAssetBundle( "textsetting.unity3d" );

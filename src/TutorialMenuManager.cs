@@ -23,7 +23,7 @@ public class TutorialMenuManager : CommonMenuManager
 					delegate ( DialogResult result )
 					{
 						// Any result other than YES turns both push options off.
-						bool flug = ( result == DialogResult.YESNO_YES ) ? true : false;
+						bool flug = ( result == DialogResult.OK ) ? true : false;
 
 						// user情報の取得→通知設定変更→再度更新(セーブも)
 						var sd_user_data = SaveDataAccessor<SDUserData>.Data;

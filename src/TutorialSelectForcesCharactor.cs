@@ -66,9 +66,7 @@ public class TutorialSelectForcesCharactor : DWBehaviour
 
 		if( m_ForceEmblemSprite != null )
 		{
-			// The force ID is cast straight to the influence enum, so the IDs must match its
-			// values.
-			AppUtil.ChangeInfluenceFlagSprite( m_ForceEmblemSprite, (DefinitionFriend.InfluenceClassType)m_AffiliationForces );
+			AppUtil.ChangeInfluenceFlagSprite( m_ForceEmblemSprite, m_AffiliationForces );
 		}
 
 		// Selection is reset so that SetSelected(true) afterwards is not skipped by its no-change

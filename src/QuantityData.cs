@@ -1,0 +1,10 @@
+/// <summary>
+/// Count held and its limit.
+/// </summary>
+[System.Serializable]
+public class QuantityData
+{
+	public int num;
+
+	public int max;
+}

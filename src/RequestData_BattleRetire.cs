@@ -1,0 +1,7 @@
+/// <summary>
+/// Gives up the current battle.
+/// </summary>
+[System.Serializable]
+public class RequestData_BattleRetire : RequestData_Base
+{
+}
