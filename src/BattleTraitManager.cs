@@ -977,11 +977,11 @@ public class BattleTraitManager : DWBehaviour
 	{
 		if (m_EnergyNums == null) return false;
 
-		int sum = m_EnergyNums[(int)BattleType.EGridAttribute.eFire];
-		sum += m_EnergyNums[(int)BattleType.EGridAttribute.eWater];
-		sum += m_EnergyNums[(int)BattleType.EGridAttribute.eGrass];
-		sum += m_EnergyNums[(int)BattleType.EGridAttribute.eLight];
-		sum += m_EnergyNums[(int)BattleType.EGridAttribute.eDarkness];
+		int sum = m_EnergyNums[AttributeType.FIRE];
+		sum += m_EnergyNums[AttributeType.WATER];
+		sum += m_EnergyNums[AttributeType.GRASS];
+		sum += m_EnergyNums[AttributeType.LIGHT];
+		sum += m_EnergyNums[AttributeType.DARKNESS];
 
 		if (sum >= param)
 		{
@@ -994,7 +994,7 @@ public class BattleTraitManager : DWBehaviour
 	{
 		if (m_EnergyNums == null) return false;
 
-		int sum = m_EnergyNums[(int)BattleType.EGridAttribute.eFire];
+		int sum = m_EnergyNums[AttributeType.FIRE];
 		if (sum >= param)
 		{
 			if (list != null) list.AddRange(targetList);
@@ -1006,7 +1006,7 @@ public class BattleTraitManager : DWBehaviour
 	{
 		if (m_EnergyNums == null) return false;
 
-		int sum = m_EnergyNums[(int)BattleType.EGridAttribute.eWater];
+		int sum = m_EnergyNums[AttributeType.WATER];
 		if (sum >= param)
 		{
 			if (list != null) list.AddRange(targetList);
@@ -1018,7 +1018,7 @@ public class BattleTraitManager : DWBehaviour
 	{
 		if (m_EnergyNums == null) return false;
 
-		int sum = m_EnergyNums[(int)BattleType.EGridAttribute.eGrass];
+		int sum = m_EnergyNums[AttributeType.GRASS];
 		if (sum >= param)
 		{
 			if (list != null) list.AddRange(targetList);
@@ -1030,7 +1030,7 @@ public class BattleTraitManager : DWBehaviour
 	{
 		if (m_EnergyNums == null) return false;
 
-		int sum = m_EnergyNums[(int)BattleType.EGridAttribute.eLight];
+		int sum = m_EnergyNums[AttributeType.LIGHT];
 		if (sum >= param)
 		{
 			if (list != null) list.AddRange(targetList);
@@ -1042,7 +1042,7 @@ public class BattleTraitManager : DWBehaviour
 	{
 		if (m_EnergyNums == null) return false;
 
-		int sum = m_EnergyNums[(int)BattleType.EGridAttribute.eDarkness];
+		int sum = m_EnergyNums[AttributeType.DARKNESS];
 		if (sum >= param)
 		{
 			if (list != null) list.AddRange(targetList);

@@ -51,7 +51,7 @@ namespace GameServer
 			for (int frame = 1; frame * EngineLoop.FrameDeltaTime <= seconds && !Application.QuitRequested; frame++)
 			{
 				EngineLoop.Step();
-				if (sceneName != SceneManager.CurrentSceneName)
+				if (!string.IsNullOrEmpty(SceneManager.CurrentSceneName) && sceneName != SceneManager.CurrentSceneName)
 				{
 					sceneName = SceneManager.CurrentSceneName;
 					Output("scene " + sceneName);

@@ -23,6 +23,20 @@ namespace UnityEngine
 		public float length { get; set; }
 	}
 
+	/// <summary>Plays nothing: a clip "plays" until its length has passed in game time, or until stopped when looping.</summary>
+	public class AudioSource : Behaviour
+	{
+		float m_Start = -1f;
+		public AudioClip clip { get; set; }
+		public float volume { get; set; } = 1f;
+		public float pitch { get; set; } = 1f;
+		public bool loop { get; set; }
+		public int priority { get; set; } = 128;
+		public bool isPlaying => m_Start >= 0 && (loop || (Time.time - m_Start) * Mathf.Abs(pitch) < (clip?.length ?? 0f));
+		public void Play() { m_Start = Time.time; }
+		public void Stop() { m_Start = -1f; }
+	}
+
 	public class AnimationState
 	{
 		internal float m_Start = -1f;

@@ -34,8 +34,9 @@ namespace VelveRix.Sound
 				GameObject obj = new GameObject(type);
 				obj.transform.SetParent(transform, false);
 				player = obj.AddComponent<SoundPlayer>();
-				player.SetGroup(type);
+				// Registered first: reading the group may load SoundSetting, which asks for players.
 				m_Players[type] = player;
+				player.SetGroup(type);
 			}
 			return player;
 		}

@@ -1,0 +1,16 @@
+/// <summary>
+/// Shows the value as a pick from the BGM names of SoundSetting.
+/// </summary>
+[System.AttributeUsage(System.AttributeTargets.Field | System.AttributeTargets.Property)]
+public class DrawBGMNamesAttribute : System.Attribute, IAttributeReplaceDrawing
+{
+    public bool IsReplace(AttributeVariable variable)
+    {
+        return true;
+    }
+
+    public void DrawReplace(AttributeVariable variable)
+    {
+
+    }
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+using VelveRix;
+
+/// <summary>
+/// intの拡張.
+/// </summary>
+public static class IntExtension
+{
+	/// <summary>
+	/// The text of TextData with this id.
+	/// </summary>
+	public static string ToText(this int textId)
+	{
+		return TextData.GetText( textId );
+	}
+}
