@@ -13,4 +13,12 @@ public static class IntExtension
 	{
 		return TextData.GetText( textId );
 	}
+
+	/// <summary>
+	/// This unix time in local time, formatted.
+	/// </summary>
+	public static string UnixTimeFormat(this int unixTime, string format)
+	{
+		return TimeUtility.UnixTimeFormat( unixTime, format );
+	}
 }

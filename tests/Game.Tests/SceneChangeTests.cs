@@ -7,11 +7,16 @@ using Xunit;
 using SceneManager = VelveRix.SceneManager;
 
 /// <summary>The scenes of the test; the engine stand-in puts "&lt;name&gt;Scene" on the root of scene "&lt;name&gt;".</summary>
-public class SceneTestAScene : AppSceneBase { }
+public class SceneTestAScene : AppSceneBase
+{
+	protected override bool OpenMenuCore(int menuID) { return false; }
+}
 
 public class SceneTestBScene : AppSceneBase
 {
 	public static List<string> Log = new List<string>();
+
+	protected override bool OpenMenuCore(int menuID) { return false; }
 
 	protected override IEnumerator Initialize()
 	{
