@@ -1282,6 +1282,11 @@ public static class AppHttpRequest
 		return res;
 	}
 
+	private static ResponseData_BattleRetire GetBattleRetire (RequestData_BattleRetire req)
+	{
+		return new ResponseData_BattleRetire ();
+	}
+
 	private static ResponseData_BattleResult GetBattleResult (RequestData_BattleResult req)
 	{
 		ResponseData_BattleResult res = new ResponseData_BattleResult ();

@@ -150,7 +150,8 @@ public class BattlePlayerManager : BattleUnit
 	}
 
 	/// <summary>
-	/// The leader skill is checked for each attack, so its effects meet the attack's bullets.
+	/// The leader skill is checked for each attack, so its effects meet the attack's bullets. The
+	/// leader (member 0) activates it, so a repeat check of the same attack adds nothing.
 	/// </summary>
 	private void CallAttack( BattleBullet.StatusData status, BattleBullet.PresentData present )
 	{
@@ -158,7 +159,7 @@ public class BattlePlayerManager : BattleUnit
 		SkillData leaderSkill = unitList[0].LeaderSkillData;
 		if( m_TraitManager != null && leaderSkill != null && leaderSkill.LevelMaster != null )
 		{
-			m_TraitManager.Check( leaderSkill.LevelMaster.trait_id, BattleTraitManager.ESkillKind.eLeader, status.m_No, status.m_AttackId, status.m_AttrEnergyNums );
+			m_TraitManager.Check( leaderSkill.LevelMaster.trait_id, BattleTraitManager.ESkillKind.eLeader, 0, status.m_AttackId, status.m_AttrEnergyNums );
 		}
 	}
 
@@ -394,6 +395,11 @@ public class BattlePlayerManager : BattleUnit
 
 	public bool IsDebrisPass( BattleType.EGridAttribute attr )
 	{
+		// An energy is no obstacle: it is always passed.
+		if( attr < BattleType.EGridAttribute.eDebris1 )
+		{
+			return true;
+		}
 		BattleType.ParamTimeDataList list = DebrisPassData( attr );
 		return list != null && BattleParamTimeData.IsParam( list.m_Data );
 	}

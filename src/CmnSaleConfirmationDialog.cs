@@ -36,10 +36,10 @@ public class CmnSaleConfirmationDialog : CommonDialog {
 		int totalPrice = 0;
 		bool notUnequip = false;
 		bool isHighRarity = false;
-		// Only items and units add to the total; other view types cost nothing and raise no
+		// Only equipment and units add to the total; other view types cost nothing and raise no
 		// warning.
 		for(int i = 0, iMax = data_list.Length; i < iMax; i++){
-			if(data_list[i].view_type == CmnItemListDisplayListItem.ViewType.eItem){
+			if(data_list[i].view_type == CmnItemListDisplayListItem.ViewType.eEquip){
 				// 未装備装備のみ表示のため、未装備装備のみ有効
 				// 外しましたで警告文表示
 				notUnequip = true;

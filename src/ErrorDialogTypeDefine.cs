@@ -37,9 +37,6 @@ public static class ErrorDialogTypeDefine
 		case ErrorCodeDefine.CODE_NEW_RESOURCE:
 			resultCode = ResultCode.ResourceUpdate;
 			break;
-		case ErrorCodeDefine.CODE_FAILED_AUTH_USER:
-			resultCode = ResultCode.AutoLogin;
-			break;
 		case ErrorCodeDefine.CODE_MAINTENANCE_GACHA:
 		case ErrorCodeDefine.CODE_FAILED_USER_NAME_EMPTY:
 		case ErrorCodeDefine.CODE_FAILED_USER_NAME_CONTAIN_NGWORD:

@@ -174,7 +174,16 @@ public class GachaScene : AppSceneBase
 				break;
 			
 			case MenuType.DialogRewardListDialog :
-				// A missing rarity_table_id key throws KeyNotFoundException.
+				// The odds of a rarity table are asked for once and kept for the scene.
+				if ( !Param.rate_info_list.ContainsKey( Param.rarity_table_id ) ) {
+					RequestData_GachaGetRate rate_req = new RequestData_GachaGetRate();
+					rate_req.rarity_table_id = Param.rarity_table_id;
+					AppHttpRequest.Send<ResponseData_GachaGetRate>( APINames.GACHA_GETRATE, rate_req, ( response ) => {
+						Param.rate_info_list[ rate_req.rarity_table_id ] = response.rate_info_list;
+						MenuManager.OpenRewardListDialog( response.rate_info_list );
+					} );
+					break;
+				}
 				MenuManager.OpenRewardListDialog( Param.rate_info_list[ Param.rarity_table_id ] );
 				break;
 

@@ -367,7 +367,7 @@ public class MenuBankController : AppMenuBase
                     CmnItemListItem.Data data = new CmnItemListItem.Data(itemData, _prize.num, _prize.level);
                     datas.Add(data);
 
-                    AppUtil.UpdateCurrency(itemData.category, _prize.num);
+                    AppUtil.UpdateCurrency(itemData.category, _prize.num, true);
                 }
 
                 AppSceneBase.CommonMenuManager.OpenItemListDialog(datas.ToArray(),

@@ -116,9 +116,8 @@ public class PartyReinforceInfoDisplay : DWBehaviour
                         pct = MasterDataManager.GetConstantMaster<int>("equip_reinforce_accessory");
                         break;
                     }
-                    // The product is divided as integers before CeilToInt, so the result is
-                    // already truncated: 15 exp at 150% gives 2250 / 100 = 22, not 23.
-                    add_exp += Mathf.CeilToInt(material.LevelSetMaster.material_exp * pct / 100);
+                    // Rounded up: 15 exp at 150% gives 23.
+                    add_exp += Mathf.CeilToInt(material.LevelSetMaster.material_exp * pct / 100f);
                 }
                 else
                 {

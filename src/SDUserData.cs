@@ -61,11 +61,13 @@ public class SDUserData : SaveDataBase
         /// </summary>
         public void SetData(SDUserData.UserData user_data)
         {
-            // voiceVolume, enableVoiceVolume and rankingEventInfoCheckList are not copied here.
+            // rankingEventInfoCheckList is not copied here.
             bgmVolume           = user_data.bgmVolume;
             enableBgmVolume     = user_data.enableBgmVolume;
             seVolume            = user_data.seVolume;
             enableSeVolume      = user_data.enableSeVolume;
+            voiceVolume         = user_data.voiceVolume;
+            enableVoiceVolume   = user_data.enableVoiceVolume;
             useHPPush           = user_data.useHPPush;
             useRemotePush       = user_data.useRemotePush;
             useCutIn            = user_data.useCutIn;
@@ -109,14 +111,16 @@ public class SDUserData : SaveDataBase
         /// </summary>
         public SDUserData.UserData Clone() 
         {
-            // This copy leaves out the voice volume settings and the ranking event check list. The
-            // clone keeps their defaults instead.
+            // This copy leaves out the ranking event check list. The clone keeps its default
+            // instead.
             var clone = new SDUserData.UserData();
 
             clone.bgmVolume = this.bgmVolume;
             clone.enableBgmVolume = this.enableBgmVolume;
             clone.seVolume = this.seVolume;
             clone.enableSeVolume = this.enableSeVolume;
+            clone.voiceVolume = this.voiceVolume;
+            clone.enableVoiceVolume = this.enableVoiceVolume;
             clone.useHPPush = this.useHPPush;
             clone.useRemotePush = this.useRemotePush;
             clone.useCutIn = this.useCutIn;

@@ -123,7 +123,7 @@ public class StartupScene : AppSceneBase
 
 		var param					= new TitleScene.TitleSceneParam();
 		param.validCacheExist		= m_ValidCacheExist;
-		AppSceneBase.ChangeScene("Title", param : param);
+		AppSceneBase.ChangeScene("Title", false, param : param);
 	}
 
 	private IEnumerator OnFadeOut(SceneEventArgs args)

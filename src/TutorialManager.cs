@@ -28,7 +28,7 @@ public static class TutorialManager
 	public static void Initialize( int _user_id )
 	{
 		// 初期化されているので抜ける
-		if( sdTutorial != null )
+		if( sdTutorial != null && sdTutorial.tutorial.userID == _user_id )
 		{
 			return;
 		}

@@ -7,7 +7,7 @@ namespace VelveRix
 	/// <summary>
 	/// プレハブのリンク. Stands in a hierarchy for a prefab made under it: referenced directly or loaded by path. On
 	/// Awake it registers with the nearest IAwakeLinkPrefabListener above it, which then decides when to Create; with
-	/// no listener it creates at once. Each made prefab is passed to the method named by m_CallbackName on the
+	/// no listener, or inside a prefab another link made, it creates at once. Each made prefab is passed to the method named by m_CallbackName on the
 	/// nearest component above that has it, with (this, created).
 	/// </summary>
 	public class LinkPrefab : MonoBehaviour
@@ -72,8 +72,9 @@ namespace VelveRix
 
 		protected virtual void Awake()
 		{
+			// A link inside a prefab that another link made is the made prefab's own part: it creates at once.
 			IAwakeLinkPrefabListener listener = null;
-			for( Transform t = this.transform.parent; null != t && null == listener; t = t.parent )
+			for( Transform t = this.transform.parent; null != t && null == listener && null == t.GetComponent<LinkPrefab>(); t = t.parent )
 			{
 				foreach( MonoBehaviour mb in t.GetComponents<MonoBehaviour>() )
 				{

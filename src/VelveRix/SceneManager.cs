@@ -29,12 +29,12 @@ namespace VelveRix
 
 			private readonly List<Entry> m_Entries = new List<Entry>();
 
-			public void Add(Func<SceneEventArgs, IEnumerator> handler, int priority = DelegatePriority.Normal, bool once = false)
+			public void Add(Func<SceneEventArgs, IEnumerator> handler, int priority = DelegatePriority.Normal, bool once = true)
 			{
 				this.AddCore( handler, priority, once );
 			}
 
-			public void Add(Action<SceneEventArgs> handler, int priority = DelegatePriority.Normal, bool once = false)
+			public void Add(Action<SceneEventArgs> handler, int priority = DelegatePriority.Normal, bool once = true)
 			{
 				this.AddCore( handler, priority, once );
 			}

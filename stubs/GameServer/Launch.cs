@@ -10,6 +10,17 @@ namespace GameServer
 {
 	public class Launch : IDisposable
 	{
+		/// <summary>A prefab link of the first scene, set as the scene file sets it.</summary>
+		class SceneLink : LinkPrefab
+		{
+			public void Set(string path, string callback)
+			{
+				m_LinkType = LinkType.Load;
+				m_PrefabPath = path;
+				m_CallbackName = callback;
+			}
+		}
+
 		/// <summary>The game server stand-in (null in offline mode).</summary>
 		public Server Server { get; private set; }
 
@@ -29,19 +40,33 @@ namespace GameServer
 				Server.Log = line => Output("request " + line);
 				NetworkSetting.UseNetworkInfo.appUrl = Server.Url;
 			}
-			foreach (Type type in new[] { typeof(DWSystem), typeof(HttpRequestManager), typeof(ErrorDialog), typeof(ApplicationInitialize) })
-			{
-				var go = new GameObject(type.Name);
-				UnityEngine.Object.DontDestroyOnLoad(go);
-				go.AddComponent(type);
-			}
-			UnityEngine.SceneManagement.SceneManager.LoadScene(SceneSetting.Instance.groups[0].scenes[0].name);
+			Persistent(typeof(DWSystem), null, null);
+			Persistent(typeof(HttpRequestManager), null, null);
+			Persistent(typeof(ErrorDialog), "Prefabs/Common/CommonDialog", "OnCreateLinkCommonDialog");
+			Persistent(typeof(ApplicationInitialize), "Prefabs/Common/ConnectingController", "OnCreateLinkConnecting");
+			// A reboot into the first scene: a launch in a process that ran the game before starts afresh too.
+			SceneManager.Reboot(SceneSetting.Instance.groups[0].scenes[0].name, FadeNames.None, null);
 		}
 
-		/// <summary>True once Title is current, loaded and waits on no request.</summary>
+		static void Persistent(Type type, string linkPath, string linkCallback)
+		{
+			var go = new GameObject(type.Name);
+			go.SetActive(false);
+			UnityEngine.Object.DontDestroyOnLoad(go);
+			go.AddComponent(type);
+			if (null != linkPath)
+			{
+				var child = new GameObject("Link");
+				child.transform.SetParent(go.transform, false);
+				child.AddComponent<SceneLink>().Set(linkPath, linkCallback);
+			}
+			go.SetActive(true);
+		}
+
+		/// <summary>True once Title is current with its maintenance check answered (its menus are prefabs, not written).</summary>
 		public bool AtTitle
 		{
-			get { return SceneManager.CurrentSceneName == "Title" && !SceneManager.IsLoading && !AppHttpRequest.IsRequesting; }
+			get { return "Title" == SceneManager.CurrentSceneName && null != TitleScene.Param && null != TitleScene.Param.initResponseData; }
 		}
 
 		/// <summary>Runs frames for the given seconds (or until Title if asked, or a quit); returns whether Title was reached.</summary>

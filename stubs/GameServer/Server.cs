@@ -30,6 +30,9 @@ namespace GameServer
 		/// <summary>Gets one line for each request: the action and the response code (or the HTTP status).</summary>
 		public Action<string> Log;
 
+		/// <summary>While set, the server is in maintenance with this message: title/Maintenance says play is off, every other action answers CODE_MAINTENANCE.</summary>
+		public string Maintenance;
+
 		/// <summary>Listens on 127.0.0.1 at the port given, or a free one for 0.</summary>
 		public Server(int port = 0)
 		{
@@ -73,9 +76,9 @@ namespace GameServer
 				catch (Exception e)
 				{
 					Log?.Invoke(context.Request.Url.AbsolutePath + " failed: " + e.Message);
-					context.Response.StatusCode = 500;
+					try { context.Response.StatusCode = 500; } catch (Exception) { }
 				}
-				context.Response.Close();
+				try { context.Response.Close(); } catch (Exception) { }
 			}
 		}
 
@@ -97,6 +100,13 @@ namespace GameServer
 			}
 			Type reqType = typeof(AppHttpRequest).Assembly.GetType("RequestData_" + suffix) ?? typeof(RequestData_Base);
 			var req = (RequestData_Base)new ObjectPacker().Unpack(reqType, plain);
+			// A known user's request with a token other than the account's is unauthorized (login/ proves itself otherwise).
+			if (!action.StartsWith("login/") && accounts.TryGetValue(req.user_id, out Account known) && known.Token != req.auth_token)
+			{
+				context.Response.StatusCode = 401;
+				Log?.Invoke(action + " HTTP 401");
+				return;
+			}
 			var res = action == "download/MasterData/" ? new ObjectPacker().Unpack<ResponseData_DownloadMasterData>(masterData) : (ResponseData_Base)Activator.CreateInstance(resType);
 			res.response_code = ErrorCodeDefine.CODE_SUCCESS;
 			res.server_time = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
@@ -110,6 +120,18 @@ namespace GameServer
 		void Answer(string action, RequestData_Base req, ResponseData_Base res)
 		{
 			Account account;
+			if (Maintenance != null)
+			{
+				if (res is ResponseData_TitleMaintenance notice)
+				{
+					notice.message = Maintenance;
+				}
+				if (action != "title/Maintenance/")
+				{
+					res.response_code = ErrorCodeDefine.CODE_MAINTENANCE;
+				}
+				return;
+			}
 			switch (action)
 			{
 			case "login/Startup/":

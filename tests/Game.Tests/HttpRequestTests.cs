@@ -26,6 +26,7 @@ public class HttpRequestTests : IDisposable
 		listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
 		listener.Start();
 		Task.Run(Serve);
+		NetworkSetting.Instance.offlineMode = false;
 		NetworkSetting.UseNetworkInfo.appUrl = "http://127.0.0.1:" + port + "/";
 		new GameObject("HttpRequestManager").AddComponent<HttpRequestManager>();
 	}

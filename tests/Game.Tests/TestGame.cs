@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using UnityEngine;
 using VelveRix;
 using Xunit;
@@ -12,6 +13,19 @@ public static class TestGame
 	public static void Start(string appUrl = null)
 	{
 		EngineLoop.Reset();
+		// The game's own process-wide state goes with the engine: no pooled or loaded message dialog, no input
+		// lock, no request in flight (a reset engine drops them uncounted).
+		foreach (string pool in new[] { "commonDialogStack", "commonDialogFrontStack", "commonDialogActiveList" })
+		{
+			object list = typeof(CommonMenuManager).GetField(pool, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+			list.GetType().GetMethod("Clear").Invoke(list, null);
+		}
+		typeof(CommonMenuManager).GetField("commonDialogPrefab", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+		while (DWInput.IsInputLock)
+		{
+			DWInput.Unlock();
+		}
+		typeof(AppHttpRequest).GetField("requestCount", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
 		NetworkSetting.Instance.offlineMode = null == appUrl;
 		if (null != appUrl)
 		{

@@ -1,0 +1,290 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using GameServer;
+using UnityEngine;
+using VelveRix;
+using Xunit;
+using Object = UnityEngine.Object;
+using SceneManager = VelveRix.SceneManager;
+
+/// <summary>
+/// What scene files and prefabs hold and the engine stand-in doesn't write, for the jobs that start at Title: the first scene's
+/// error dialog and global menu, each scene's UI panel and top menu link, and the dialog prefabs with their buttons (the
+/// stand-in loads a prefab with the component named like it).
+/// </summary>
+public static class TitleStage
+{
+	public static void Start(string appUrl)
+	{
+		TestGame.Start(appUrl);
+		GameObject error = Keep("ErrorDialog");
+		error.AddComponent<ErrorDialog>();
+		Link(error.transform, Resources.Load<GameObject>("Prefabs/Common/CommonDialog"), "OnCreateLinkCommonDialog");
+		var menu = new GameObject("GlobalMenu");
+		menu.transform.SetParent(Keep("GlobalObject").transform, false);
+		menu.AddComponent<GlobalMenu>();
+		// The common dialogs pooled by an engine gone are gone too, and so are the requests it ran.
+		typeof(AppHttpRequest).GetField("requestCount", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
+		DialogManager.Clear();
+		foreach (FieldInfo pool in typeof(CommonMenuManager).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
+		{
+			pool.FieldType.GetMethod("Clear")?.Invoke(pool.GetValue(null), null);
+		}
+	}
+
+	public static int FreePort()
+	{
+		var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		return port;
+	}
+
+	static GameObject Keep(string name)
+	{
+		var go = new GameObject(name);
+		Object.DontDestroyOnLoad(go);
+		return go;
+	}
+
+	/// <summary>A link under parent, woken once its prefab is set, as the inspector sets it.</summary>
+	static void Link(Transform parent, GameObject prefab, string callback)
+	{
+		var go = new GameObject("Link");
+		go.SetActive(false);
+		go.transform.SetParent(parent, false);
+		go.AddComponent<TitleStageLink>().Set(prefab, callback);
+		go.SetActive(true);
+	}
+
+	/// <summary>The next scene loaded gets its UI panel and its top menu: a link to the prefab menuName holding T.</summary>
+	public static void NextScene<T>(string menuName) where T : AppMenuBase
+	{
+		SceneManager.PostLoadCallback.Add(args =>
+		{
+			Transform scene = SceneManager.CurrentScene.transform;
+			var panel = new GameObject("UI Panel");
+			panel.transform.SetParent(scene, false);
+			Serialize(SceneManager.CurrentScene, "m_2DPanel", panel.AddComponent<UIPanel>());
+			var prefab = new GameObject(menuName);
+			prefab.SetActive(false);
+			prefab.transform.SetParent(scene, false);
+			prefab.AddComponent<T>();
+			Link(scene, prefab, null);
+		}, DelegatePriority.Normal, true);
+	}
+
+	/// <summary>Waits for the Title load now running and its first request; gives the top menu.</summary>
+	public static TitleTopController AwaitTitle()
+	{
+		Assert.True(EngineLoop.RunUntil(() => "Title" == SceneManager.LoadingSceneName, 300), "no title load");
+		NextScene<TitleTopController>("Title_Top_01");
+		Assert.True(EngineLoop.RunUntil(() => !SceneManager.IsLoading && !AppHttpRequest.IsRequesting, 3000), "title not loaded");
+		return Object.FindObjectOfType<TitleTopController>();
+	}
+
+	public static TitleTopController Title()
+	{
+		AppSceneBase.Reboot();
+		return AwaitTitle();
+	}
+
+	/// <summary>The dialog of type T once it is open (by name: other tests' classes of the same prefab may be the ones loaded).</summary>
+	public static T Dialog<T>(string typeName = null) where T : CommonDialog
+	{
+		T open = null;
+		Assert.True(EngineLoop.RunUntil(() => null != (open = Object.FindObjectsOfType<T>().FirstOrDefault(d => d.IsOpen && (null == typeName || d.GetType().Name == typeName))), 300), (typeName ?? typeof(T).Name) + " not open");
+		return open;
+	}
+
+	/// <summary>The open common dialog window (CommonMenuManager's).</summary>
+	public static CommonDialog Window()
+	{
+		return Dialog<CommonDialog>("Common_DialogWindow_01");
+	}
+
+	public static CommonDialog ErrorDialog()
+	{
+		Assert.True(EngineLoop.RunUntil(() => global::ErrorDialog.IsOpen, 3000), "no error dialog");
+		return Dialog<CommonDialog>("CommonDialog");
+	}
+
+	/// <summary>Presses the dialog's button ("Yes", "No" or "Center"), giving it its buttons first if its prefab hasn't.</summary>
+	public static void Press(CommonDialog dialog, string button)
+	{
+		const BindingFlags any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+		var data = typeof(CommonDialog).GetField("m_Button" + button, any).GetValue(dialog);
+		if (null == data.GetType().GetField("gameObject").GetValue(data))
+		{
+			Buttons(dialog, Array.ConvertAll(new[] { "Yes", "No", "Center" }, made => (Action<LinkPrefab, GameObject>)typeof(CommonDialog).GetMethod("OnCreateLinkButton" + made, any).CreateDelegate(typeof(Action<LinkPrefab, GameObject>), dialog)));
+		}
+		typeof(CommonDialog).GetMethod("OnButtonClick" + button).Invoke(dialog, null);
+	}
+
+	/// <summary>Gives a dialog its yes, no and centre buttons, as the links of its prefab do.</summary>
+	public static void Buttons(Component dialog, params Action<LinkPrefab, GameObject>[] made)
+	{
+		foreach (var link in made)
+		{
+			var go = new GameObject("Button");
+			go.transform.SetParent(dialog.transform, false);
+			go.AddComponent<UIButton>();
+			link(null, go);
+		}
+	}
+
+	/// <summary>Runs press and frames until the app asks to quit; then takes the request back for the tests after.</summary>
+	public static void Quits(Action press)
+	{
+		press();
+		Assert.True(EngineLoop.RunUntil(() => Application.QuitRequested, 300), "no quit");
+		typeof(Application).GetProperty("QuitRequested").SetValue(null, false);
+	}
+
+	/// <summary>Presses a button as NGUI does: the handler named on the button.</summary>
+	public static void Click(MonoBehaviour target, string handler)
+	{
+		Assert.True(new EventDelegate(target, handler).Execute());
+	}
+
+	public static void Serialize(object target, string field, object value)
+	{
+		for (Type t = target.GetType(); null != t; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+			if (null != f)
+			{
+				f.SetValue(target, value);
+				return;
+			}
+		}
+		throw new MissingFieldException(field);
+	}
+}
+
+public class TitleStageLink : LinkPrefab
+{
+	public void Set(GameObject prefab, string callback)
+	{
+		m_PrefabObj = prefab;
+		m_CallbackName = callback;
+	}
+}
+
+public class Common_Maintenance_Dialog_01 : CommonMaintenanceDialog
+{
+	public string Message { get { return m_LabelMessage.text; } }
+
+	protected override void Awake()
+	{
+		base.Awake();
+		m_LabelMessage = gameObject.AddComponent<UILabel>();
+		TitleStage.Buttons(this, OnCreateLinkButtonYes, OnCreateLinkButtonNo, OnCreateLinkButtonCenter);
+	}
+}
+
+public class Common_TakeoveCode_Dialog_01 : CommonTransferCodeDialog
+{
+	public UIInput Input { get { return GetComponent<UIInput>(); } }
+	public UIButton Yes { get { return m_ButtonYes.button; } }
+
+	protected override void Awake()
+	{
+		TitleStage.Serialize(this, "m_InputCode", gameObject.AddComponent<UIInput>());
+		base.Awake();
+		TitleStage.Buttons(this, OnCreateLinkButtonYes, OnCreateLinkButtonNo, OnCreateLinkButtonCenter);
+	}
+}
+
+public class TitleTests
+{
+	public static void LogIn()
+	{
+		RuntimeData.UserID = 0;
+		StartupLoginController.LoginSequence(HttpRequestManager.Instance, false);
+		Assert.True(EngineLoop.RunUntil(() => 0 < RuntimeData.UserID && !AppHttpRequest.IsRequesting, 3000));
+	}
+
+	static bool Downloaded()
+	{
+		var param = AppSceneBase.CtrlParam as DownloadScene.DownloadSceneParam;
+		return null != param && DownloadScene.Phase.Finish == param.currentPhase && !AppHttpRequest.IsRequesting;
+	}
+
+	[Fact]
+	public void StartButton_DownloadsWhenTheServerHasNewerData_ElseGoesOn()
+	{
+		using (var server = new Server())
+		{
+			TitleStage.Start(server.Url);
+			AccountManager.Load();
+			MasterDataManager.ClearCache();
+			TitleTopController top = TitleStage.Title();
+			LogIn();
+
+			TitleStage.Click(top, "OnButtonClick");
+			TitleStage.Press(TitleStage.Window(), "Center");
+			Assert.True(EngineLoop.RunUntil(Downloaded, 3000));
+			Assert.Equal("Download", SceneManager.CurrentSceneName);
+
+			// Up to date now: the start button goes on into the game.
+			top = TitleStage.Title();
+			TutorialManager.Initialize(RuntimeData.UserID);
+			string next = TutorialManager.GetNextProgressSceneName();
+			TitleStage.Click(top, "OnButtonClick");
+			Assert.True(EngineLoop.RunUntil(() => next == SceneManager.LoadingSceneName, 300));
+		}
+	}
+
+	[Fact]
+	public void Maintenance_ShowsItsMessage_AndOkAsksAgainUntilItIsOver()
+	{
+		using (var server = new Server())
+		{
+			TitleStage.Start(server.Url);
+			AccountManager.Load();
+			RuntimeData.UserID = 0;
+			server.Maintenance = "back at noon";
+			TitleStage.Title();
+			Common_Maintenance_Dialog_01 dialog = TitleStage.Dialog<Common_Maintenance_Dialog_01>();
+			Assert.Equal("back at noon", dialog.Message);
+
+			server.Maintenance = "back at one";
+			TitleStage.Press(dialog, "Yes");
+			Assert.True(EngineLoop.RunUntil(() => dialog.IsOpen && "back at one" == dialog.Message, 300));
+
+			// Over: the title wakes up and logs in again (a device with no account gets one).
+			server.Maintenance = null;
+			TitleStage.Press(dialog, "Yes");
+			Assert.True(EngineLoop.RunUntil(() => 0 < RuntimeData.UserID && !AppHttpRequest.IsRequesting, 3000));
+			Assert.False(dialog.IsOpen);
+		}
+	}
+
+	[Fact]
+	public void CacheClear_DropsMasterDataAndAssets_AndDownloadsAgain()
+	{
+		using (var server = new Server())
+		{
+			TitleStage.Start(server.Url);
+			AccountManager.Load();
+			TitleTopController top = TitleStage.Title();
+			LogIn();
+			MasterDataManager.LoadAndSave(new MsgPack.ObjectPacker().Unpack<ResponseData_DownloadMasterData>(Resources.Load<TextAsset>("Dummy/DummyMasterData").bytes));
+			Assert.True(EngineLoop.RunUntil(() => 0 < MasterDataManager.MasterVersion, 300));
+			string asset = DWResources.AssetCacheDirectory + "old.unity3d";
+			System.IO.Directory.CreateDirectory(DWResources.AssetCacheDirectory);
+			System.IO.File.WriteAllText(asset, "old");
+
+			TitleStage.Click(top, "OnButtonClickClearCache");
+			TitleStage.Press(TitleStage.Window(), "Yes");
+			Assert.True(EngineLoop.RunUntil(() => "Download" == SceneManager.LoadingSceneName, 300));
+			Assert.Equal(0, MasterDataManager.MasterVersion);
+			Assert.False(System.IO.File.Exists(asset));
+			Assert.True(EngineLoop.RunUntil(Downloaded, 3000));
+			Assert.True(0 < MasterDataManager.MasterVersion);
+		}
+	}
+}
