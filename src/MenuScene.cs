@@ -359,6 +359,9 @@ public class MenuScene : AppSceneBase
 		case MenuType.ShortRanking:
 			MenuManager.OpenShortRanking(Param.short_ranking_data);
 			break;
+		case MenuType.News:
+			MenuManager.OpenInfomationDialog();
+			break;
 		default:
 			return false;
 		}

@@ -85,6 +85,7 @@ namespace UnityEngine
 			Time.Reset();
 			Resources.s_Cache.Clear();
 			SceneManagement.SceneManager.Reset();
+			Application.QuitRequested = false;
 		}
 
 		static readonly Dictionary<string, Type> s_Types = new Dictionary<string, Type>();

@@ -36,7 +36,7 @@ namespace UnityEngine
 		/// <summary>The URLs asked to open (nothing opens them).</summary>
 		public static readonly List<string> OpenedUrls = new List<string>();
 		public static void OpenURL(string url) { OpenedUrls.Add(url); Debug.Log("OpenURL " + url); }
-		public static bool QuitRequested { get; private set; }
+		public static bool QuitRequested { get; internal set; }
 		public static void Quit() => QuitRequested = true;
 	}
 

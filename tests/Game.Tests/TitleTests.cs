@@ -135,12 +135,11 @@ public static class TitleStage
 		}
 	}
 
-	/// <summary>Runs press and frames until the app asks to quit; then takes the request back for the tests after.</summary>
+	/// <summary>Runs press and frames until the app asks to quit.</summary>
 	public static void Quits(Action press)
 	{
 		press();
 		Assert.True(EngineLoop.RunUntil(() => Application.QuitRequested, 300), "no quit");
-		typeof(Application).GetProperty("QuitRequested").SetValue(null, false);
 	}
 
 	/// <summary>Presses a button as NGUI does: the handler named on the button.</summary>
@@ -260,6 +259,11 @@ public class TitleTests
 			TitleStage.Press(dialog, "Yes");
 			Assert.True(EngineLoop.RunUntil(() => 0 < RuntimeData.UserID && !AppHttpRequest.IsRequesting, 3000));
 			Assert.False(dialog.IsOpen);
+
+			// A maintenance that starts later is found by the start button.
+			server.Maintenance = "back at two";
+			TitleStage.Click(Object.FindObjectOfType<TitleTopController>(), "OnButtonClick");
+			Assert.Equal("back at two", TitleStage.Dialog<Common_Maintenance_Dialog_01>().Message);
 		}
 	}
 

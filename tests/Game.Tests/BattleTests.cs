@@ -1,0 +1,569 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using VelveRix;
+using SceneManager = VelveRix.SceneManager;
+using Xunit;
+
+public class BattleTests : IDisposable
+{
+	// The prefabs the battle loads by path (the stand-in adds the component named after the file).
+	public class skill_enemy_slash : BattleSkillSequence { public new void Awake() { Fill(this); } }
+	public class skill_enemy_slash_obstacle : skill_enemy_slash { }
+	public class skill_player_heal_01 : skill_enemy_slash { }
+	public class skill_enemy_16000_01_01 : skill_enemy_slash { }
+	public class skill_enemy_11000_01_01 : skill_enemy_slash { }
+	public class skill_enemy_17000_01_01 : skill_enemy_slash { }
+	public class skill_enemy_16000_02_01 : skill_enemy_slash { }
+	public class skill_enemy_22000_01 : skill_enemy_slash { }
+	public class skill_debris_11000_01_00 : skill_enemy_slash { }
+	public class skill_debris_11000_01_01 : skill_enemy_slash { }
+	/// <summary>A unit's attack: one bullet, fired where the program puts it.</summary>
+	public class skill_player_attack_01_00 : BattleSkillSequence
+	{
+		public new void Awake()
+		{
+			GameObject bullet = Resources.Load<GameObject>("Prefabs/Battle/Bullet/player_bullet");
+			if (!bullet.GetComponent<BoxCollider>()) bullet.AddComponent<BoxCollider>();
+			var fire = new EffectSeqData { m_EffectDatas = new[] { new EffectData { m_EffectType = EEffectType.eBullet, m_BirthType = EBirthType.eProgram, m_Asset = bullet, m_BulletData = new BattleBullet.BulletData() } } };
+			var data = new BulletSeqData { m_AriaSeqData = new EffectSeqData(), m_FireSeqData = fire, m_ImpactSeqData = new EffectSeqData() };
+			typeof(BattleSkillSequence).GetField("m_Data", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(this, new[] { data });
+		}
+	}
+	public class skill_player_attack_01_01 : skill_player_attack_01_00 { }
+	public class skill_player_attack_01_02 : skill_player_attack_01_00 { }
+	public class skill_player_attack_01_03 : skill_player_attack_01_00 { }
+	public class skill_player_attack_01_04 : skill_player_attack_01_00 { }
+	public class skill_player_attack_01_05 : skill_player_attack_01_00 { }
+	public class player_bullet : BattleBullet { }
+	public class Battle_Stage01_01 : UIPanel { }
+	public class Battle_EscapeDialog_01 : BattleRetireDialog
+	{
+		protected override void Awake()
+		{
+			Fill(this);
+			// Its item list gets one item icon from a link, as the prefab's does.
+			var list = GetComponentInChildren<BattleGetItemListController>();
+			list.OnCreateItemIcon(Child(list.transform, "link", false).AddComponent<LinkPrefab>(), Child(list.transform, "icon").AddComponent<CmnItemIcon>().gameObject);
+			base.Awake();
+		}
+	}
+	public class enemy0006_01_v01 : BattleEnemy { public override void Awake() { Fill(this); base.Awake(); } }
+	public class enemy0008_02_v01 : enemy0006_01_v01 { }
+	public class enemy0004_03_v01 : enemy0006_01_v01 { }
+
+	static void Line(GameObject go)
+	{
+		go.AddComponent<LineRenderer>().positionCount = 2;
+		var col = Child(go.transform, "collider");
+		col.AddComponent<BoxCollider>();
+		col.AddComponent<BattleLineCollider>();
+		go.AddComponent<BattleLine>();
+	}
+
+	// What the scene's prefab references hold, and its inspector values that differ from the defaults.
+	static readonly Dictionary<string, Action<GameObject>> PrefabParts = new Dictionary<string, Action<GameObject>>
+	{
+		{ "m_PrefabTapStart", go => go.AddComponent<BattleStartTapController>() },
+		{ "m_PrefabTimeAddPopup", go => go.AddComponent<BattleValuePopup>() },
+		{ "m_PrefabEnemyHpGauge", go => go.AddComponent<BattleEnemyHpGaugeController>() },
+		{ "m_ObjSkillTrait", go => { go.AddComponent<Animation>().clip = new AnimationClip { name = "icon", length = 0.3f }; go.AddComponent<BattleSkillTraitController>(); go.AddComponent<BattleValuePopup>(); } },
+		{ "m_LineAsset", Line }, { "m_LineCharaAsset", Line }, { "m_LineBarrierAsset", Line }, { "m_LineBarrierCharaAsset", Line },
+		{ "m_NewRecodeObj", go => go.AddComponent<Animation>().clip = new AnimationClip { name = "new", length = 0.3f } },
+	};
+	static readonly Dictionary<string, object> Inspector = new Dictionary<string, object>
+	{
+		{ "m_MaxItemIconNum", 1 }, { "m_TouchLineUp", 600f }, { "m_TouchLineDown", -600f }, { "m_ScreenOutRect", new Rect(-400, -700, 800, 1400) },
+	};
+	static readonly Dictionary<string, int> ArraySizes = new Dictionary<string, int> { { "m_ContentsList", 3 }, { "m_ItemList", 4 } };
+	static readonly Dictionary<Type, Type> Companions = new Dictionary<Type, Type>
+	{
+		{ typeof(BattlePlayer), typeof(BoxCollider) },
+	};
+
+	static GameObject s_Root, s_Prefabs;
+
+	/// <summary>What the scene asset holds: every serialized reference left empty gets an object of its type.</summary>
+	internal static void Fill(object target, Transform parent = null, int depth = 0)
+	{
+		if (parent == null) parent = ((Component)target).transform;
+		var made = new List<object>();
+		for (var t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
+		{
+			foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (f.IsNotSerialized || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField)))) continue;
+				if (Inspector.TryGetValue(f.Name, out object value)) { f.SetValue(target, value); continue; }
+				object v = f.GetValue(target);
+				if (v is UnityEngine.Object o ? o : v != null) continue;
+				Type ft = f.FieldType;
+				if (ft == typeof(GameObject))
+				{
+					var go = new GameObject(f.Name);
+					bool prefab = f.Name.StartsWith("m_Prefab") || f.Name.EndsWith("Asset") || f.Name == "m_ObjSkillTrait";
+					go.transform.SetParent(prefab && s_Prefabs ? s_Prefabs.transform : parent, false);
+					if (PrefabParts.TryGetValue(f.Name, out Action<GameObject> build))
+					{
+						build(go);
+						foreach (Component c in go.GetComponentsInChildren<MonoBehaviour>(true)) Fill(c, c.transform, depth + 1);
+					}
+					f.SetValue(target, go);
+				}
+				else if (ft == typeof(Transform)) f.SetValue(target, Child(parent, f.Name).transform);
+				else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
+				{
+					Component shared = Shared(ft) && s_Root ? s_Root.GetComponentsInChildren<Component>(true).FirstOrDefault(ft.IsInstanceOfType) : null;
+					if (shared == null)
+					{
+						// A list sits in a scroll view, as in the prefabs.
+						var at = parent;
+						if (typeof(ListItemAdapter).IsAssignableFrom(ft))
+						{
+							at = Child(parent, "ScrollView").transform;
+							at.gameObject.AddComponent<UIPanel>();
+							at.gameObject.AddComponent<DWUIScrollView>();
+						}
+						var go = Child(at, f.Name, false);
+						if (Companions.TryGetValue(ft, out Type with)) go.AddComponent(with);
+						shared = go.AddComponent(ft);
+						made.Add(shared);
+					}
+					f.SetValue(target, shared);
+				}
+				else if (ft.IsArray && typeof(Component).IsAssignableFrom(ft.GetElementType()))
+				{
+					if (!ArraySizes.TryGetValue(f.Name, out int n)) n = 6;
+					var arr = Array.CreateInstance(ft.GetElementType(), n);
+					for (int i = 0; i < n; i++) { var c = Child(parent, f.Name + i, false).AddComponent(ft.GetElementType()); made.Add(c); arr.SetValue(c, i); }
+					f.SetValue(target, arr);
+				}
+				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && typeof(Component).IsAssignableFrom(ft.GetGenericArguments()[0]))
+				{
+					var list = (IList)Activator.CreateInstance(ft);
+					for (int i = 0; i < 6; i++) { var c = Child(parent, f.Name + i, false).AddComponent(ft.GetGenericArguments()[0]); made.Add(c); list.Add(c); }
+					f.SetValue(target, list);
+				}
+				else if (ft.IsArray) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
+				else if (ft.IsClass && ft.IsSerializable && !typeof(UnityEngine.Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft) && ft != typeof(string) && depth < 3)
+				{
+					object inner = Activator.CreateInstance(ft, true);
+					Fill(inner, parent, depth + 1);
+					f.SetValue(target, inner);
+				}
+			}
+		}
+		if (depth < 6)
+			foreach (object m in made) Fill(m, ((Component)m).transform, depth + 1);
+		foreach (object m in made) ((Component)m).gameObject.SetActive(true);
+	}
+
+	static bool Shared(Type t)
+	{
+		return t.Name.StartsWith("Battle") && (t.Name.EndsWith("Manager") || new[] { "BattleTerritory", "BattleGrid", "BattleField", "BattleTouch", "BattleScene", "BattleHeader", "BattleFooter" }.Contains(t.Name));
+	}
+
+	internal static GameObject Child(Transform parent, string name, bool active = true)
+	{
+		var go = new GameObject(name);
+		go.SetActive(active);
+		go.transform.SetParent(parent, false);
+		return go;
+	}
+
+	static void Touch(BattleGrid grid, int gridNo)
+	{
+		Vector2 pos = grid.GetGridPosToScreen(grid.GetGridPos(gridNo)) + new Vector2(Screen.width / 2, Screen.height / 2);
+		Input.Touches.Clear();
+		Input.Touches.Add(new Touch { position = pos, phase = TouchPhase.Moved });
+		EngineLoop.Step();
+	}
+
+	static float Angle(BattleGrid grid, int from, int to)
+	{
+		Vector2 d = grid.GetGridPos(to) - grid.GetGridPos(from);
+		return Mathf.Atan2(d.x, d.y);
+	}
+
+	/// <summary>A line from the own triangle's corner a round a free grid n to its corner b: the smallest enclosure.</summary>
+	static int[] FindLine(BattleTerritory ter)
+	{
+		BattleGrid grid = ter.battleGrid;
+		int top = ter.GetTerritoryTopGridNo(), p = top - 7;
+		int[] corners = { p, top, ter.CheckGrid(p + 3) == BattleTerritory.GRID_TYPE.OWN_SEL ? p + 3 : p + 4 };
+		foreach (int a in corners)
+			foreach (int b in corners)
+				for (int n = 0; a != b && n < grid.GridNum() * 2; n++)
+					if (ter.CheckGrid(n) == BattleTerritory.GRID_TYPE.NON && grid.GetGridAttribute(n) == BattleType.EGridAttribute.eFire
+						&& grid.GetGridDirAdjoin(a, Angle(grid, a, n)) == n && grid.GetGridDirAdjoin(n, Angle(grid, n, b)) == b)
+						return new[] { a, n, b };
+		return null;
+	}
+
+	static ConstantMaster C(string n, string v) { return new ConstantMaster { name = n, value = v }; }
+
+	/// <summary>The master data the battle/Init dummy's party, equips and skills refer to.</summary>
+	static void LoadMaster()
+	{
+		var m = new ResponseData_DownloadMasterData { current_master_version = 9001 };
+		m.constant = new[] { C("party_num_max", "1"), C("battle_calc_random_min", "1"), C("battle_calc_random_max", "1"),
+			C("battle_attr_judge_advantage", "1.5"), C("battle_attr_judge_normal", "1"), C("battle_attr_judge_disadvantage", "0.5"),
+			C("battle_line_damage_coefficient", "0.5"), C("battle_chara_speed_param_min", "0"), C("battle_chara_speed_param_max", "1000"),
+			C("battle_chara_speed_min", "100"), C("battle_chara_speed_max", "300") };
+		var units = new List<UnitMaster>();
+		for (int i = 1; i <= 6; i++)
+			units.Add(new UnitMaster { item_id = 40000001 + i * 100, base_hp = 100, base_attack = 1000, base_defense = 10, base_speed = 100, base_inteligence = 20, base_luck = 5, level_set_id = 1, limitbreak_id = 1, default_weapon_id = 51100011, default_protector_id = 51100021 });
+		m.unit = units.ToArray();
+		m.unit_level_set = new[] { new UnitLevelSetMaster { level_set_id = 1, level = 1, exp_to = 100 } };
+		m.unit_limitbreak = new[] { new UnitLimitBreakMaster { limitbreak_id = 1, max_level = 10 } };
+		m.equip = new[] { new EquipMaster { item_id = 51100011, attribute = 1, equip_category = 501, level_set_id = 1, max_level = 10, normal_skill_id = 1, leader_skill_id = 2 },
+			new EquipMaster { item_id = 51100021, attribute = 2, equip_category = 502, level_set_id = 1, max_level = 10 },
+			new EquipMaster { item_id = 51100012, equip_category = 501, level_set_id = 1 }, new EquipMaster { item_id = 51100013, equip_category = 501, level_set_id = 1 } };
+		m.equip_level_set = new[] { new EquipLevelSetMaster { level_set_id = 1, level = 1, exp_to = 100 } };
+		m.skill = new[] { new SkillMaster { skill_id = 1, name = "s" }, new SkillMaster { skill_id = 2, name = "l" } };
+		m.skill_level = new[] { new SkillLevelMaster { skill_id = 1, level = 1, require_point = 10, trait_id = 1 }, new SkillLevelMaster { skill_id = 2, level = 1, trait_id = 2 } };
+		m.coefficient_combo = new[] { new CoefficientComboMaster { combo_from = 0, combo_value = 10000 }, new CoefficientComboMaster { combo_from = 5, combo_value = 12000 }, new CoefficientComboMaster { combo_from = 10, combo_value = 15000 } };
+		m.coefficient_energy = new[] { new CoefficientEnergyMaster { energy_from = 1, energy_value = 10000 }, new CoefficientEnergyMaster { energy_from = 3, energy_value = 11000 } };
+		// The leader skill: every unit's attack x1.5 once it has struck.
+		m.trait_master = new[] { new BattleTraitMaster { trait_id = 2, target_no = 1, job_no = 31, param = 15000 } };
+		var items = new List<ItemMaster>();
+		foreach (var u in m.unit) items.Add(new ItemMaster { item_id = u.item_id, name = "unit", category = 401, resource = "chara" });
+		foreach (var e in m.equip) items.Add(new ItemMaster { item_id = e.item_id, name = "equip", category = e.equip_category });
+		items.Add(new ItemMaster { item_id = 102000001, name = "drop", rarity = 1 });
+		items.Add(new ItemMaster { item_id = 100001, name = "money", category = ItemCategory.GMONEY_FREE });
+		m.item = items.ToArray();
+		foreach (var f in typeof(ResponseData_DownloadMasterData).GetFields())
+			if (f.FieldType.IsArray && f.GetValue(m) == null) f.SetValue(m, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+		MasterDataManager.LoadAndSave(m);
+		Assert.True(EngineLoop.RunUntil(() => MasterDataManager.MasterVersion == 9001, 300));
+	}
+
+	/// <summary>A scene's root as the engine would load it: inactive until filled, with its UI root and panels.</summary>
+	internal static GameObject SceneRoot(string name)
+	{
+		s_Root = new GameObject(name);
+		s_Root.SetActive(false);
+		s_Prefabs = Child(s_Root.transform, "Prefabs");
+		s_Prefabs.SetActive(false);
+		var ui = Child(s_Root.transform, "UI Root").AddComponent<UIRoot>();
+		foreach (string layer in new[] { "BG", "2D", "Front" })
+		{
+			var panel = Child(ui.transform, layer);
+			panel.layer = LayerMask.NameToLayer(layer);
+			panel.AddComponent<UIPanel>();
+		}
+		return s_Root;
+	}
+
+	static BattleScene StartBattle(bool resume = false)
+	{
+		SceneRoot("Battle");
+		var manager = Child(s_Root.transform, "BattleManager").AddComponent<BattleManager>();
+		var scene = s_Root.AddComponent<BattleScene>();
+		scene.m_BattleManager = manager;
+		manager.m_BattleScene = scene;
+		Fill(scene);
+		Fill(manager);
+		var disps = s_Root.GetComponentsInChildren<BattleUnitDisplay>(true);
+		for (int i = 0; i < disps.Length; i++) disps[i].Number = i + 1;
+		BattleScene.Param = new BattleScene.BattleSceneParam { is_resume_battle = resume };
+		s_Root.SetActive(true);
+		return scene;
+	}
+
+	/// <summary>Encloses one energy next to the own triangle, as a finger draws it, and waits for the units' bullets.</summary>
+	static BattleBullet[] Enclose(BattleManager bm)
+	{
+		int boxed = bm.resultData.chara_boxed_count;
+		int[] line = FindLine(bm.m_Territory);
+		foreach (int g in line) Touch(bm.m_Territory.battleGrid, g);
+		Input.Touches.Clear();
+		Assert.True(EngineLoop.RunUntil(() => bm.resultData.chara_boxed_count > boxed, 900));
+		EngineLoop.RunFrames(3);
+		return bm.m_BulletManager.playerParent.GetComponentsInChildren<BattleBullet>();
+	}
+
+	/// <summary>What the engine does when a bullet's collider enters the enemy's.</summary>
+	static void Hit(BattleEnemy enemy, BattleBullet bullet)
+	{
+		typeof(BattleEnemyCollider).GetMethod("OnTriggerEnter", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(enemy.m_EnemyCollider, new object[] { bullet.GetComponent<Collider>() });
+	}
+
+	static readonly List<string> s_Errors = new List<string>();
+
+	static BattleTests()
+	{
+		Debug.Logged += (type, text) => { if (type == LogType.Exception || type == LogType.Error) s_Errors.Add(text); };
+	}
+
+	/// <summary>A fresh engine with the battle's master data, and no scene change left running by another test; gives the errors logged from here on.</summary>
+	internal static List<string> Begin()
+	{
+		TestGame.Start();
+		End();
+		Input.Touches.Clear();
+		Input.MouseButtonsDown.Clear();
+		LoadMaster();
+		// The player is past the tutorial (its battle runs otherwise).
+		TutorialManager.Initialize(RuntimeData.UserID);
+		TutorialManager.SaveProgress(99, false).MoveNext();
+		s_Errors.Clear();
+		return s_Errors;
+	}
+
+	/// <summary>Drops what scenes left behind (history, parameter, handlers, a scene change the stand-in never finishes), as
+	/// the game's reboot does, without going on to its Title scene.</summary>
+	internal static void End()
+	{
+		AppSceneBase.Reboot();
+		SceneManager.Reboot(string.Empty, FadeNames.None, null);
+	}
+
+	public void Dispose()
+	{
+		End();
+	}
+
+	static void WaitMain(BattleManager bm, int round)
+	{
+		Assert.True(EngineLoop.RunUntil(() => bm.battleMode == BattleManager.EBattleMode.eMain && bm.round == round, 1500));
+	}
+
+	[Fact]
+	public void Battle_FromInitThroughLinesAndWavesToTheResult()
+	{
+		int money = RuntimeData.GameMoney;
+		var bm = Started(out var scene, out var errors);
+
+		// battle/Init (offline): the grid, the party of five and a helper, the first enemy moved by its AI file.
+		Assert.Equal(77, bm.m_Territory.battleGrid.GridNum());
+		Assert.Equal(600, bm.m_PlayerManager.m_Present.m_HpMax);
+		BattleEnemy enemy = bm.m_EnemyManager.GetEnemy(0);
+		Assert.Equal(450, enemy.m_Present.m_Hp);
+		Assert.Equal(new Vector3(0, 200, 0), enemy.m_TransCtrl.transform.position);
+
+		// A line round one fire energy: every unit (all fire) attacks.
+		bm.m_Territory.battleGrid.ChangeEnergyScreen((int)BattleType.EGridAttribute.eFire, false);
+		BattleBullet[] bullets = Enclose(bm);
+		Assert.Equal(1, bm.resultData.line_ok_count);
+		Assert.Equal(1, bm.resultData.total_energy_count);
+		Assert.Equal(1, bm.resultData.combo_count);
+		Assert.Equal(6, bullets.Length);
+
+		// Damage: 1000 attack x (0.25 + 0.15 x fire) for one energy, less 10 defense; after a hit the leader
+		// skill's trait makes every unit's attack x1.5.
+		Hit(enemy, bullets[0]);
+		Assert.Equal(450 - 390, enemy.m_Present.m_Hp);
+		Hit(enemy, bullets[1]);
+		Assert.Equal(450 - 390 - 590, enemy.m_Present.m_Hp);
+
+		for (int round = 1; round < 3; round++)
+		{
+			WaitMain(bm, round);
+			enemy = bm.m_EnemyManager.GetEnemy(0);
+			bm.m_Territory.battleGrid.ChangeEnergyScreen((int)BattleType.EGridAttribute.eFire, false);
+			foreach (BattleBullet bullet in Enclose(bm)) Hit(enemy, bullet);
+		}
+		Assert.Equal(new[] { 1, 2, 3 }, bm.m_EnemyManager.GetDeathEnemyIDList());
+
+		// Won: battle/Result is sent, then a tap goes on to the result with its answer.
+		Assert.True(EngineLoop.RunUntil(() => scene.Mode == BattleScene.EMode.eResultScene, 900));
+		Assert.Equal(BattleType.EResult.eWin, bm.result);
+		Input.MouseButtonsDown.Add(0);
+		Assert.True(EngineLoop.RunUntil(() => ResultScene.Param != null, 300));
+		Input.MouseButtonsDown.Clear();
+		Assert.Equal("Result", SceneManager.LoadingSceneName);
+		Assert.Equal(1000, ResultScene.Param.result_data.get_exp);
+		Assert.Equal(money + 12345 + 500, RuntimeData.GameMoney);
+		Assert.False(SaveDataAccessor<SDBattleData>.Load());
+		Assert.True(errors.Count == 0, string.Join("\n", errors));
+	}
+
+	static BattleManager Started(out BattleScene scene, out List<string> errors)
+	{
+		errors = Begin();
+		scene = StartBattle();
+		WaitMain(scene.m_BattleManager, 0);
+		return scene.m_BattleManager;
+	}
+
+	[Fact]
+	public void Damage_AttributeJudges_ComboAndEnergyBands_AndTheFloorOfOne()
+	{
+		var bm = Started(out var scene, out var errors);
+		BattleEnemy enemy = bm.m_EnemyManager.GetEnemy(0);
+
+		// Fire beats grass, loses to water; light and darkness beat each other unless weak_point turns it round.
+		Assert.Equal(1.5f, bm.GetAttributeCoefficient(AttributeType.FIRE, AttributeType.GRASS));
+		Assert.Equal(0.5f, bm.GetAttributeCoefficient(AttributeType.FIRE, AttributeType.WATER));
+		Assert.Equal(1.0f, bm.GetAttributeCoefficient(AttributeType.FIRE, AttributeType.FIRE));
+		Assert.Equal(1.5f, bm.GetAttributeCoefficient(AttributeType.LIGHT, AttributeType.DARKNESS));
+		Assert.Equal(-1, bm.GetAttributeWeak(AttributeType.LIGHT, AttributeType.DARKNESS, 1));
+
+		// The highest band reached counts.
+		Assert.Equal(new[] { 1.0f, 1.2f, 1.2f, 1.5f }, new[] { 4, 5, 9, 12 }.Select(bm.GetComboCoefficient));
+		Assert.Equal(new[] { 1.0f, 1.0f, 1.1f }, new[] { 0, 2, 3 }.Select(bm.GetAttrEnergyCoefficient));
+
+		// The combo is kept within 0..99999, and its maximum remembered.
+		bm.SetCombo(99990);
+		bm.AddCombo(20);
+		Assert.Equal(99999, bm.GetCombo());
+		bm.AddCombo(-200000);
+		Assert.Equal(0, bm.GetCombo());
+		Assert.Equal(99999, bm.maxComboValue);
+
+		// The enemy's 200 attack against six units' 10 defense each, same attribute; a line takes half.
+		Assert.Equal(140f, bm.CalcDamagePlayer(enemy));
+		Assert.Equal(70f, bm.CalcDamageLine(enemy));
+		enemy.m_Present.m_Attack = 10;
+		Assert.Equal(1f, bm.CalcDamagePlayer(enemy));
+		Assert.True(errors.Count == 0, string.Join("\n", errors));
+	}
+
+	static BattleTraitManager.TraitInfo Trait(int id, string judges, int target, string conds, int job, int param, int time, int num)
+	{
+		var master = new BattleTraitMaster { trait_id = id, judges_no = judges, target_no = target, conds_no = conds, job_no = job, param = param, time = time, num = num };
+		return new BattleTraitManager.TraitInfo { trait_id = id, datas = new[] { new BattleTraitManager.TraitData(master) } };
+	}
+
+	[Fact]
+	public void Traits_JudgesAndConds_PickTheTargets_BuffsStack_AndRunOut()
+	{
+		var bm = Started(out var scene, out var errors);
+		BattleTraitManager traits = bm.m_PlayerManager.traitManager;
+		BattleTraitManager.ESkillKind normal = BattleTraitManager.ESkillKind.eNormal;
+		// 10: with a combo of 3 or more, fire members' attack x1.2 for 1 s. 11: water members only. 12: a 7+ combo.
+		traits.SetData(bm, bm.m_PlayerManager, new[] {
+			Trait(10, "41,3", 1, "21,1", 31, 12000, 10000, 1), Trait(11, null, 1, "21,2", 31, 12000, 10000, 1), Trait(12, "41,7", 1, null, 31, 12000, 10000, 1) });
+		BattleType.PresentData player = bm.m_PlayerManager.m_Present;
+		float Attack() { return player.m_TraitResult.GetParam(BattleTraitManager.EEffect.eBuff, BattleTraitManager.EKind.eMulAttack, 0); }
+
+		Assert.Empty(traits.Check(10, normal, 0, 1, null));
+		bm.SetCombo(3);
+		Assert.Equal(6, traits.Check(10, normal, 0, 1, null).Count);
+		Assert.Empty(traits.Check(11, normal, 0, 1, null));
+		Assert.Empty(traits.Check(12, normal, 0, 1, null));
+		traits.CalcBuff(normal, false, false);
+		Assert.Equal(1.2f, Attack(), 3);
+
+		// A second activation adds its own share, not a product.
+		traits.Check(10, normal, 0, 2, null);
+		traits.ClearBuff(normal);
+		traits.CalcBuff(normal, false, false);
+		Assert.Equal(1.4f, Attack(), 3);
+
+		// Both run out after their second of battle time.
+		float end = bm.battleTime + 1.2f;
+		Assert.True(EngineLoop.RunUntil(() => bm.battleTime > end, 300));
+		Assert.Empty(traits.GetTargetListData());
+		Assert.Equal(1.0f, Attack());
+		Assert.True(errors.Count == 0, string.Join("\n", errors));
+	}
+
+	static AI.AIJobData Job(int no, int p1, int p2, int p4, int next)
+	{
+		return new AI.AIJobData { jobNo = no, jobParam1 = p1, jobParam2 = p2, jobParam4 = p4, jobNext = next };
+	}
+
+	static AI.AIConditionData Cond(int no, int p1, int p2, int p3)
+	{
+		return new AI.AIConditionData { condNo = no, condParam1 = p1, condParam2 = p2, condParam3 = p3 };
+	}
+
+	[Fact]
+	public void AI_Variables_Waits_TakeOverByPriority_Returns_AndConditionalJumps()
+	{
+		var bm = Started(out var scene, out var errors);
+		var info = new AI.AIInfo
+		{
+			strategyInfos = new[] { new AI.AIStrategyInfo { ID = 7, actIndex = 0, actNum = 2 } },
+			// Act 0 (always) counts values[0] up every 0.2 s; act 1 (values[0] >= 3 and values[1] != 9) takes over.
+			actInfos = new[] { new AI.AIActInfo { judgeIndex = 0, jobIndex = 0, priority = 1 }, new AI.AIActInfo { judgeIndex = 1, jobIndex = 4, priority = 5 } },
+			judgeInfos = new[] { new AI.AIJudgeInfo { condIndex = 0, condNum = 1 }, new AI.AIJudgeInfo { condIndex = 1, condNum = 2 }, new AI.AIJudgeInfo { condIndex = 3, condNum = 1 } },
+			conds = new[] { Cond(0, 0, 0, 0), Cond(1, 0, 3, 5), Cond(1, 1, 9, 1), Cond(1, 1, 9, 0) },
+			jobs = new[] {
+				Job(2, 0, 1, 0, 1), Job(6, 2000, 0, 0, 2), Job(3, 0, 1, 0, 3),
+				Job(1, 2, 6, 1, 1),						// once values[1] is 9: jump to 6, coming back to 1
+				Job(9, 0, 0, 0, 5), Job(2, 1, 9, 0, -1),	// the taking-over list, returning to the one it took over
+				Job(2, 2, 5, 0, -1) },
+		};
+		var ai = new AI.AIControl(info);
+		ai.SetData(bm);
+		AI.AICtrlAction action = ai.Create(7);
+		float end = bm.battleTime + 1.1f;
+		while (bm.battleTime < end)
+		{
+			ai.Run(action);
+			EngineLoop.Step();
+		}
+
+		Assert.Equal(9, action.values[1]);
+		Assert.Equal(5, action.values[2]);
+		Assert.InRange(action.values[0], 5, 6);
+		Assert.Equal(1, action.priority);
+		Assert.Equal(1, action.jobIndex);
+		Assert.Empty(action.jobReturnList);
+		Assert.True(errors.Count == 0, string.Join("\n", errors));
+	}
+
+	/// <summary>Beats the enemy on the field with the units' bullets.</summary>
+	static void Beat(BattleManager bm)
+	{
+		BattleEnemy enemy = bm.m_EnemyManager.GetEnemy(0);
+		bm.m_Territory.battleGrid.ChangeEnergyScreen((int)BattleType.EGridAttribute.eFire, false);
+		foreach (BattleBullet bullet in Enclose(bm)) Hit(enemy, bullet);
+	}
+
+	[Fact]
+	public void Resume_AfterTheAppStopped_GoesOnFromTheRoundSaved()
+	{
+		var bm = Started(out var scene, out var errors);
+		bm.m_PlayerManager.SetDamagePopup(100);
+		Beat(bm);
+		WaitMain(bm, 1);
+
+		// The app stops; the next start resumes from the battle save (as Home does with is_resume_battle).
+		TestGame.Start();
+		BattleScene.Param = new BattleScene.BattleSceneParam { is_resume_battle = true };
+		scene = StartBattle(resume: true);
+		bm = scene.m_BattleManager;
+		WaitMain(bm, 1);
+		Assert.Equal("敵2", bm.m_EnemyManager.GetEnemy(0).data.data.name);
+		Assert.Equal(new[] { 1 }, bm.m_EnemyManager.GetDeathEnemyIDList());
+		Assert.Equal(1, bm.resultData.chara_boxed_count);
+		Assert.Equal(500, bm.m_PlayerManager.m_Present.m_Hp);
+		Assert.True(errors.Count == 0, string.Join("\n", errors));
+	}
+
+	static void Answer(BattleRetireDialog.RetireType type)
+	{
+		BattleRetireDialog dialog = null;
+		Assert.True(EngineLoop.RunUntil(() => (dialog = UnityEngine.Object.FindObjectOfType<BattleRetireDialog>()) != null && dialog.IsOpen, 300));
+		dialog.OnButtonClickYes();
+	}
+
+	[Fact]
+	public void Retire_FromPause_AndGiveUp_AfterALoss_SendTheirRequests_AndLeave()
+	{
+		var bm = Started(out var scene, out var errors);
+		scene.OnRetire();
+		Answer(BattleRetireDialog.RetireType.Retire);
+		Assert.True(EngineLoop.RunUntil(() => scene.Mode == BattleScene.EMode.eDone, 300));
+		Assert.True(SaveDataAccessor<SDBattleData>.Load());
+		Assert.True(errors.Count == 0, string.Join("\n", errors));
+
+		// A loss offers the continue (remembered in the save); giving up sends the lost result.
+		bm = Started(out scene, out errors);
+		bm.m_PlayerManager.SetDamagePopup(600);
+		Assert.True(EngineLoop.RunUntil(() => scene.Mode == BattleScene.EMode.eContinue, 300));
+		Assert.Equal(BattleType.EResult.eLose, bm.result);
+		Assert.True(SaveDataAccessor<SDBattleData>.Load() && SaveDataAccessor<SDBattleData>.Data.m_ContinueEnable);
+		scene.OnGiveUp();
+		Answer(BattleRetireDialog.RetireType.GiveUp);
+		Assert.True(EngineLoop.RunUntil(() => scene.Mode == BattleScene.EMode.eDone, 300));
+		Assert.False(SaveDataAccessor<SDBattleData>.Load());
+		Assert.True(errors.Count == 0, string.Join("\n", errors));
+	}
+}

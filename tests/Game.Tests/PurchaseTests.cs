@@ -1,0 +1,138 @@
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using VelveRix;
+using Xunit;
+
+public class PurchaseTests
+{
+	/// <summary>The purchase requests started on the store as the app starts them; fresh: with no saved purchases.</summary>
+	static void Store(bool fresh = true)
+	{
+		PurchaseManager.OnItemAdded = null;
+		PurchaseManager.OnItemRemoved = null;
+		PurchaseManager.OnStoreClosed = null;
+		PurchaseManager.OnRestoreFinished = null;
+		if (fresh) SaveDataAccessor<SDPurchase>.Delete();
+		// A launch starts with no purchase in progress (a reset engine drops a running one uncleared).
+		typeof(AppPurchaseRequest).GetField("processing", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
+		AppPurchaseRequest.Initialize();
+	}
+
+	static PurchaseInfo Bought(string product, double price)
+	{
+		var purchase = new PurchaseInfo { ProductId = product, TransactionId = "T-" + product, Price = price, PurchaseState = PurchaseInfo.State.Purchased };
+		PurchaseManager.SetPurchase(purchase);
+		return purchase;
+	}
+
+	/// <summary>The stone shop as the header's button opens it: age, its confirmation, then the product list.</summary>
+	static CommonPurchaseListDialog OpenList(CommonAgeConfirmDialog.AgeType age, System.Action finished)
+	{
+		AppSceneBase.CommonMenuManager.OpenPurchaseListDialog(finished, false);
+		var ageDialog = JobGStage.Opened<CommonAgeConfirmDialog>();
+		JobGStage.Click(ageDialog.transform.Find("OnCreateLinkButtonAge" + (int)age).GetComponent<CommonAgeConfirmButton>(), "OnButtonClick");
+		JobGStage.Message().OnButtonClickYes();
+		var list = JobGStage.Opened<CommonPurchaseListDialog>();
+		Assert.True(EngineLoop.RunUntil(() => !AppPurchaseRequest.IsProcessing && !AppHttpRequest.IsRequesting, 300));
+		return list;
+	}
+
+	static ShopProductItemData[] Products(CommonPurchaseListDialog list)
+	{
+		return JobGStage.Rows<CmnPurchaseListItem.Data>(list, "m_Adapter").Select(r => (ShopProductItemData)r.data).ToArray();
+	}
+
+	[Fact]
+	public void UnpaidStore_SellsNothing_AndAPurchaseTheStoreHolds_IsSettled()
+	{
+		JobGStage.Boot();
+		Store();
+		RuntimeData.ChargeVMoney = 3;
+		RuntimeData.FreeVMoney = 1;
+		bool finished = false;
+
+		var list = OpenList(CommonAgeConfirmDialog.AgeType.Over20, () => finished = true);
+		Assert.Empty(Products(list));
+		list.Close();
+
+		Bought("dummy2", 600);
+		list = OpenList(CommonAgeConfirmDialog.AgeType.Over20, () => finished = true);
+		var row = JobGStage.Rows<CmnPurchaseListItem.Data>(list, "m_Adapter").Single();
+		Assert.Equal(600, ((ShopProductItemData)row.data).price);
+		row.click_button_func(row);
+		JobGStage.Opened<CommonPurchaseConfirmDialog>().OnButtonClickYes();
+		Assert.True(EngineLoop.RunUntil(() => finished, 300));
+
+		// dummy2 gives 5 paid stones and 2 free ones; the receipt is settled and forgotten.
+		Assert.Equal(3 + 5, RuntimeData.ChargeVMoney);
+		Assert.Equal(1 + 2, RuntimeData.FreeVMoney);
+		Assert.Empty(SaveDataAccessor<SDPurchase>.Data.added);
+		Assert.Empty(SaveDataAccessor<SDPurchase>.Data.trying);
+	}
+
+	[Fact]
+	public void APurchaseLeftUnpaid_IsRemembered_AndSettledByTheRestoreAtLogin()
+	{
+		JobGStage.Boot();
+		Store();
+		RuntimeData.ChargeVMoney = 0;
+		RuntimeData.FreeVMoney = 0;
+
+		JobGStage.Run(AppPurchaseRequest.Buy(new ShopProductItemData { product_id = "dummy3" }));
+		Assert.Equal(0, RuntimeData.ChargeVMoney);
+		Assert.True(SaveDataAccessor<SDPurchase>.Load());
+		Assert.Equal(new[] { "dummy3" }, SaveDataAccessor<SDPurchase>.Data.trying);
+
+		// Next launch: the store has completed it; login asks the server for the products (offline: no answer) and restores the remembered one.
+		Store(false);
+		Bought("dummy3", 1200);
+		JobGStage.Run(AppPurchaseRequest.Restore());
+		Assert.Equal(10, RuntimeData.ChargeVMoney);
+		Assert.Equal(6, RuntimeData.FreeVMoney);
+		Assert.Empty(SaveDataAccessor<SDPurchase>.Data.trying);
+		Assert.Empty(SaveDataAccessor<SDPurchase>.Data.added);
+	}
+
+	[Fact]
+	public void WithAMonthlyLimit_OnlyProductsWithinWhatIsLeft_CanBeBought()
+	{
+		JobGStage.Boot();
+		Store();
+		var held = new[] { Bought("dummy5", 6000), Bought("dummy3", 1200) };
+		try
+		{
+			// Under 15: 5000 a month, nothing billed yet this month.
+			var products = Products(OpenList(CommonAgeConfirmDialog.AgeType.Under15, null));
+			Assert.Equal(new[] { "dummy3", "dummy5" }, products.Select(p => p.product_id));
+			Assert.Equal(new[] { true, false }, products.Select(p => p.buy_enable));
+		}
+		finally
+		{
+			foreach (PurchaseInfo purchase in held) PurchaseManager.Received(purchase.ProductId);
+		}
+	}
+
+	// The dialogs and rows as their prefabs give them.
+	public class Common_AgeConfirmationDialog_01 : CommonAgeConfirmDialog
+	{
+		protected override void Awake()
+		{
+			JobGStage.Fill(this);
+			base.Awake();
+			for (int age = 0; age < 3; age++) JobGStage.Link(this, "OnCreateLinkButtonAge", age, typeof(CommonAgeConfirmButton));
+		}
+	}
+
+	public class Common_PurchaseListDialog_01 : CommonPurchaseListDialog
+	{
+		protected override void Awake() { JobGStage.List(this, "m_Adapter", "Prefabs/Test/JobGPurchaseItem"); JobGStage.Fill(this); base.Awake(); }
+	}
+
+	public class JobGPurchaseItem : CmnPurchaseListItem { void Awake() { JobGStage.Fill(this); } }
+
+	public class Common_PaidMoneyPurchaseConfirmationDialog_01 : CommonPurchaseConfirmDialog
+	{
+		protected override void Awake() { JobGStage.Fill(this); base.Awake(); }
+	}
+}
