@@ -2122,7 +2122,7 @@ public class BattleScene : AppSceneBase
                 {
                     foreach (var reward in response.drop_reward_list)
                     {
-                        AppUtil.UpdateCurrencyByItemId(reward.item_id, reward.num);
+                        AppUtil.UpdateCurrencyByItemId(reward.item_id, reward.num, true);
                     }
                 }
                 // ミッション報酬　資産加算
@@ -2130,7 +2130,7 @@ public class BattleScene : AppSceneBase
                 {
                     foreach (var reward in response.mission_reward_list)
                     {
-                        AppUtil.UpdateCurrencyByItemId(reward.item_id, reward.num);
+                        AppUtil.UpdateCurrencyByItemId(reward.item_id, reward.num, true);
                     }
                 }
                 // クリア報酬
@@ -2138,7 +2138,7 @@ public class BattleScene : AppSceneBase
                 {
                     foreach (var reward in response.clear_reward_list)
                     {
-                        AppUtil.UpdateCurrencyByItemId(reward.item_id, reward.num);
+                        AppUtil.UpdateCurrencyByItemId(reward.item_id, reward.num, true);
                     }
                 }
                 // 初回自信　資産加算
@@ -2146,7 +2146,7 @@ public class BattleScene : AppSceneBase
                 {
                     foreach (var reward in response.first_reward_list)
                     {
-                        AppUtil.UpdateCurrencyByItemId(reward.item_id, reward.num);
+                        AppUtil.UpdateCurrencyByItemId(reward.item_id, reward.num, true);
                     }
                 }
 

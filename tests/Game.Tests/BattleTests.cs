@@ -95,7 +95,7 @@ public class BattleTests : IDisposable
 		{
 			foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
-				if (f.IsNotSerialized || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField)))) continue;
+				if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField)))) continue;
 				if (Inspector.TryGetValue(f.Name, out object value)) { f.SetValue(target, value); continue; }
 				object v = f.GetValue(target);
 				if (v is UnityEngine.Object o ? o : v != null) continue;
@@ -147,7 +147,7 @@ public class BattleTests : IDisposable
 					f.SetValue(target, list);
 				}
 				else if (ft.IsArray) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
-				else if (ft.IsClass && ft.IsSerializable && !typeof(UnityEngine.Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft) && ft != typeof(string) && depth < 3)
+				else if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(UnityEngine.Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft) && ft != typeof(string) && depth < 3)
 				{
 					object inner = Activator.CreateInstance(ft, true);
 					Fill(inner, parent, depth + 1);
@@ -298,7 +298,7 @@ public class BattleTests : IDisposable
 		Debug.Logged += (type, text) => { if (type == LogType.Exception || type == LogType.Error) s_Errors.Add(text); };
 	}
 
-	/// <summary>A fresh engine with the battle's master data, and no scene change left running by another test; gives the errors logged from here on.</summary>
+	/// <summary>A fresh engine and scenes, the battle's master data, a player past the tutorial; gives the errors logged from here on.</summary>
 	internal static List<string> Begin()
 	{
 		TestGame.Start();

@@ -277,7 +277,7 @@ public class QuestTests : IDisposable
 		Assert.Equal(250, param.bank_point);
 		Assert.Null(scene.ForceQuest);
 
-		// The force tab asks for its list once.
+		// The force tab asks for its list.
 		var select = scene.GetComponentInChildren<QuestQuestSelectController>(true);
 		select.ButtonClickFunc((int)QuestQuestSelectController.TabButtonType.Force);
 		Assert.True(EngineLoop.RunUntil(() => null != scene.ForceQuest, 100));
