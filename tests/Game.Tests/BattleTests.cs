@@ -8,7 +8,7 @@ using VelveRix;
 using SceneManager = VelveRix.SceneManager;
 using Xunit;
 
-public class BattleTests : IDisposable
+public class BattleTests
 {
 	// The prefabs the battle loads by path (the stand-in adds the component named after the file).
 	public class skill_enemy_slash : BattleSkillSequence { public new void Awake() { Fill(this); } }
@@ -30,7 +30,7 @@ public class BattleTests : IDisposable
 			if (!bullet.GetComponent<BoxCollider>()) bullet.AddComponent<BoxCollider>();
 			var fire = new EffectSeqData { m_EffectDatas = new[] { new EffectData { m_EffectType = EEffectType.eBullet, m_BirthType = EBirthType.eProgram, m_Asset = bullet, m_BulletData = new BattleBullet.BulletData() } } };
 			var data = new BulletSeqData { m_AriaSeqData = new EffectSeqData(), m_FireSeqData = fire, m_ImpactSeqData = new EffectSeqData() };
-			typeof(BattleSkillSequence).GetField("m_Data", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(this, new[] { data });
+			TestGame.Inspect(this, "m_Data", new[] { data });
 		}
 	}
 	public class skill_player_attack_01_01 : skill_player_attack_01_00 { }
@@ -302,7 +302,6 @@ public class BattleTests : IDisposable
 	internal static List<string> Begin()
 	{
 		TestGame.Start();
-		End();
 		Input.Touches.Clear();
 		Input.MouseButtonsDown.Clear();
 		LoadMaster();
@@ -311,19 +310,6 @@ public class BattleTests : IDisposable
 		TutorialManager.SaveProgress(99, false).MoveNext();
 		s_Errors.Clear();
 		return s_Errors;
-	}
-
-	/// <summary>Drops what scenes left behind (history, parameter, handlers, a scene change the stand-in never finishes), as
-	/// the game's reboot does, without going on to its Title scene.</summary>
-	internal static void End()
-	{
-		AppSceneBase.Reboot();
-		SceneManager.Reboot(string.Empty, FadeNames.None, null);
-	}
-
-	public void Dispose()
-	{
-		End();
 	}
 
 	static void WaitMain(BattleManager bm, int round)

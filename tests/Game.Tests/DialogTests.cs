@@ -33,8 +33,7 @@ public class DialogTests
 	[Fact]
 	public void Dialogs_OpenAndClose_InOrder_AndAnExclusiveOneWaitsItsTurn()
 	{
-		EngineLoop.Reset();
-		DialogManager.Clear();
+		TestGame.Start();
 		var log = new List<string>();
 		DialogManager.OnCloseStartDialogLast += () => log.Add("last CloseStart");
 		DialogManager.OnCloseFinishDialogLast += () => log.Add("last CloseFinish");

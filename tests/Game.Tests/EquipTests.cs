@@ -154,7 +154,7 @@ public class EquipTests
 		Assert.Equal("50", money.text);
 
 		menu.OnClickSaleButton();
-		var dialog = PartyTestPrefabs.Common_SaleConfirmationDialog_01.Opened();
+		var dialog = Common_SaleConfirmationDialog_01.Opened();
 		Assert.Equal("50", dialog.Price.text);
 		dialog.OnButtonClickYes();
 		PartyTestData.RunUntilAnswered();

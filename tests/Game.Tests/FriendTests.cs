@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class FriendTests : JobFTest
+public class FriendTests
 {
 	[Fact]
 	public void List_Unfollow_FollowBack_RemoveFollower_AndSearchByCode()
@@ -28,7 +28,7 @@ public class FriendTests : JobFTest
 		Assert.Equal(15, friends.Count);
 
 		// The code typed keeps letters and digits only; the search opens the found player's profile.
-		var input = JobFStage.Get<UIInput>(list, "m_Input");
+		var input = TestGame.Get<UIInput>(list, "m_Input");
 		input.value = "ab-12 cd/ef3";
 		list.OnInputChanged();
 		Assert.Equal("ab12cdef3", input.value);
@@ -50,7 +50,7 @@ public class FriendTests : JobFTest
 		ProfileDataGroup profile = MenuScene.Param.FocusProfile;
 		PersonDataGroup listed = MenuScene.Param.friend_data_list.Find(p => 300 == p.user_id);
 		var page = JobFStage.ProfilePage();
-		var relation = JobFStage.Get<UILabel>(page, "m_RelationLabel");
+		var relation = TestGame.Get<UILabel>(page, "m_RelationLabel");
 
 		page.OnClickAddFollowButton();
 		JobFStage.Done();
@@ -69,6 +69,6 @@ public class FriendTests : JobFTest
 		Assert.False(profile.is_follow || listed.is_follow);
 		Assert.Equal(new[] { 0, 1 }, new[] { profile.follow_num, profile.follower_num });
 		Assert.Equal("100123", relation.text);
-		Assert.Equal("100104 1 50", JobFStage.Get<UILabel>(page, "m_FollowerNumLabel").text);
+		Assert.Equal("100104 1 50", TestGame.Get<UILabel>(page, "m_FollowerNumLabel").text);
 	}
 }

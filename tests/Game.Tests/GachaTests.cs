@@ -8,7 +8,7 @@ using VelveRix;
 using Xunit;
 using SceneManager = VelveRix.SceneManager;
 
-public class GachaTests : JobFTest
+public class GachaTests
 {
 	static GachaScene EnterGacha()
 	{
@@ -152,22 +152,6 @@ public class GachaTests : JobFTest
 	}
 }
 
-/// <summary>The gacha, friend and profile tests play as their own player; the player and server the others use are put back after each.</summary>
-public abstract class JobFTest : IDisposable
-{
-	readonly int user = RuntimeData.UserID;
-	readonly bool offline = NetworkSetting.Instance.offlineMode;
-	readonly string appUrl = NetworkSetting.UseNetworkInfo.appUrl;
-
-	public void Dispose()
-	{
-		RuntimeData.UserID = user;
-		TutorialManager.Initialize(user);
-		NetworkSetting.Instance.offlineMode = offline;
-		NetworkSetting.UseNetworkInfo.appUrl = appUrl;
-	}
-}
-
 /// <summary>The scene the gacha, friend and profile tests leave from; it opens no menu.</summary>
 public class JobFStartScene : AppSceneBase
 {
@@ -200,7 +184,7 @@ public class JobFMenuScene : MenuScene
 		list.OnCreateCopyButton(JobFStage.Link(0), JobFStage.Child(list.transform, "Copy", typeof(CmnDialogButton)));
 		var input = JobFStage.Child(list.transform, "Input", typeof(UIInput)).GetComponent<UIInput>();
 		input.label = JobFStage.Child(input.transform, "Label", typeof(UILabel)).GetComponent<UILabel>();
-		JobFStage.Set(list, "m_Input", input);
+		TestGame.Inspect(list, "m_Input", input);
 		base.Awake();
 	}
 
@@ -237,16 +221,7 @@ public static class JobFStage
 	public static void Boot()
 	{
 		TestGame.Start();
-		DialogManager.Clear();
-		foreach (FieldInfo f in typeof(CommonMenuManager).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
-		{
-			// The dialog pools and the dialog prefab live as long as the app; a fresh engine starts without them.
-			if (f.GetValue(null) is ICollection pool) pool.GetType().GetMethod("Clear").Invoke(pool, null);
-			else f.SetValue(null, null);
-		}
 		Prefab<CommonDialog>(AppUtil.GetCommonDialogPrefabPath("Common_DialogWindow_01"));
-		// Requests cut off by an earlier engine reset never ended; none is under way in a fresh one.
-		typeof(AppHttpRequest).GetField("requestCount", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
 		RuntimeData.UserID = 6014;
 		TutorialManager.Initialize(6014);
 		foreach (IEnumerator step in new[] { TutorialManager.SaveProgress(99, false), TutorialManager.SaveSubTutorialClearFlag(SubTutorialType.GACHA, false),
@@ -285,13 +260,8 @@ public static class JobFStage
 		var header = new GameObject("Header");
 		header.transform.SetParent(menu.transform, false);
 		header.AddComponent<JobFLink>().Prefab = Resources.Load<GameObject>("Prefabs/JobF/Header");
-		// A reboot clears what earlier runs left; the scene woken after a second one doesn't wait on scene asset bundles.
-		AppSceneBase.Reboot();
-		for (int i = 0; i < 2; i++)
-		{
-			SceneManager.Reboot("JobFStart", FadeNames.None, null);
-			Assert.True(EngineLoop.RunUntil(() => !SceneManager.IsLoading, 300));
-		}
+		SceneManager.Reboot("JobFStart", FadeNames.None, null);
+		Assert.True(EngineLoop.RunUntil(() => !SceneManager.IsLoading, 300));
 		AppSceneBase.ChangeScene(name, true, menuID, param);
 		Assert.True(EngineLoop.RunUntil(() => !SceneManager.IsLoading, 600), name + " didn't load");
 		return (T)SceneManager.CurrentScene;
@@ -384,19 +354,6 @@ public static class JobFStage
 		link.No = number;
 		return link;
 	}
-
-	static FieldInfo Field(object owner, string name)
-	{
-		for (Type t = owner.GetType(); ; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (null != f) return f;
-		}
-	}
-
-	public static void Set(object owner, string field, object value) { Field(owner, field).SetValue(owner, value); }
-
-	public static T Get<T>(object owner, string field) { return (T)Field(owner, field).GetValue(owner); }
 
 	/// <summary>A profile screen as its prefab gives it (not opened: its menu needs party masters these tests don't load).</summary>
 	public static MenuProfileController ProfilePage()

@@ -9,7 +9,6 @@ namespace JobTestPrefabs
 {
 	/// <summary>Prefabs the Home and Menu scenes load by path; the stand-in gives a loaded prefab the component named like it.</summary>
 	public class Home_LoginBonus_01 : HomeLoginBonusDialog { }
-	public class Common_DialogWindow_01 : CommonDialog { }
 }
 
 /// <summary>What the Home and present box tests share: master data as the download loads it, and a scene built as its asset holds it.</summary>
@@ -31,11 +30,10 @@ public static class JobTestScene
 		Assert.True(EngineLoop.RunUntil(() => md.current_master_version == MasterDataManager.MasterVersion, 300));
 	}
 
-	/// <summary>Ends what an earlier test left of a scene change (a reboot to no scene), then makes the scene's root with its UI
-	/// root, 2D panel and menu, and last the scene component, which wakes and runs as a scene the engine loaded.</summary>
+	/// <summary>Makes the scene's root with its UI root, 2D panel and menu, and last the scene component, which wakes and
+	/// runs as a scene the engine loaded.</summary>
 	public static T Build<T>(string name, GameObject menu) where T : AppSceneBase
 	{
-		SceneManager.Reboot(string.Empty, FadeNames.None, null);
 		Object.DontDestroyOnLoad(new GameObject("GlobalMenu").AddComponent<GlobalMenu>().gameObject);
 		var root = new GameObject(name);
 		var ui = new GameObject("UI Root");

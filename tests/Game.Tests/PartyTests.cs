@@ -131,36 +131,17 @@ public static class PartyTestData
 		var link = new GameObject("Header");
 		link.transform.SetParent(menu.transform, false);
 		link.AddComponent<PartyTestLink>().Prefab = Resources.Load<GameObject>("Prefabs/Test/PartyTestHeader");
-		// The first scene woken registers the wait for scene asset bundles the stand-in has none of; a reboot drops it.
-		for (int i = 0; i < 2; i++)
-		{
-			SceneManager.Reboot("PartyTestHome", FadeNames.None, null);
-			Assert.True(EngineLoop.RunUntil(() => !SceneManager.IsLoading, 100));
-		}
+		SceneManager.Reboot("PartyTestHome", FadeNames.None, null);
+		Assert.True(EngineLoop.RunUntil(() => !SceneManager.IsLoading, 100));
 		AppSceneBase.ChangeScene("Party", true, (int)PartyScene.MenuType.CharaInfo);
 		Assert.True(EngineLoop.RunUntil(() => !SceneManager.IsLoading, 600));
 		var scene = Assert.IsType<PartyScene>(SceneManager.CurrentScene);
 		// The global menu's header and footer prefabs aren't there either: menus opened now leave it alone.
 		GlobalMenu.Clear();
 		// The 2D and front panels the scene's UI root gives.
-		Inspect(scene, "m_2DPanel", new GameObject("2D").AddComponent<UIPanel>());
-		Inspect(scene, "m_FrontPanel", new GameObject("Front").AddComponent<UIPanel>());
+		TestGame.Inspect(scene, "m_2DPanel", new GameObject("2D").AddComponent<UIPanel>());
+		TestGame.Inspect(scene, "m_FrontPanel", new GameObject("Front").AddComponent<UIPanel>());
 		return scene;
-	}
-
-	/// <summary>Sets a serialized field, as the inspector does.</summary>
-	public static void Inspect(object target, string field, object value)
-	{
-		for (Type t = target.GetType(); t != null; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-			if (f != null)
-			{
-				f.SetValue(target, value);
-				return;
-			}
-		}
-		throw new MissingFieldException(target.GetType().Name, field);
 	}
 
 	public static T Add<T>(string name) where T : Component => new GameObject(name).AddComponent<T>();
@@ -181,7 +162,7 @@ public static class PartyTestData
 		var go = new GameObject("Adapter");
 		go.transform.SetParent(panel.transform, false);
 		var adapter = go.AddComponent<ListItemAdapter>();
-		Inspect(adapter, "m_Prefab", Resources.Load<GameObject>("Prefabs/Test/" + item));
+		TestGame.Inspect(adapter, "m_Prefab", Resources.Load<GameObject>("Prefabs/Test/" + item));
 		return adapter;
 	}
 
@@ -193,7 +174,7 @@ public static class PartyTestData
 		T part = go.AddComponent<T>();
 		for (int i = 0; i < fields.Length; i += 2)
 		{
-			Inspect(part, (string)fields[i], fields[i + 1]);
+			TestGame.Inspect(part, (string)fields[i], fields[i + 1]);
 		}
 		go.SetActive(true);
 		return part;
@@ -203,7 +184,7 @@ public static class PartyTestData
 	public static T Menu<T>(PartyScene scene, string name, params object[] fields) where T : AnimationDialog
 	{
 		T menu = Part<T>(name, fields);
-		var manager = (MenuManager)typeof(AppSceneBase).GetField("m_MenuManager", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(scene);
+		var manager = TestGame.Get<MenuManager>(scene, "m_MenuManager");
 		manager.AddMenus(new AnimationDialog[] { menu });
 		return menu;
 	}
@@ -235,32 +216,6 @@ public static class PartyTestData
 	{
 		EngineLoop.RunFrames(3);
 		Assert.True(EngineLoop.RunUntil(() => !AppHttpRequest.IsRequesting, 300));
-	}
-}
-
-/// <summary>The dialog prefabs the menus load by name; the stand-in puts the class of the prefab's name on it.</summary>
-namespace PartyTestPrefabs
-{
-	public class Common_DialogWindow_01 : CommonDialog { }
-
-	public class Common_SaleConfirmationDialog_01 : CmnSaleConfirmationDialog
-	{
-		public UILabel Price;
-
-		protected override void Awake()
-		{
-			Price = new GameObject("Price").AddComponent<UILabel>();
-			PartyTestData.Inspect(this, "m_CostPriceLabel", Price);
-			base.Awake();
-		}
-
-		/// <summary>Waits for the sale dialog to open.</summary>
-		public static Common_SaleConfirmationDialog_01 Opened()
-		{
-			Common_SaleConfirmationDialog_01 dialog = null;
-			Assert.True(EngineLoop.RunUntil(() => null != (dialog = UnityEngine.Object.FindObjectOfType<Common_SaleConfirmationDialog_01>()) && dialog.IsOpen, 100));
-			return dialog;
-		}
 	}
 }
 

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using VelveRix;
 using Xunit;
@@ -38,7 +37,7 @@ public class PresentBoxTests
 		adapter.transform.SetParent(menu.transform, false);
 		// The adapter goes in the serialized field as the prefab sets it; the links are made before the list is under the
 		// scene, which would otherwise take them as menus of its own.
-		typeof(MenuPresentListController).GetField("m_PresentListAdapter", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(list, adapter);
+		TestGame.Inspect(list, "m_PresentListAdapter", adapter);
 		foreach (var (path, number, callback) in new[] { ("Prefabs/Common/CmnButtonTabDisplay", 0, "OnCreateTab"), ("Prefabs/Common/CmnButtonTabDisplay", 1, "OnCreateTab"), ("Prefabs/Common/CmnDialogButton", 0, "OnCreateBottomButton") })
 		{
 			var go = new GameObject("Link");

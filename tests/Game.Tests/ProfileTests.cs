@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class ProfileTests : JobFTest
+public class ProfileTests
 {
 	static JobFMenuScene EnterMenu()
 	{
@@ -23,17 +23,17 @@ public class ProfileTests : JobFTest
 
 		page.OnClickUpdateCommentButton();
 		var comment = JobFStage.Opened<CmnInputDialog>();
-		JobFStage.Get<UIInput>(comment, "m_Input").value = "Hello";
+		TestGame.Get<UIInput>(comment, "m_Input").value = "Hello";
 		comment.OnButtonClickYes();
 		JobFStage.Done();
 		Assert.Equal("Hello", MenuScene.Param.FocusProfile.profile_comment);
-		Assert.Equal("Hello", JobFStage.Get<UILabel>(page, "m_CommentLabel").text);
+		Assert.Equal("Hello", TestGame.Get<UILabel>(page, "m_CommentLabel").text);
 
 		RuntimeData.UserName = "dummy";
 		AppSceneBase.CommonMenuManager.OpenInputNameDialog();
 		var name = JobFStage.Opened<CmnInputDialog>();
-		Assert.Equal("dummy", JobFStage.Get<UIInput>(name, "m_Input").value);
-		JobFStage.Get<UIInput>(name, "m_Input").value = "Rin";
+		Assert.Equal("dummy", TestGame.Get<UIInput>(name, "m_Input").value);
+		TestGame.Get<UIInput>(name, "m_Input").value = "Rin";
 		name.OnButtonClickCenter();
 		JobFStage.Opened<CmnNameInputConfirmDialog>().OnButtonClickYes();
 		JobFStage.Settle();

@@ -1,21 +1,15 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using VelveRix;
 using Xunit;
 
 public class PurchaseTests
 {
-	/// <summary>The purchase requests started on the store as the app starts them; fresh: with no saved purchases.</summary>
+	/// <summary>A launch with the purchase requests started on the store as the app starts them; fresh: with no saved purchases.</summary>
 	static void Store(bool fresh = true)
 	{
-		PurchaseManager.OnItemAdded = null;
-		PurchaseManager.OnItemRemoved = null;
-		PurchaseManager.OnStoreClosed = null;
-		PurchaseManager.OnRestoreFinished = null;
+		JobGStage.Boot();
 		if (fresh) SaveDataAccessor<SDPurchase>.Delete();
-		// A launch starts with no purchase in progress (a reset engine drops a running one uncleared).
-		typeof(AppPurchaseRequest).GetField("processing", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
 		AppPurchaseRequest.Initialize();
 	}
 
@@ -46,7 +40,6 @@ public class PurchaseTests
 	[Fact]
 	public void UnpaidStore_SellsNothing_AndAPurchaseTheStoreHolds_IsSettled()
 	{
-		JobGStage.Boot();
 		Store();
 		RuntimeData.ChargeVMoney = 3;
 		RuntimeData.FreeVMoney = 1;
@@ -74,7 +67,6 @@ public class PurchaseTests
 	[Fact]
 	public void APurchaseLeftUnpaid_IsRemembered_AndSettledByTheRestoreAtLogin()
 	{
-		JobGStage.Boot();
 		Store();
 		RuntimeData.ChargeVMoney = 0;
 		RuntimeData.FreeVMoney = 0;
@@ -97,7 +89,6 @@ public class PurchaseTests
 	[Fact]
 	public void WithAMonthlyLimit_OnlyProductsWithinWhatIsLeft_CanBeBought()
 	{
-		JobGStage.Boot();
 		Store();
 		var held = new[] { Bought("dummy5", 6000), Bought("dummy3", 1200) };
 		try

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Threading.Tasks;
 using MsgPack;
 using UnityEngine;
@@ -78,7 +77,6 @@ public class QuestTestServer : IDisposable
 public static class QuestTestScene
 {
 	public static readonly List<string> Errors = new List<string>();
-	static bool s_Started;
 
 	static ConstantMaster C(string n, string v) { return new ConstantMaster { name = n, value = v }; }
 
@@ -102,21 +100,10 @@ public static class QuestTestScene
 		Assert.True(EngineLoop.RunUntil(() => MasterDataManager.MasterVersion == 9100, 300));
 	}
 
-	/// <summary>
-	/// Starts the game offline (or on a server) as a fresh run: the game's own reboot drops what the earlier tests left.
-	/// A throwaway scene takes the one-time registration of the wait for scene asset bundles (the stand-in has none), and
-	/// a reboot into a scene with no scene class drops it.
-	/// </summary>
+	/// <summary>Starts the game offline (or on a server) as a fresh run.</summary>
 	public static void Start(string appUrl = null)
 	{
 		TestGame.Start(appUrl);
-		s_Started = true;
-		DialogManager.Clear();
-		AppSceneBase.Reboot();
-		new GameObject("Throwaway").AddComponent<AppSceneBase>();
-		Reboot();
-		TestGame.Start(appUrl);
-		ResetRun();
 		Errors.Clear();
 		Debug.Logged -= Log;
 		Debug.Logged += Log;
@@ -129,36 +116,7 @@ public static class QuestTestScene
 		foreach (var step in steps.Append(TutorialManager.SaveProgress(99, false))) while (step.MoveNext()) { }
 	}
 
-	/// <summary>Leaves the run as a fresh one starts, for the tests after.</summary>
-	public static void Stop()
-	{
-		Debug.Logged -= Log;
-		if (!s_Started)
-		{
-			return;
-		}
-		s_Started = false;
-		DialogManager.Clear();
-		AppSceneBase.Reboot();
-		Reboot();
-		EngineLoop.Reset();
-		ResetRun();
-	}
-
-	static void Reboot()
-	{
-		SceneManager.Reboot("AdvTest", FadeNames.None, null);
-		Assert.True(EngineLoop.RunUntil(() => !SceneManager.IsLoading, 100));
-	}
-
-	/// <summary>What the process keeps past the reboot and the engine reset: the requests the reset stopped, dialogs, the common dialog pool.</summary>
-	static void ResetRun()
-	{
-		typeof(AppHttpRequest).GetField("requestCount", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
-		DialogManager.Clear();
-		foreach (var f in typeof(CommonMenuManager).GetFields(BindingFlags.NonPublic | BindingFlags.Static).Where(f => f.Name.StartsWith("commonDialog")))
-			f.SetValue(null, typeof(GameObject) == f.FieldType ? null : Activator.CreateInstance(f.FieldType));
-	}
+	public static void Stop() => Debug.Logged -= Log;
 
 	static void Log(LogType type, string text)
 	{
@@ -183,13 +141,13 @@ public static class QuestTestScene
 			select.OnCreateTab(new GameObject("TabLink").AddComponent<QuestTestLink>().Set(null, i), tab.gameObject);
 		}
 		var info = Part<QuestStageInfoController>(root, "Quest_StageInfo");
-		Serialized(info, "m_StageListDisp", Part<QuestStageListDisplay>(info.gameObject, "StageList"));
+		TestGame.Inspect(info, "m_StageListDisp", Part<QuestStageListDisplay>(info.gameObject, "StageList"));
 		Part<QuestHelperSelectController>(root, "Quest_HelpSelect");
 		Part<QuestPartySelectController>(root, "Quest_PartySelect");
 		Part<QuestSortieConfirmDialog>(root, "Quest_SortieConfim");
 		var top = Part<QuestRankingEventTopController>(root, "Quest_EventTop_01");
-		Serialized(top, "m_OpenedObject", new GameObject("Opened"));
-		Serialized(top, "m_NextButton", Part<CmnDialogButton>(top.gameObject, "Next"));
+		TestGame.Inspect(top, "m_OpenedObject", new GameObject("Opened"));
+		TestGame.Inspect(top, "m_NextButton", Part<CmnDialogButton>(top.gameObject, "Next"));
 		Part<QuestRankingEventQuestSelectController>(root, "Quest_EventQuestSelect_01");
 		var scene = root.AddComponent<QuestScene>();
 		root.SetActive(true);
@@ -217,7 +175,7 @@ public static class QuestTestScene
 	{
 		new GameObject("GlobalMenu").AddComponent<GlobalMenu>();
 		var prefab = Resources.Load<GameObject>(AppUtil.GetCommonDialogPrefabPath("Common_DialogWindow_01"));
-		Serialized(prefab.GetComponent<CommonDialog>() ?? prefab.AddComponent<CommonDialog>(), "m_LabelMessage", Part<UILabel>(prefab, "Message"));
+		TestGame.Inspect(prefab.GetComponent<CommonDialog>() ?? prefab.AddComponent<CommonDialog>(), "m_LabelMessage", Part<UILabel>(prefab, "Message"));
 		return () => UnityEngine.Object.FindObjectsOfType<CommonDialog>().Where(d => d.IsOpen).Select(d => d.GetComponentInChildren<UILabel>().text).ToArray();
 	}
 
@@ -238,14 +196,6 @@ public static class QuestTestScene
 		link.AddComponent<QuestTestLink>().Set(prefab.gameObject, 0, callback);
 		link.transform.SetParent(parent.transform, false);
 		link.SetActive(true);
-	}
-
-	/// <summary>A serialized reference, set as the scene asset does.</summary>
-	public static void Serialized(object target, string field, object value)
-	{
-		Type type = target.GetType();
-		while (null == type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic)) type = type.BaseType;
-		type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
 	}
 
 	public static T Part<T>(GameObject parent, string name) where T : Component

@@ -65,10 +65,10 @@ public class RankingEventTests : IDisposable
 		var top = new GameObject("Top").AddComponent<QuestRankingEventTopController>();
 		var num = new GameObject("Num").AddComponent<UILabel>();
 		var point = new GameObject("Point").AddComponent<UILabel>();
-		QuestTestScene.Serialized(top, "m_RewardItemNumLabel", num);
-		QuestTestScene.Serialized(top, "m_RewardRequirePointLabel", point);
-		QuestTestScene.Serialized(top, "m_OpenedObject", new GameObject("Opened"));
-		QuestTestScene.Serialized(top, "m_NextButton", new GameObject("Next").AddComponent<CmnDialogButton>());
+		TestGame.Inspect(top, "m_RewardItemNumLabel", num);
+		TestGame.Inspect(top, "m_RewardRequirePointLabel", point);
+		TestGame.Inspect(top, "m_OpenedObject", new GameObject("Opened"));
+		TestGame.Inspect(top, "m_NextButton", new GameObject("Next").AddComponent<CmnDialogButton>());
 		Func<int, string, ResponseData_Ranking_EventInit> show = (score, schedule) =>
 		{
 			QuestScene.Param.ranking_event_user_data_list[1].my_ranking.score = score;

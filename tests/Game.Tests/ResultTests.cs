@@ -7,17 +7,10 @@ using VelveRix;
 using SceneManager = VelveRix.SceneManager;
 using Xunit;
 
-public class ResultTests : IDisposable
+public class ResultTests
 {
-	public void Dispose()
-	{
-		BattleTests.End();
-	}
-
 	// The dialogs' prefabs (the stand-in adds the component named after the file).
 	public class Common_ItemListDialog_01 : CommonItemListDialog { protected override void Awake() { BattleTests.Fill(this); base.Awake(); } }
-	public class Common_SaleConfirmationDialog_01 : CmnSaleConfirmationDialog { protected override void Awake() { BattleTests.Fill(this); base.Awake(); } }
-	public class Common_DialogWindow_01 : CommonDialog { protected override void Awake() { BattleTests.Fill(this); base.Awake(); } }
 	public class Result_StageMissionDialog : ResultStageMissionDialog
 	{
 		protected override void Awake() { BattleTests.Fill(this); OnCreateCenterButton(null, Button(transform)); base.Awake(); }
@@ -58,7 +51,7 @@ public class ResultTests : IDisposable
 		top = BattleTests.Child(root.transform, "Result_Top").AddComponent<ResultTopController>();
 		var effects = new ResultEffectBase[] { BattleTests.Child(top.transform, "ClearTime").AddComponent<ResultEffectClearTime>(),
 			BattleTests.Child(top.transform, "Exp").AddComponent<ResultEffectGetExp>(), BattleTests.Child(top.transform, "Money").AddComponent<ResultEffectItemNum>() };
-		typeof(ResultTopController).GetField("m_EffectList", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(top, effects);
+		TestGame.Inspect(top, "m_EffectList", effects);
 		var scene = root.AddComponent<ResultScene>();
 		BattleTests.Fill(scene);
 		BattleTests.Fill(top);
@@ -94,7 +87,7 @@ public class ResultTests : IDisposable
 		Assert.True(EngineLoop.RunUntil(() => top.IsOpen, 300));
 
 		// Clear time, exp (1000) and money picked up (500) count up; the clear is a new record.
-		Assert.True(EngineLoop.RunUntil(() => (bool)typeof(ResultTopController).GetField("m_IsEffectFinish", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(top), 300));
+		Assert.True(EngineLoop.RunUntil(() => TestGame.Get<bool>(top, "m_IsEffectFinish"), 300));
 		Assert.Equal(42.5f, top.GetComponentInChildren<CmnFloatNumberDisplay>().Value);
 		Assert.Equal(new[] { 1000, 500 }, top.GetComponentsInChildren<CmnNumberDisplay>().Select(d => d.Value));
 		Assert.True(top.GetComponentInChildren<ResultEffectClearTime>().GetComponentInChildren<Animation>().gameObject.activeSelf);
@@ -111,7 +104,7 @@ public class ResultTests : IDisposable
 	{
 		var effect = new GameObject(type.ToString()).AddComponent<ResultEffectItemNum>();
 		BattleTests.Fill(effect);
-		typeof(ResultEffectItemNum).GetField("m_EffectType", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(effect, type);
+		TestGame.Inspect(effect, "m_EffectType", type);
 		effect.Init();
 		if (!effect.gameObject.activeSelf) return -1;
 		effect.Play();

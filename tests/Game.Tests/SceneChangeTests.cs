@@ -60,13 +60,9 @@ public class SceneChangeTests
 		link.transform.SetParent(menu.transform, false);
 		link.AddComponent<SceneTestLink>().Prefab = Resources.Load<GameObject>("Prefabs/Test/SceneTestHeader");
 
-		// The first AppSceneBase of a run registers the wait for scene asset bundles, which the stand-in has none of;
-		// a reboot drops every handler, and the scene woken after it doesn't register that wait again.
 		SceneManager.Reboot("SceneTestA", FadeNames.None, null);
 		Assert.True(EngineLoop.RunUntil(() => !SceneManager.IsLoading, 100));
 		Assert.True(GlobalMenu.IsCreated);
-		SceneManager.Reboot("SceneTestA", FadeNames.None, null);
-		Assert.True(EngineLoop.RunUntil(() => !SceneManager.IsLoading, 100));
 		Assert.IsType<SceneTestAScene>(SceneManager.CurrentScene);
 
 		var log = SceneTestBScene.Log;

@@ -112,7 +112,6 @@ public static class JobGStage
 	public static JobGMenuScene Boot(int menuID = 0)
 	{
 		TestGame.Start();
-		DialogManager.Clear();
 		LoadMasters();
 		SceneSetting setting = SceneSetting.Instance;
 		if (!setting.groups.Any(g => g.scenes.Any(s => s.name == "JobGMenu")))
@@ -140,12 +139,8 @@ public static class JobGStage
 			link.AddComponent<JobGLink>().Set(prefab, "OnCreateLinkGlobal" + part.Name.Substring(10, 6));
 		}
 		menu.SetActive(true);
-		AppSceneBase.CtrlParam = null;
-		for (int i = 0; i < 2; i++)
-		{
-			SceneManager.Reboot("JobGMenu", FadeNames.None, null);
-			Assert.True(EngineLoop.RunUntil(() => !SceneManager.IsLoading, 300));
-		}
+		SceneManager.Reboot("JobGMenu", FadeNames.None, null);
+		Assert.True(EngineLoop.RunUntil(() => !SceneManager.IsLoading, 300));
 		if (0 != menuID)
 		{
 			AppSceneBase.ChangeScene("JobGMenu", true, menuID);
@@ -253,13 +248,9 @@ public static class JobGStage
 		list.SetActive(false);
 		list.transform.SetParent(scroll.transform, false);
 		var adapter = list.AddComponent<ListItemAdapter>();
-		typeof(ListItemAdapter).GetField("m_Prefab", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(adapter, Resources.Load<GameObject>(itemPath));
+		TestGame.Inspect(adapter, "m_Prefab", Resources.Load<GameObject>(itemPath));
 		list.SetActive(true);
-		for (Type t = owner.GetType(); t != null; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (null != f) f.SetValue(owner, adapter);
-		}
+		TestGame.Inspect(owner, field, adapter);
 	}
 
 	/// <summary>The rows' data of the list that the owner holds under that name.</summary>

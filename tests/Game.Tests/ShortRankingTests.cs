@@ -12,8 +12,8 @@ public class ShortRankingTests : IDisposable
 	static CmnRankingUser Row(GameObject menu, string name)
 	{
 		var row = QuestTestScene.Part<CmnRankingUser>(menu, name);
-		QuestTestScene.Serialized(row, "m_UserName", QuestTestScene.Part<UILabel>(row.gameObject, "Name"));
-		QuestTestScene.Serialized(row, "m_PointValueLabel", QuestTestScene.Part<UILabel>(row.gameObject, "Point"));
+		TestGame.Inspect(row, "m_UserName", QuestTestScene.Part<UILabel>(row.gameObject, "Name"));
+		TestGame.Inspect(row, "m_PointValueLabel", QuestTestScene.Part<UILabel>(row.gameObject, "Point"));
 		return row;
 	}
 
@@ -33,9 +33,9 @@ public class ShortRankingTests : IDisposable
 		Assert.True(EngineLoop.RunUntil(() => SceneManager.CurrentScene is MenuScene, 300));
 		// The Menu scene's link to the ranking menu, whose prefab holds its rows.
 		var prefab = QuestTestScene.Prefab<MenuShortRankingController>("Menu_30minRankingTop_01");
-		QuestTestScene.Serialized(prefab, "m_MenuConfig", new GlobalMenu.MenuConfig());
-		QuestTestScene.Serialized(prefab, "m_RankingMe", Row(prefab.gameObject, "Me"));
-		QuestTestScene.Serialized(prefab, "m_RankingTopRanker", new[] { Row(prefab.gameObject, "1"), Row(prefab.gameObject, "2"), Row(prefab.gameObject, "3") });
+		TestGame.Inspect(prefab, "m_MenuConfig", new GlobalMenu.MenuConfig());
+		TestGame.Inspect(prefab, "m_RankingMe", Row(prefab.gameObject, "Me"));
+		TestGame.Inspect(prefab, "m_RankingTopRanker", new[] { Row(prefab.gameObject, "1"), Row(prefab.gameObject, "2"), Row(prefab.gameObject, "3") });
 		QuestTestScene.Link(SceneManager.CurrentScene.gameObject, prefab);
 
 		Assert.True(EngineLoop.RunUntil(() => !SceneManager.IsLoading, 3000), string.Join("\n", QuestTestScene.Errors));

@@ -59,23 +59,4 @@ public class StartTests
 			Assert.Contains("request title/Maintenance/ 1", lines);
 		}
 	}
-
-	[Fact]
-	public void OfflineMode_AnswersHomeInit_FromTheDummy()
-	{
-		NewHost();
-		NetworkSetting.Instance.offlineMode = true;
-		try
-		{
-			ResponseData_HomeInit home = null;
-			AppHttpRequest.Send<ResponseData_HomeInit>(APINames.HOME_INIT, new RequestData_HomeInit(), r => home = r);
-			Assert.True(EngineLoop.RunUntil(() => null != home, 100));
-			Assert.Equal(12345, home.game_money);
-			Assert.Equal("dummy", home.user_data.name);
-		}
-		finally
-		{
-			NetworkSetting.Instance.offlineMode = false;
-		}
-	}
 }

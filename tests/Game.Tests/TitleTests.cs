@@ -24,13 +24,6 @@ public static class TitleStage
 		var menu = new GameObject("GlobalMenu");
 		menu.transform.SetParent(Keep("GlobalObject").transform, false);
 		menu.AddComponent<GlobalMenu>();
-		// The common dialogs pooled by an engine gone are gone too, and so are the requests it ran.
-		typeof(AppHttpRequest).GetField("requestCount", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0);
-		DialogManager.Clear();
-		foreach (FieldInfo pool in typeof(CommonMenuManager).GetFields(BindingFlags.NonPublic | BindingFlags.Static))
-		{
-			pool.FieldType.GetMethod("Clear")?.Invoke(pool.GetValue(null), null);
-		}
 	}
 
 	public static int FreePort()
@@ -67,7 +60,7 @@ public static class TitleStage
 			Transform scene = SceneManager.CurrentScene.transform;
 			var panel = new GameObject("UI Panel");
 			panel.transform.SetParent(scene, false);
-			Serialize(SceneManager.CurrentScene, "m_2DPanel", panel.AddComponent<UIPanel>());
+			TestGame.Inspect(SceneManager.CurrentScene, "m_2DPanel", panel.AddComponent<UIPanel>());
 			var prefab = new GameObject(menuName);
 			prefab.SetActive(false);
 			prefab.transform.SetParent(scene, false);
@@ -147,20 +140,6 @@ public static class TitleStage
 	{
 		Assert.True(new EventDelegate(target, handler).Execute());
 	}
-
-	public static void Serialize(object target, string field, object value)
-	{
-		for (Type t = target.GetType(); null != t; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-			if (null != f)
-			{
-				f.SetValue(target, value);
-				return;
-			}
-		}
-		throw new MissingFieldException(field);
-	}
 }
 
 public class TitleStageLink : LinkPrefab
@@ -191,7 +170,7 @@ public class Common_TakeoveCode_Dialog_01 : CommonTransferCodeDialog
 
 	protected override void Awake()
 	{
-		TitleStage.Serialize(this, "m_InputCode", gameObject.AddComponent<UIInput>());
+		TestGame.Inspect(this, "m_InputCode", gameObject.AddComponent<UIInput>());
 		base.Awake();
 		TitleStage.Buttons(this, OnCreateLinkButtonYes, OnCreateLinkButtonNo, OnCreateLinkButtonCenter);
 	}

@@ -116,7 +116,7 @@ public class Common_ContactID_Dialog_01 : CommonUserCodeDialog
 
 	protected override void Awake()
 	{
-		TitleStage.Serialize(this, "m_LabelCode", gameObject.AddComponent<UILabel>());
+		TestGame.Inspect(this, "m_LabelCode", gameObject.AddComponent<UILabel>());
 		base.Awake();
 		TitleStage.Buttons(this, OnCreateLinkButtonYes, OnCreateLinkButtonNo, OnCreateLinkButtonCenter);
 	}

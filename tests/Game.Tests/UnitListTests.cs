@@ -29,7 +29,7 @@ public class UnitListTests
 		Assert.Equal(2, list.GetItemData(b).badge_num);
 
 		menu.OnClickSaleButton();
-		var dialog = PartyTestPrefabs.Common_SaleConfirmationDialog_01.Opened();
+		var dialog = Common_SaleConfirmationDialog_01.Opened();
 		Assert.Equal("1100", dialog.Price.text);
 		dialog.OnButtonClickYes();
 		PartyTestData.RunUntilAnswered();
