@@ -7,12 +7,12 @@ using VelveRix;
 public static class UITextureExtension
 {
 	/// <summary>
-	/// Loads the texture at path and shows it once loaded. cacheGroup names the TextureCacheGroup of the texture;
-	/// TextureManager keeps no per-group cache to put it in. Returns the load's coroutine, null when it finished at once.
+	/// Shows the texture at path once TextureManager hands it over, cached in the TextureCacheGroup cacheGroup.
+	/// Returns the load's coroutine, null when it finished at once.
 	/// </summary>
 	public static Coroutine ChangeTexture(this UITexture uiTexture, string path, int cacheGroup)
 	{
-		return DWResources.Load<Texture>( path, (p, texture) =>
+		return TextureManager.Load( path, cacheGroup, (texture) =>
 		{
 			if( null != uiTexture )
 			{
