@@ -14,11 +14,6 @@ public class PartyTestHomeScene : AppSceneBase
 	protected override bool OpenMenuCore(int menuID) { return false; }
 }
 
-public class PartyTestLink : LinkPrefab
-{
-	public GameObject Prefab { set { m_PrefabObj = value; } }
-}
-
 /// <summary>
 /// What the party, equip and unit list tests share: a few masters loaded as the download does, and the party scene
 /// entered as the game does (party/Init answered offline). The scene's menus are prefabs the stand-in lacks, so the
@@ -130,7 +125,7 @@ public static class PartyTestData
 		menu.AddComponent<GlobalMenu>();
 		var link = new GameObject("Header");
 		link.transform.SetParent(menu.transform, false);
-		link.AddComponent<PartyTestLink>().Prefab = Resources.Load<GameObject>("Prefabs/Test/PartyTestHeader");
+		link.AddComponent<TestLink>().Set(Resources.Load<GameObject>("Prefabs/Test/PartyTestHeader"));
 		SceneManager.Reboot("PartyTestHome", FadeNames.None, null);
 		Assert.True(EngineLoop.RunUntil(() => !SceneManager.IsLoading, 100));
 		AppSceneBase.ChangeScene("Party", true, (int)PartyScene.MenuType.CharaInfo);

@@ -5,17 +5,6 @@ using Xunit;
 using SceneManager = VelveRix.SceneManager;
 
 /// <summary>A link of the present list prefab: loads its prefab by path and hands it to the list's callback.</summary>
-public class PresentTestLink : LinkPrefab
-{
-	public void Set(string path, int number, string callback)
-	{
-		m_LinkType = LinkType.Load;
-		m_PrefabPath = path;
-		m_Number = number;
-		m_CallbackName = callback;
-	}
-}
-
 public class PresentBoxTests
 {
 	/// <summary>Opens the Menu scene on the present box (offline: the dummy box of ten), its list as the prefab holds it:
@@ -42,7 +31,7 @@ public class PresentBoxTests
 		{
 			var go = new GameObject("Link");
 			go.transform.SetParent(menu.transform, false);
-			go.AddComponent<PresentTestLink>().Set(path, number, callback);
+			go.AddComponent<TestLink>().Load(path, number, callback);
 		}
 		menu.SetActive(true);
 		EngineLoop.RunFrames(2);

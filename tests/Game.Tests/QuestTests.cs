@@ -12,11 +12,6 @@ using Xunit;
 using SceneManager = VelveRix.SceneManager;
 
 /// <summary>A link of a scene or prefab, as the inspector sets it up.</summary>
-public class QuestTestLink : LinkPrefab
-{
-	public QuestTestLink Set(GameObject prefab, int number = 0, string callback = "") { m_PrefabObj = prefab; m_Number = number; m_CallbackName = callback; return this; }
-}
-
 /// <summary>A game server peer whose answers the test gives (by action; an empty success otherwise); it keeps each request.</summary>
 public class QuestTestServer : IDisposable
 {
@@ -138,7 +133,7 @@ public static class QuestTestScene
 		for (int i = 0; i < 3; i++)
 		{
 			var tab = Part<CmnButtonTabDisplay>(select.gameObject, "Tab");
-			select.OnCreateTab(new GameObject("TabLink").AddComponent<QuestTestLink>().Set(null, i), tab.gameObject);
+			select.OnCreateTab(new GameObject("TabLink").AddComponent<TestLink>().Set(null, i), tab.gameObject);
 		}
 		var info = Part<QuestStageInfoController>(root, "Quest_StageInfo");
 		TestGame.Inspect(info, "m_StageListDisp", Part<QuestStageListDisplay>(info.gameObject, "StageList"));
@@ -193,7 +188,7 @@ public static class QuestTestScene
 	{
 		var link = new GameObject("Link");
 		link.SetActive(false);
-		link.AddComponent<QuestTestLink>().Set(prefab.gameObject, 0, callback);
+		link.AddComponent<TestLink>().Set(prefab.gameObject, 0, callback);
 		link.transform.SetParent(parent.transform, false);
 		link.SetActive(true);
 	}

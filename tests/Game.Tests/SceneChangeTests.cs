@@ -25,12 +25,6 @@ public class SceneTestBScene : AppSceneBase
 	}
 }
 
-/// <summary>A link whose prefab the test hands over, as the inspector would.</summary>
-public class SceneTestLink : LinkPrefab
-{
-	public GameObject Prefab { set { this.m_PrefabObj = value; } }
-}
-
 [Collection("Engine")]
 public class SceneChangeTests
 {
@@ -58,7 +52,7 @@ public class SceneChangeTests
 		menu.AddComponent<GlobalMenu>();
 		var link = new GameObject("Header");
 		link.transform.SetParent(menu.transform, false);
-		link.AddComponent<SceneTestLink>().Prefab = Resources.Load<GameObject>("Prefabs/Test/SceneTestHeader");
+		link.AddComponent<TestLink>().Set(Resources.Load<GameObject>("Prefabs/Test/SceneTestHeader"));
 
 		SceneManager.Reboot("SceneTestA", FadeNames.None, null);
 		Assert.True(EngineLoop.RunUntil(() => !SceneManager.IsLoading, 100));

@@ -136,7 +136,7 @@ public static class JobGStage
 			Fill(prefab.AddComponent(part));
 			var link = new GameObject("Link");
 			link.transform.SetParent(menu.transform, false);
-			link.AddComponent<JobGLink>().Set(prefab, "OnCreateLinkGlobal" + part.Name.Substring(10, 6));
+			link.AddComponent<TestLink>().Set(prefab, 0, "OnCreateLinkGlobal" + part.Name.Substring(10, 6));
 		}
 		menu.SetActive(true);
 		SceneManager.Reboot("JobGMenu", FadeNames.None, null);
@@ -232,8 +232,8 @@ public static class JobGStage
 		made.SetActive(true);
 		var link = new GameObject("Link");
 		link.SetActive(false);
-		link.AddComponent<JobGLink>().No = number;
-		Click(owner, callback, link.GetComponent<JobGLink>(), made);
+		link.AddComponent<TestLink>().Set(null, number);
+		Click(owner, callback, link.GetComponent<TestLink>(), made);
 		return made;
 	}
 
@@ -318,18 +318,6 @@ public static class JobGStage
 }
 
 /// <summary>A link whose prefab and number the test gives, as the inspector would.</summary>
-public class JobGLink : LinkPrefab
-{
-	public GameObject Prefab { set { this.m_PrefabObj = value; } }
-	public int No { set { this.m_Number = value; } }
-
-	public void Set(GameObject prefab, string callback)
-	{
-		this.m_PrefabObj = prefab;
-		this.m_CallbackName = callback;
-	}
-}
-
 /// <summary>The Menu scene with what its scene file holds: the UI root and the links of its menus. It opens nothing for menu 0.</summary>
 public class JobGMenuScene : MenuScene
 {
@@ -350,7 +338,7 @@ public class JobGMenuScene : MenuScene
 			var link = new GameObject(menu);
 			link.SetActive(false);
 			link.transform.SetParent(this.transform, false);
-			link.AddComponent<JobGLink>().Prefab = Resources.Load<GameObject>("Prefabs/Test/" + menu);
+			link.AddComponent<TestLink>().Set(Resources.Load<GameObject>("Prefabs/Test/" + menu));
 			link.SetActive(true);
 		}
 		base.Awake();

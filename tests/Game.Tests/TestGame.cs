@@ -5,6 +5,25 @@ using UnityEngine;
 using VelveRix;
 using Xunit;
 
+/// <summary>A link whose prefab (or path), number and callback the test hands over, as the inspector would.</summary>
+public class TestLink : LinkPrefab
+{
+	public TestLink Set(GameObject prefab, int number = 0, string callback = "")
+	{
+		m_PrefabObj = prefab;
+		m_Number = number;
+		m_CallbackName = callback;
+		return this;
+	}
+
+	public TestLink Load(string path, int number, string callback)
+	{
+		m_LinkType = LinkType.Load;
+		m_PrefabPath = path;
+		return Set(null, number, callback);
+	}
+}
+
 /// <summary>
 /// What the job tests share: a fresh engine holding the persistent objects of the first scene, offline (the
 /// dummy responses of AppHttpRequest answer) unless a server is given, and a request sent and waited for.

@@ -48,7 +48,7 @@ public static class TitleStage
 		var go = new GameObject("Link");
 		go.SetActive(false);
 		go.transform.SetParent(parent, false);
-		go.AddComponent<TitleStageLink>().Set(prefab, callback);
+		go.AddComponent<TestLink>().Set(prefab, 0, callback);
 		go.SetActive(true);
 	}
 
@@ -139,15 +139,6 @@ public static class TitleStage
 	public static void Click(MonoBehaviour target, string handler)
 	{
 		Assert.True(new EventDelegate(target, handler).Execute());
-	}
-}
-
-public class TitleStageLink : LinkPrefab
-{
-	public void Set(GameObject prefab, string callback)
-	{
-		m_PrefabObj = prefab;
-		m_CallbackName = callback;
 	}
 }
 
