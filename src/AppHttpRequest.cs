@@ -248,6 +248,13 @@ public static class AppHttpRequest
 		return res;
 	}
 
+	private static ResponseData_TitleMaintenance GetTitleMaintenance (RequestData_TitleMaintenance req)
+	{
+		ResponseData_TitleMaintenance res = new ResponseData_TitleMaintenance ();
+		res.play_enable = true;
+		return res;
+	}
+
 	private static ResponseData_TitleCheckResourceUpdate GetTitleCheckResourceUpdate (RequestData_TitleCheckResourceUpdate req)
 	{
 		// The latest master version is read from the bundled dummy master data, so an update is
@@ -2008,6 +2015,18 @@ public static class AppHttpRequest
 	private static ResponseData_Ranking_EventEntry GetRanking_eventEntry (RequestData_Ranking_EventEntry req)
 	{
 		ResponseData_Ranking_EventEntry res = new ResponseData_Ranking_EventEntry ();
+		return res;
+	}
+
+	private static ResponseData_TutorialSetProgress GetTutorialSetProgress (RequestData_TutorialSetProgress req)
+	{
+		ResponseData_TutorialSetProgress res = new ResponseData_TutorialSetProgress ();
+		return res;
+	}
+
+	private static ResponseData_TutorialClearSubTutorial GetTutorialClearSubTutorial (RequestData_TutorialClearSubTutorial req)
+	{
+		ResponseData_TutorialClearSubTutorial res = new ResponseData_TutorialClearSubTutorial ();
 		return res;
 	}
 

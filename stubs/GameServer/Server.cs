@@ -1,6 +1,6 @@
 // Stand-in for the game server: an HTTP listener on 127.0.0.1 speaking the client's wire format (POST appUrl + action +
 // "?id=" + id; bodies both ways are AppHttpRequest.Compress of a MsgPack map). It answers each APINames action with the
-// ResponseData class the client unpacks, filled only as far as the launch and login path needs; the rest get the defaults.
+// ResponseData class the client unpacks, filled only as far as the launch and login path, a new user's tutorial step and Home need; the rest get the defaults.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -192,6 +192,15 @@ namespace GameServer
 				break;
 			case "title/Maintenance/":
 				((ResponseData_TitleMaintenance)res).play_enable = true;
+				break;
+			case "menu/UpdateUserOption/":
+				// The option block as stored is the one it was sent.
+				((ResponseData_MenuUpdateUserOption)res).option_data = ((RequestData_MenuUpdateUserOption)req).option_data;
+				break;
+			case "home/Init/":
+				// The account's user record: its id and name, the rest at their defaults.
+				accounts.TryGetValue(req.user_id, out account);
+				((ResponseData_HomeInit)res).user_data = new UserData { user_id = req.user_id, name = account?.Name };
 				break;
 			case "title/CheckResourceUpdate/":
 				((ResponseData_TitleCheckResourceUpdate)res).play_enable = true;

@@ -108,6 +108,34 @@ public class HomeTests
 	}
 
 	[Fact]
+	public void ANewAccountsHome_OpensOnTheServersAnswer()
+	{
+		using (var server = new Server())
+		{
+			TestGame.Start(server.Url);
+			JobTestScene.LoadMaster(new[] { new ConstantMaster { name = ConstantNameType.STAMINA_RECOVER_INTERVAL, value = "300" } });
+			var errors = new List<string>();
+			System.Action<LogType, string> logged = (type, text) => { if (LogType.Exception == type) errors.Add(text); };
+			Debug.Logged += logged;
+			try
+			{
+				// A new account has no bonus, telop or battle to resume: only its user record.
+				AppSceneBase.CtrlParam = new HomeScene.HomeSceneParam { initResponseData = TestGame.Send<ResponseData_HomeInit>(APINames.HOME_INIT, new RequestData_HomeInit()) };
+				var top = new GameObject("Home_Top_01");
+				top.AddComponent<HomeTopController>();
+				JobTestScene.Build<HomeScene>("Home", top);
+				Assert.True(EngineLoop.RunUntil(() => !SceneManager.IsLoading, 300));
+				Assert.True(top.activeSelf);
+			}
+			finally
+			{
+				Debug.Logged -= logged;
+			}
+			Assert.Empty(errors);
+		}
+	}
+
+	[Fact]
 	public void Stamina_RecoversAPointEachInterval_UpToTheMaximum()
 	{
 		TestGame.Start();

@@ -57,7 +57,8 @@ public static class TestGame
 		AppSceneBase.CtrlParam = null;
 		Set(typeof(AppSceneBase), "initRequestCoroutine", null);
 		Set(typeof(AppSceneBase), "initResponseData", null);
-		// The stand-in has no scene asset bundles: no scene registers the wait for them (as after a reboot's first scene).
+		// The stand-in has no scene asset bundles (art is not written): the flag set here keeps every scene from registering
+		// AppSceneBase's wait for them (the first scene to wake would register it otherwise).
 		Set(typeof(AppSceneBase), "isAddAssetBundleLoadCallback", true);
 		Set(typeof(TutorialManager), "sdTutorial", null);
 		RuntimeData.UserID = 0;

@@ -23,7 +23,7 @@ public class TutorialTests
 	}
 
 	[Fact]
-	public void AfterTheName_TheTutorialSceneSendsTheBattleDecision_AndGoesToBattle()
+	public void ANewUsersTutorial_StoresThePushNoticeStep_ThenAfterTheNameSendsTheBattleDecision_AndGoesToBattle()
 	{
 		using (var server = new Server())
 		{
@@ -31,7 +31,17 @@ public class TutorialTests
 			server.Log = requests.Add;
 			TestGame.Start(server.Url);
 			RuntimeData.UserID = 5001;
-			TutorialManager.Initialize(RuntimeData.UserID);
+
+			// A new user begins at progress 0: the push-notice confirmation, answered, sends the options; once the server
+			// has stored them, step 1 is stored here and on the server.
+			Object.DontDestroyOnLoad(new GameObject("GlobalMenu").AddComponent<GlobalMenu>().gameObject);
+			SceneManager.Reboot("Tutorial", FadeNames.None, null);
+			TitleStage.Press(TitleStage.Window(), "Yes");
+			Assert.True(EngineLoop.RunUntil(() => requests.Contains("tutorial/SetProgress/ 1"), 600));
+			Assert.Contains("menu/UpdateUserOption/ 1", requests);
+			Assert.True(SaveDataAccessor<SDUserData>.Data.user.useRemotePush);
+			Assert.Equal(1, TutorialManager.GetProgress());
+			requests.Clear();
 
 			// The name and birthday step ends as TutorialScene ends it: the progress is saved here and on the server.
 			Run(TutorialManager.SaveProgress(MainTutorialProgress.INPUT_NAME));
