@@ -110,14 +110,15 @@ namespace GameServer
 			var res = action == "download/MasterData/" ? new ObjectPacker().Unpack<ResponseData_DownloadMasterData>(masterData) : (ResponseData_Base)Activator.CreateInstance(resType);
 			res.response_code = ErrorCodeDefine.CODE_SUCCESS;
 			res.server_time = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-			Answer(action, req, res);
+			res = Answer(action, req, res);
 			Log?.Invoke(action + " " + res.response_code);
 			byte[] bytes = AppHttpRequest.Compress(new ObjectPacker().Pack(res));
 			context.Response.ContentType = "application/octet-stream";
 			context.Response.OutputStream.Write(bytes, 0, bytes.Length);
 		}
 
-		void Answer(string action, RequestData_Base req, ResponseData_Base res)
+		/// <summary>Answers one request: fills res (or gives another answer in its place).</summary>
+		protected virtual ResponseData_Base Answer(string action, RequestData_Base req, ResponseData_Base res)
 		{
 			Account account;
 			if (Maintenance != null)
@@ -130,7 +131,7 @@ namespace GameServer
 				{
 					res.response_code = ErrorCodeDefine.CODE_MAINTENANCE;
 				}
-				return;
+				return res;
 			}
 			switch (action)
 			{
@@ -207,6 +208,7 @@ namespace GameServer
 				((ResponseData_TitleCheckResourceUpdate)res).require_update = req.master_version < masterVersion;
 				break;
 			}
+			return res;
 		}
 
 		static string UserCode(int userId)

@@ -27,7 +27,6 @@ public class DialogTestMenuManager : MenuManager
 	}
 }
 
-[Collection("Engine")]
 public class DialogTests
 {
 	[Fact]

@@ -3,7 +3,6 @@ using UnityEngine;
 using VelveRix;
 using Xunit;
 
-[Collection("Engine")]
 public class EquipTests
 {
 	static CmnItemListDisplayListItem Item(CmnItemListDisplayListItem.Data data)

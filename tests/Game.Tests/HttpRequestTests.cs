@@ -7,7 +7,6 @@ using MsgPack;
 using UnityEngine;
 using Xunit;
 
-[Collection("EngineLoop")]
 public class HttpRequestTests : IDisposable
 {
 	private readonly HttpListener listener = new HttpListener();

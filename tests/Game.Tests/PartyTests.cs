@@ -214,7 +214,6 @@ public static class PartyTestData
 	}
 }
 
-[Collection("Engine")]
 public class PartyTests
 {
 	[Fact]

@@ -1,67 +1,32 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Threading.Tasks;
-using MsgPack;
 using UnityEngine;
 using VelveRix;
 using Xunit;
 using SceneManager = VelveRix.SceneManager;
 
-/// <summary>A link of a scene or prefab, as the inspector sets it up.</summary>
-/// <summary>A game server peer whose answers the test gives (by action; an empty success otherwise); it keeps each request.</summary>
-public class QuestTestServer : IDisposable
+/// <summary>The game server stand-in with the answers the test gives (by action; the stand-in's otherwise); it keeps each request.</summary>
+public class QuestTestServer : GameServer.Server
 {
-	readonly HttpListener listener = new HttpListener();
 	public readonly Dictionary<string, Func<RequestData_Base, ResponseData_Base>> Answers = new Dictionary<string, Func<RequestData_Base, ResponseData_Base>>();
 	public readonly List<KeyValuePair<string, RequestData_Base>> Requests = new List<KeyValuePair<string, RequestData_Base>>();
-	public readonly string Url;
-
-	public QuestTestServer()
-	{
-		var probe = new TcpListener(IPAddress.Loopback, 0);
-		probe.Start();
-		Url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-		probe.Stop();
-		listener.Prefixes.Add(Url);
-		listener.Start();
-		Task.Run(Serve);
-	}
 
 	public T[] Sent<T>(string action) where T : RequestData_Base
 	{
 		lock (Requests) return Requests.Where(r => r.Key == action).Select(r => (T)r.Value).ToArray();
 	}
 
-	async Task Serve()
+	protected override ResponseData_Base Answer(string action, RequestData_Base req, ResponseData_Base res)
 	{
-		while (true)
-		{
-			HttpListenerContext context;
-			try { context = await listener.GetContextAsync(); }
-			catch (Exception) { return; }
-			var body = new MemoryStream();
-			context.Request.InputStream.CopyTo(body);
-			string action = context.Request.Url.AbsolutePath.Trim('/');
-			string[] parts = action.Split('/');
-			string suffix = System.Globalization.CultureInfo.InvariantCulture.TextInfo.ToTitleCase(parts[0]) + parts[1];
-			Type reqType = typeof(AppHttpRequest).Assembly.GetType("RequestData_" + suffix) ?? typeof(RequestData_Base);
-			var req = (RequestData_Base)new ObjectPacker().Unpack(reqType, AppHttpRequest.Decompress(body.ToArray(), new byte[1024]));
-			lock (Requests) Requests.Add(new KeyValuePair<string, RequestData_Base>(action, req));
-			Func<RequestData_Base, ResponseData_Base> answer;
-			ResponseData_Base res = Answers.TryGetValue(action, out answer) ? answer(req) : (ResponseData_Base)Activator.CreateInstance(typeof(AppHttpRequest).Assembly.GetType("ResponseData_" + suffix));
-			res.response_code = 0 == res.response_code ? ErrorCodeDefine.CODE_SUCCESS : res.response_code;
-			res.server_time = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-			byte[] bytes = AppHttpRequest.Compress(new ObjectPacker().Pack(res));
-			context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-			context.Response.Close();
-		}
+		string key = action.Trim('/');
+		lock (Requests) Requests.Add(new KeyValuePair<string, RequestData_Base>(key, req));
+		if (!Answers.TryGetValue(key, out Func<RequestData_Base, ResponseData_Base> answer)) return base.Answer(action, req, res);
+		ResponseData_Base given = answer(req);
+		given.response_code = 0 == given.response_code ? ErrorCodeDefine.CODE_SUCCESS : given.response_code;
+		given.server_time = res.server_time;
+		return given;
 	}
-
-	public void Dispose() { listener.Close(); }
 }
 
 /// <summary>

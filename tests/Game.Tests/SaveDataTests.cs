@@ -3,7 +3,6 @@ using UnityEngine;
 using VelveRix;
 using Xunit;
 
-[Collection("EngineLoop")]
 public class SaveDataTests
 {
 	[Fact]

@@ -25,7 +25,6 @@ public class SceneTestBScene : AppSceneBase
 	}
 }
 
-[Collection("Engine")]
 public class SceneChangeTests
 {
 	static IEnumerator Frames(List<string> log, string step, int frames)

@@ -317,7 +317,6 @@ public static class JobGStage
 	}
 }
 
-/// <summary>A link whose prefab and number the test gives, as the inspector would.</summary>
 /// <summary>The Menu scene with what its scene file holds: the UI root and the links of its menus. It opens nothing for menu 0.</summary>
 public class JobGMenuScene : MenuScene
 {

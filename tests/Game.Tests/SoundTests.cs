@@ -3,7 +3,6 @@ using VelveRix;
 using VelveRix.Sound;
 using Xunit;
 
-[Collection("EngineLoop")]
 public class SoundTests
 {
 	[Fact]

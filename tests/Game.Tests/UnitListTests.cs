@@ -4,7 +4,6 @@ using UnityEngine;
 using VelveRix;
 using Xunit;
 
-[Collection("Engine")]
 public class UnitListTests
 {
 	[Fact]
