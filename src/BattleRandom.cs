@@ -56,14 +56,48 @@ public static class BattleRandom
 		s_Field = new Stream(seed ^ 0x85EBCA6Bu);
 	}
 
-	public static int BattleRange(int min, int max) { return s_Battle.Range(min, max); }
-	public static float BattleRange(float min, float max) { return s_Battle.Range(min, max); }
-	public static int GridRange(int min, int max) { return s_Grid.Range(min, max); }
-	public static float GridRange(float min, float max) { return s_Grid.Range(min, max); }
-	public static int FieldRange(int min, int max) { return s_Field.Range(min, max); }
-	public static float FieldRange(float min, float max) { return s_Field.Range(min, max); }
+	public static int BattleRange(int min, int max)
+	{
+		return s_Battle.Range(min, max);
+	}
 
-	public static int GetBattleCount() { return s_Battle.Count; }
-	public static int GetGridCount() { return s_Grid.Count; }
-	public static int GetFieldCount() { return s_Field.Count; }
+	public static float BattleRange(float min, float max)
+	{
+		return s_Battle.Range(min, max);
+	}
+
+	public static int GridRange(int min, int max)
+	{
+		return s_Grid.Range(min, max);
+	}
+
+	public static float GridRange(float min, float max)
+	{
+		return s_Grid.Range(min, max);
+	}
+
+	public static int FieldRange(int min, int max)
+	{
+		return s_Field.Range(min, max);
+	}
+
+	public static float FieldRange(float min, float max)
+	{
+		return s_Field.Range(min, max);
+	}
+
+	public static int GetBattleCount()
+	{
+		return s_Battle.Count;
+	}
+
+	public static int GetGridCount()
+	{
+		return s_Grid.Count;
+	}
+
+	public static int GetFieldCount()
+	{
+		return s_Field.Count;
+	}
 }

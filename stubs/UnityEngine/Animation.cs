@@ -150,7 +150,6 @@ namespace UnityEngine
 		public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity) => m_State = stateNameHash;
 		public void SetInteger(string name, int value) => SetInteger(StringToHash(name), value);
 		public void SetInteger(int id, int value) => m_Integers[id] = value;
-		public int GetInteger(int id) => m_Integers.TryGetValue(id, out var v) ? v : 0;
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { fullPathHash = m_State, normalizedTime = 1f };
 	}
 }

@@ -53,7 +53,6 @@ namespace UnityEngine
 			return req;
 		}
 
-		public static void UnloadAsset(Object asset) { }
 		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { m_Done = true };
 
 		static string FindFile(string path)

@@ -20,7 +20,6 @@ namespace UnityEngine
 			set { if (this is Component c && c.m_GameObject != null) c.m_GameObject.m_Name = value; else m_Name = value; }
 		}
 
-		public int GetInstanceID() => m_Id;
 		public override int GetHashCode() => m_Id;
 		public override bool Equals(object other) => other is Object o ? this == o : other == null && !Alive(this);
 		public override string ToString() => name + " (" + GetType().FullName + ")";

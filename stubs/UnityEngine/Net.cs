@@ -182,7 +182,6 @@ namespace UnityEngine
 			return m;
 		}
 
-		public string[] GetAllAssetBundles() => m_Bundles.Keys.ToArray();
 		public Hash128 GetAssetBundleHash(string name) => m_Bundles.TryGetValue(name, out var b) ? b.hash : new Hash128();
 		public string[] GetAllDependencies(string name)
 		{

@@ -65,7 +65,6 @@ namespace UnityEngine
 		public void SetFloat(string name, float value) => m_Values[name] = value;
 		public float GetFloat(string name) => m_Values.TryGetValue(name, out var v) && v is float f ? f : 0f;
 		public void SetColor(string name, Color value) => m_Values[name] = value;
-		public Color GetColor(string name) => m_Values.TryGetValue(name, out var v) && v is Color c ? c : Color.clear;
 		public void SetTextureOffset(string name, Vector2 value) => m_Values[name + "_ST"] = value;
 		public Vector2 GetTextureOffset(string name) => m_Values.TryGetValue(name + "_ST", out var v) && v is Vector2 o ? o : Vector2.zero;
 	}

@@ -1,3 +1,5 @@
+// Stand-in for the device's native services: no other app is installed, the clipboard is a plain property, free storage is the drive's.
+using System.IO;
 using UnityEngine;
 
 namespace VelveRix
@@ -29,7 +31,8 @@ namespace VelveRix
 		/// </summary>
 		public static long GetInternalStorageFreeSize()
 		{
-			return (SystemUtility.GetDiskFreeSpace().free - StorageFreeSizeOffset) / 1024;
+			long free = new DriveInfo(Path.GetFullPath(Application.persistentDataPath)).AvailableFreeSpace;
+			return (free - StorageFreeSizeOffset) / 1024;
 		}
 	}
 }
