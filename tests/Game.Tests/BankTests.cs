@@ -7,14 +7,14 @@ public class BankTests
 	[Fact]
 	public void OpeningTheBank_PaysTheFirstTimePrice_AndAddsThePrizesWon()
 	{
-		JobGStage.Boot((int)MenuScene.MenuType.Bank);
+		JobGStage.Boot(MenuScene.MenuType.Bank);
 		RuntimeData.ChargeVMoney = 500;
 		RuntimeData.FreeVMoney = 10;
-		var bank = JobGStage.Opened<MenuBankController>();
+		var bank = TestGame.Opened<MenuBankController>();
 		Assert.Equal(TextData.GetText(100908, 100), JobGStage.Text(bank, "m_BuyButton/m_Label"));
 
 		bank.OnClickBuyButton();
-		var confirm = JobGStage.Opened<CommonPaymentSelectConfirmDialog>();
+		var confirm = TestGame.Opened<CommonPaymentSelectConfirmDialog>();
 		Assert.Equal("400", JobGStage.Text(confirm, "m_LabelAfterNum"));
 		confirm.OnButtonClickYes();
 		Assert.True(EngineLoop.RunUntil(() => 100 == RuntimeData.ChargeVMoney, 300));

@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,7 +10,7 @@ using Xunit;
 public class BattleTests
 {
 	// The prefabs the battle loads by path (the stand-in adds the component named after the file).
-	public class skill_enemy_slash : BattleSkillSequence { public new void Awake() { Fill(this); } }
+	public class skill_enemy_slash : BattleSkillSequence { public new void Awake() { TestGame.Fill(this); } }
 	public class skill_enemy_slash_obstacle : skill_enemy_slash { }
 	public class skill_player_heal_01 : skill_enemy_slash { }
 	public class skill_enemy_16000_01_01 : skill_enemy_slash { }
@@ -44,134 +43,16 @@ public class BattleTests
 	{
 		protected override void Awake()
 		{
-			Fill(this);
+			TestGame.Fill(this);
 			// Its item list gets one item icon from a link, as the prefab's does.
 			var list = GetComponentInChildren<BattleGetItemListController>();
-			list.OnCreateItemIcon(Child(list.transform, "link", false).AddComponent<LinkPrefab>(), Child(list.transform, "icon").AddComponent<CmnItemIcon>().gameObject);
+			list.OnCreateItemIcon(TestLink.Number(0), TestGame.Child(list.transform, "icon", typeof(CmnItemIcon)));
 			base.Awake();
 		}
 	}
-	public class enemy0006_01_v01 : BattleEnemy { public override void Awake() { Fill(this); base.Awake(); } }
+	public class enemy0006_01_v01 : BattleEnemy { public override void Awake() { TestGame.Fill(this); base.Awake(); } }
 	public class enemy0008_02_v01 : enemy0006_01_v01 { }
 	public class enemy0004_03_v01 : enemy0006_01_v01 { }
-
-	static void Line(GameObject go)
-	{
-		go.AddComponent<LineRenderer>().positionCount = 2;
-		var col = Child(go.transform, "collider");
-		col.AddComponent<BoxCollider>();
-		col.AddComponent<BattleLineCollider>();
-		go.AddComponent<BattleLine>();
-	}
-
-	// What the scene's prefab references hold, and its inspector values that differ from the defaults.
-	static readonly Dictionary<string, Action<GameObject>> PrefabParts = new Dictionary<string, Action<GameObject>>
-	{
-		{ "m_PrefabTapStart", go => go.AddComponent<BattleStartTapController>() },
-		{ "m_PrefabTimeAddPopup", go => go.AddComponent<BattleValuePopup>() },
-		{ "m_PrefabEnemyHpGauge", go => go.AddComponent<BattleEnemyHpGaugeController>() },
-		{ "m_ObjSkillTrait", go => { go.AddComponent<Animation>().clip = new AnimationClip { name = "icon", length = 0.3f }; go.AddComponent<BattleSkillTraitController>(); go.AddComponent<BattleValuePopup>(); } },
-		{ "m_LineAsset", Line }, { "m_LineCharaAsset", Line }, { "m_LineBarrierAsset", Line }, { "m_LineBarrierCharaAsset", Line },
-		{ "m_NewRecodeObj", go => go.AddComponent<Animation>().clip = new AnimationClip { name = "new", length = 0.3f } },
-	};
-	static readonly Dictionary<string, object> Inspector = new Dictionary<string, object>
-	{
-		{ "m_MaxItemIconNum", 1 }, { "m_TouchLineUp", 600f }, { "m_TouchLineDown", -600f }, { "m_ScreenOutRect", new Rect(-400, -700, 800, 1400) },
-	};
-	static readonly Dictionary<string, int> ArraySizes = new Dictionary<string, int> { { "m_ContentsList", 3 }, { "m_ItemList", 4 } };
-	static readonly Dictionary<Type, Type> Companions = new Dictionary<Type, Type>
-	{
-		{ typeof(BattlePlayer), typeof(BoxCollider) },
-	};
-
-	static GameObject s_Root, s_Prefabs;
-
-	/// <summary>What the scene asset holds: every serialized reference left empty gets an object of its type.</summary>
-	internal static void Fill(object target, Transform parent = null, int depth = 0)
-	{
-		if (parent == null) parent = ((Component)target).transform;
-		var made = new List<object>();
-		for (var t = target.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
-		{
-			foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-			{
-				if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField)))) continue;
-				if (Inspector.TryGetValue(f.Name, out object value)) { f.SetValue(target, value); continue; }
-				object v = f.GetValue(target);
-				if (v is UnityEngine.Object o ? o : v != null) continue;
-				Type ft = f.FieldType;
-				if (ft == typeof(GameObject))
-				{
-					var go = new GameObject(f.Name);
-					bool prefab = f.Name.StartsWith("m_Prefab") || f.Name.EndsWith("Asset") || f.Name == "m_ObjSkillTrait";
-					go.transform.SetParent(prefab && s_Prefabs ? s_Prefabs.transform : parent, false);
-					if (PrefabParts.TryGetValue(f.Name, out Action<GameObject> build))
-					{
-						build(go);
-						foreach (Component c in go.GetComponentsInChildren<MonoBehaviour>(true)) Fill(c, c.transform, depth + 1);
-					}
-					f.SetValue(target, go);
-				}
-				else if (ft == typeof(Transform)) f.SetValue(target, Child(parent, f.Name).transform);
-				else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract)
-				{
-					Component shared = Shared(ft) && s_Root ? s_Root.GetComponentsInChildren<Component>(true).FirstOrDefault(ft.IsInstanceOfType) : null;
-					if (shared == null)
-					{
-						// A list sits in a scroll view, as in the prefabs.
-						var at = parent;
-						if (typeof(ListItemAdapter).IsAssignableFrom(ft))
-						{
-							at = Child(parent, "ScrollView").transform;
-							at.gameObject.AddComponent<UIPanel>();
-							at.gameObject.AddComponent<DWUIScrollView>();
-						}
-						var go = Child(at, f.Name, false);
-						if (Companions.TryGetValue(ft, out Type with)) go.AddComponent(with);
-						shared = go.AddComponent(ft);
-						made.Add(shared);
-					}
-					f.SetValue(target, shared);
-				}
-				else if (ft.IsArray && typeof(Component).IsAssignableFrom(ft.GetElementType()))
-				{
-					if (!ArraySizes.TryGetValue(f.Name, out int n)) n = 6;
-					var arr = Array.CreateInstance(ft.GetElementType(), n);
-					for (int i = 0; i < n; i++) { var c = Child(parent, f.Name + i, false).AddComponent(ft.GetElementType()); made.Add(c); arr.SetValue(c, i); }
-					f.SetValue(target, arr);
-				}
-				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && typeof(Component).IsAssignableFrom(ft.GetGenericArguments()[0]))
-				{
-					var list = (IList)Activator.CreateInstance(ft);
-					for (int i = 0; i < 6; i++) { var c = Child(parent, f.Name + i, false).AddComponent(ft.GetGenericArguments()[0]); made.Add(c); list.Add(c); }
-					f.SetValue(target, list);
-				}
-				else if (ft.IsArray) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
-				else if (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && !typeof(UnityEngine.Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft) && ft != typeof(string) && depth < 3)
-				{
-					object inner = Activator.CreateInstance(ft, true);
-					Fill(inner, parent, depth + 1);
-					f.SetValue(target, inner);
-				}
-			}
-		}
-		if (depth < 6)
-			foreach (object m in made) Fill(m, ((Component)m).transform, depth + 1);
-		foreach (object m in made) ((Component)m).gameObject.SetActive(true);
-	}
-
-	static bool Shared(Type t)
-	{
-		return t.Name.StartsWith("Battle") && (t.Name.EndsWith("Manager") || new[] { "BattleTerritory", "BattleGrid", "BattleField", "BattleTouch", "BattleScene", "BattleHeader", "BattleFooter" }.Contains(t.Name));
-	}
-
-	internal static GameObject Child(Transform parent, string name, bool active = true)
-	{
-		var go = new GameObject(name);
-		go.SetActive(active);
-		go.transform.SetParent(parent, false);
-		return go;
-	}
 
 	static void Touch(BattleGrid grid, int gridNo)
 	{
@@ -234,42 +115,22 @@ public class BattleTests
 		items.Add(new ItemMaster { item_id = 102000001, name = "drop", rarity = 1 });
 		items.Add(new ItemMaster { item_id = 100001, name = "money", category = ItemCategory.GMONEY_FREE });
 		m.item = items.ToArray();
-		foreach (var f in typeof(ResponseData_DownloadMasterData).GetFields())
-			if (f.FieldType.IsArray && f.GetValue(m) == null) f.SetValue(m, Array.CreateInstance(f.FieldType.GetElementType(), 0));
-		MasterDataManager.LoadAndSave(m);
-		Assert.True(EngineLoop.RunUntil(() => MasterDataManager.MasterVersion == 9001, 300));
-	}
-
-	/// <summary>A scene's root as the engine would load it: inactive until filled, with its UI root and panels.</summary>
-	internal static GameObject SceneRoot(string name)
-	{
-		s_Root = new GameObject(name);
-		s_Root.SetActive(false);
-		s_Prefabs = Child(s_Root.transform, "Prefabs");
-		s_Prefabs.SetActive(false);
-		var ui = Child(s_Root.transform, "UI Root").AddComponent<UIRoot>();
-		foreach (string layer in new[] { "BG", "2D", "Front" })
-		{
-			var panel = Child(ui.transform, layer);
-			panel.layer = LayerMask.NameToLayer(layer);
-			panel.AddComponent<UIPanel>();
-		}
-		return s_Root;
+		TestGame.LoadMaster(m);
 	}
 
 	static BattleScene StartBattle(bool resume = false)
 	{
-		SceneRoot("Battle");
-		var manager = Child(s_Root.transform, "BattleManager").AddComponent<BattleManager>();
-		var scene = s_Root.AddComponent<BattleScene>();
+		GameObject root = TestGame.SceneRoot("Battle");
+		var manager = TestGame.Child(root.transform, "BattleManager").AddComponent<BattleManager>();
+		var scene = root.AddComponent<BattleScene>();
 		scene.m_BattleManager = manager;
 		manager.m_BattleScene = scene;
-		Fill(scene);
-		Fill(manager);
-		var disps = s_Root.GetComponentsInChildren<BattleUnitDisplay>(true);
+		TestGame.Fill(scene);
+		TestGame.Fill(manager);
+		var disps = root.GetComponentsInChildren<BattleUnitDisplay>(true);
 		for (int i = 0; i < disps.Length; i++) disps[i].Number = i + 1;
 		BattleScene.Param = new BattleScene.BattleSceneParam { is_resume_battle = resume };
-		s_Root.SetActive(true);
+		root.SetActive(true);
 		return scene;
 	}
 

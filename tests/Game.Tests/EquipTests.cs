@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using VelveRix;
 using Xunit;
 
 public class EquipTests
@@ -35,9 +34,9 @@ public class EquipTests
 		Assert.True(EngineLoop.RunUntil(() => !DWInput.IsInputLock, 100));
 		Assert.False(list.GetAllDispList().First(d => d.equip_data == own).click_enabled);
 		select.EquipSelectFunc(Item(list.GetAllDispList().First(d => d.equip_data == taken)));
-		PartyTestData.Click(select, "OnClickDecideButton");
+		TestGame.Click(select, "OnClickDecideButton");
 		PartyTestData.Answer();
-		PartyTestData.RunUntilAnswered();
+		TestGame.RunUntilAnswered();
 		Assert.Same(taken, unit.Weapon);
 		Assert.Equal(1, taken.InventoryData.unit_slot_no);
 		Assert.Equal(0, own.InventoryData.unit_slot_no);
@@ -52,12 +51,12 @@ public class EquipTests
 			NetworkSetting.Instance.offlineMode = false;
 			NetworkSetting.UseNetworkInfo.appUrl = server.Url;
 			menu.OnClickDressFixButton();
-			PartyTestData.RunUntilAnswered();
+			TestGame.RunUntilAnswered();
 			NetworkSetting.Instance.offlineMode = true;
 		}
 		Assert.Equal(PartyTestData.Weapon, unit.InventoryData.dress_fix_item_id);
 		menu.OnClickSwitchButton();
-		PartyTestData.RunUntilAnswered();
+		TestGame.RunUntilAnswered();
 		Assert.Equal(502, unit.MainEquipCategory);
 		Assert.Equal("Dress", unit.ResourceName);
 	}
@@ -100,7 +99,7 @@ public class EquipTests
 		Assert.True(EngineLoop.RunUntil(() => confirm.IsOpen, 100));
 
 		confirm.OnClickYesButton();
-		PartyTestData.RunUntilAnswered();
+		TestGame.RunUntilAnswered();
 		Assert.DoesNotContain(sameKind, PartyScene.Param.equip_list);
 		Assert.DoesNotContain(otherKind, PartyScene.Param.equip_list);
 		Assert.Equal(1, PartyScene.Param.before_equip.InventoryData.level);
@@ -128,7 +127,7 @@ public class EquipTests
 		AppSceneBase.OpenDialog((int)PartyScene.MenuType.EquipEvolveConfirm);
 		Assert.True(EngineLoop.RunUntil(() => confirm.IsOpen, 100));
 		confirm.OnClickYesButton();
-		PartyTestData.RunUntilAnswered();
+		TestGame.RunUntilAnswered();
 		Assert.NotSame(ready, PartyScene.Param.before_equip);
 		Assert.Equal(5000, RuntimeData.GameMoney);
 		Assert.NotSame(items, PartyScene.Param.item_list);
@@ -153,10 +152,10 @@ public class EquipTests
 		Assert.Equal("50", money.text);
 
 		menu.OnClickSaleButton();
-		var dialog = Common_SaleConfirmationDialog_01.Opened();
+		var dialog = TestGame.Opened<Common_SaleConfirmationDialog_01>();
 		Assert.Equal("50", dialog.Price.text);
 		dialog.OnButtonClickYes();
-		PartyTestData.RunUntilAnswered();
+		TestGame.RunUntilAnswered();
 		Assert.DoesNotContain(sold, PartyScene.Param.equip_list);
 		Assert.Contains(worn, PartyScene.Param.equip_list);
 		Assert.Equal(5000, RuntimeData.GameMoney);

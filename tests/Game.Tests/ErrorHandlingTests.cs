@@ -1,6 +1,5 @@
 using GameServer;
 using UnityEngine;
-using VelveRix;
 using Xunit;
 
 public class ErrorHandlingTests

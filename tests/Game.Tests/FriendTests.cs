@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UnityEngine;
 using Xunit;
 
 public class FriendTests
@@ -8,8 +7,8 @@ public class FriendTests
 	public void List_Unfollow_FollowBack_RemoveFollower_AndSearchByCode()
 	{
 		JobFStage.Boot();
-		JobFStage.Enter<JobFMenuScene>((int)MenuScene.MenuType.Friend);
-		var list = JobFStage.Opened<MenuFriendListController>();
+		TestGame.Enter<TestMenuScene>((int)MenuScene.MenuType.Friend);
+		var list = TestGame.Opened<MenuFriendListController>();
 		List<PersonDataGroup> friends = MenuScene.Param.friend_data_list;
 		Assert.Equal(15, friends.Count);
 		Assert.Equal(new[] { 30, 50 }, new[] { MenuScene.Param.follow_max, MenuScene.Param.follower_max });
@@ -33,7 +32,7 @@ public class FriendTests
 		list.OnInputChanged();
 		Assert.Equal("ab12cdef3", input.value);
 		list.FriendSearchAndOpenProfile();
-		JobFStage.Settle();
+		TestGame.RunUntilAnswered();
 		Assert.Equal(100, MenuScene.Param.target_user_id);
 		Assert.Equal("PPPPPPPPPPP", MenuScene.Param.FocusProfile.friend_code);
 	}
@@ -42,14 +41,13 @@ public class FriendTests
 	public void ProfilePage_FollowActions_KeepTheCountsTheListAndTheRelationInStep()
 	{
 		JobFStage.Boot();
-		var scene = JobFStage.Enter<JobFMenuScene>((int)MenuScene.MenuType.Friend);
-		JobFStage.Opened<MenuFriendListController>();
-		// Friend 300 follows the player only; its profile as opening it from the list fetches it.
-		MenuScene.Param.target_user_id = 300;
-		JobFStage.Run(scene, scene.RequestProfileInit());
+		var scene = TestGame.Enter<TestMenuScene>((int)MenuScene.MenuType.Friend);
+		TestGame.Opened<MenuFriendListController>();
+		// Friend 300 follows the player only; opening its profile from the list fetches it.
+		scene.ExecuteOpenProfile(300);
+		var page = TestGame.Opened<MenuProfileController>();
 		ProfileDataGroup profile = MenuScene.Param.FocusProfile;
 		PersonDataGroup listed = MenuScene.Param.friend_data_list.Find(p => 300 == p.user_id);
-		var page = JobFStage.ProfilePage();
 		var relation = TestGame.Get<UILabel>(page, "m_RelationLabel");
 
 		page.OnClickAddFollowButton();

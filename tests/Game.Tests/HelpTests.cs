@@ -21,9 +21,9 @@ public class HelpTests
 
 		// The row's button, as the list shows it.
 		var item = new GameObject("Item").AddComponent<GlobalMenuMenuListItem>();
-		JobGStage.Click(item, "OnItemShow", 0, help);
-		JobGStage.Click(item, "OnButtonClick");
-		var page = JobGStage.Opened<CommonWebViewDialog>();
+		TestGame.Click(item, "OnItemShow", 0, help);
+		TestGame.Click(item, "OnButtonClick");
+		var page = TestGame.Opened<CommonWebViewDialog>();
 		Assert.Equal(NetworkSetting.UseNetworkInfo.appUrl + "html/Help/", View(page).Url);
 		Assert.Equal(TextData.GetText(100008), JobGStage.Text(page, "m_LabelTitle"));
 		Assert.True(EngineLoop.RunUntil(() => View(page).Visible, 10));
@@ -36,21 +36,21 @@ public class HelpTests
 	public void News_OpensTheListOrOneItem_AndBackGoesToThePageThatThePageNamed()
 	{
 		// The global menu's news entry goes to the Menu scene's news.
-		JobGStage.Boot((int)MenuScene.MenuType.News);
+		JobGStage.Boot(MenuScene.MenuType.News);
 		string index = NetworkSetting.UseNetworkInfo.appUrl + "info/Index/";
-		var news = JobGStage.Opened<CommonWebViewDialog>();
+		var news = TestGame.Opened<CommonWebViewDialog>();
 		Assert.Equal(index, View(news).Url);
 		news.OnButtonClickCenter();
 		Assert.True(EngineLoop.RunUntil(() => !news.IsOpening, 60));
 
 		AppSceneBase.CommonMenuManager.OpenInfomationDialog(false, false, 7);
-		news = JobGStage.Opened<CommonWebViewDialog>();
+		news = TestGame.Opened<CommonWebViewDialog>();
 		Assert.Equal(NetworkSetting.UseNetworkInfo.appUrl + "info/Detail/?news_id=7", View(news).Url);
 		var back = news.transform.Find("OnCreateLinkButtonNo0").GetComponent<UIButton>();
 		Assert.False(back.isEnabled);
 
 		// The page names where Back leads; Back goes there and the dialog stays.
-		JobGStage.Click(news, "OnWebBackButtonEnable", index);
+		TestGame.Click(news, "OnWebBackButtonEnable", index);
 		Assert.True(back.isEnabled);
 		news.OnButtonClickNo();
 		Assert.Equal(index, View(news).Url);
@@ -63,7 +63,7 @@ public class HelpTests
 	{
 		JobGStage.Boot();
 		AppSceneBase.CommonMenuManager.OpenWebViewDialog("Support", URL.SUPPORT);
-		var view = View(JobGStage.Opened<CommonWebViewDialog>());
+		var view = View(TestGame.Opened<CommonWebViewDialog>());
 		Assert.True(EngineLoop.RunUntil(() => view.Visible, 10));
 		string appUrl = NetworkSetting.UseNetworkInfo.appUrl;
 		using (var server = new GameServer.Server())
@@ -83,11 +83,11 @@ public class HelpTests
 	{
 		protected override void Awake()
 		{
-			JobGStage.Fill(this);
-			foreach (string button in new[] { "Yes", "No", "Center" }) JobGStage.Link(this, "OnCreateLinkButton" + button, 0, typeof(UIButton), typeof(UILabel));
+			TestGame.Fill(this);
+			foreach (string button in new[] { "Yes", "No", "Center" }) TestGame.MadeByLink(this, "OnCreateLinkButton" + button, 0, typeof(UIButton), typeof(UILabel));
 			base.Awake();
 		}
 	}
 
-	public class JobGMenuItem : GlobalMenuMenuListItem { void Awake() { JobGStage.Fill(this); } }
+	public class JobGMenuItem : GlobalMenuMenuListItem { void Awake() { TestGame.Fill(this); } }
 }

@@ -17,17 +17,12 @@ public static class JobTestScene
 	public static void LoadMaster(ConstantMaster[] constants, ItemMaster[] items = null)
 	{
 		var md = new ResponseData_DownloadMasterData { current_master_version = MasterDataManager.MasterVersion + 1 };
-		foreach (var field in typeof(ResponseData_DownloadMasterData).GetFields())
-		{
-			if (field.FieldType.IsArray) field.SetValue(md, System.Array.CreateInstance(field.FieldType.GetElementType(), 0));
-		}
 		md.constant = constants;
-		md.item = items ?? md.item;
+		md.item = items;
 		// The leader of the dummy answers and the default equipment it wears.
 		md.unit = new[] { new UnitMaster { item_id = 40000101, category = 401, default_weapon_id = 51100011, default_protector_id = 51100021 } };
 		md.equip = new[] { new EquipMaster { item_id = 51100011, category = 501 }, new EquipMaster { item_id = 51100021, category = 502 } };
-		MasterDataManager.LoadAndSave(md);
-		Assert.True(EngineLoop.RunUntil(() => md.current_master_version == MasterDataManager.MasterVersion, 300));
+		TestGame.LoadMaster(md);
 	}
 
 	/// <summary>Makes the scene's root with its UI root, 2D panel and menu, and last the scene component, which wakes and

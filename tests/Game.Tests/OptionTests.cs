@@ -24,7 +24,7 @@ public class OptionTests
 		JobGStage.Boot();
 		SaveDataAccessor<SDUserData>.Delete();
 		AppSceneBase.CommonMenuManager.OpenOptionDialog();
-		var option = JobGStage.Opened<CommonOptionDialog>();
+		var option = TestGame.Opened<CommonOptionDialog>();
 
 		Slider(option, "m_BGMSetting").value = 0.4f;
 		Assert.Equal("40", JobGStage.Text(option, "m_BGMSetting.label"));
@@ -46,7 +46,7 @@ public class OptionTests
 		SaveDataAccessor<SDUserData>.Data.user.voiceVolume = 0.5f;
 		SaveDataAccessor<SDUserData>.Save();
 		AppSceneBase.CommonMenuManager.OpenOptionDialog();
-		var option = JobGStage.Opened<CommonOptionDialog>();
+		var option = TestGame.Opened<CommonOptionDialog>();
 		// Each channel plays at its own share of the slider: BGM half, SE 0.8, voice all.
 		Assert.Equal(0.5f, Volume(SeCategoryType.VOICE), 3);
 		Assert.Equal(0.8f, Volume(SeCategoryType.SE), 3);
@@ -69,10 +69,10 @@ public class OptionTests
 	{
 		protected override void Awake()
 		{
-			JobGStage.Fill(this);
-			for (int i = 0; i < 2; i++) JobGStage.Link(this, "OnCreateSwitchButton", i, typeof(CmnButtonSwitch));
-			for (int i = 0; i < 3; i++) JobGStage.Link(this, "OnCreateToggle", i, typeof(UIToggle));
-			for (int i = 0; i < 4; i++) JobGStage.Link(this, "OnCreateBottomButton", i, typeof(CmnDialogButton));
+			TestGame.Fill(this);
+			for (int i = 0; i < 2; i++) TestGame.MadeByLink(this, "OnCreateSwitchButton", i, typeof(CmnButtonSwitch));
+			for (int i = 0; i < 3; i++) TestGame.MadeByLink(this, "OnCreateToggle", i, typeof(UIToggle));
+			for (int i = 0; i < 4; i++) TestGame.MadeByLink(this, "OnCreateBottomButton", i, typeof(CmnDialogButton));
 			EventDelegate.Add(Slider(this, "m_BGMSetting").onChange, new EventDelegate(this, "OnBGMValueChange"));
 			EventDelegate.Add(Slider(this, "m_SESetting").onChange, new EventDelegate(this, "OnSEValueChange"));
 			EventDelegate.Add(Slider(this, "m_VoiceSetting").onChange, new EventDelegate(this, "OnVoiceValueChange"));

@@ -1,18 +1,9 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using VelveRix;
 using Xunit;
-using SceneManager = VelveRix.SceneManager;
-
-/// <summary>The scene the party tests leave from (the stand-in puts it on the root of scene "PartyTestHome").</summary>
-public class PartyTestHomeScene : AppSceneBase
-{
-	protected override bool OpenMenuCore(int menuID) { return false; }
-}
 
 /// <summary>
 /// What the party, equip and unit list tests share: a few masters loaded as the download does, and the party scene
@@ -86,22 +77,9 @@ public static class PartyTestData
 				new SkillLevelMaster { skill_id = 101, level = 1 }, new SkillLevelMaster { skill_id = 200, level = 1 },
 			},
 		};
-		// Every other table is there and empty, as in a full download.
-		foreach (FieldInfo f in data.GetType().GetFields().Where(f => f.FieldType.IsArray && f.GetValue(data) == null))
-		{
-			f.SetValue(data, Array.CreateInstance(f.FieldType.GetElementType(), 0));
-		}
-		bool done = false;
-		DWSystem.Instance.StartCoroutine(Wait(MasterDataManager.LoadAndSave(data), () => done = true));
-		Assert.True(EngineLoop.RunUntil(() => done, 20000));
+		TestGame.LoadMaster(data);
 		// The cache the load wrote is dropped again, so no later test finds it.
 		MasterDataManager.ClearCache();
-	}
-
-	static IEnumerator Wait(Coroutine co, Action then)
-	{
-		yield return co;
-		then();
 	}
 
 	/// <summary>
@@ -113,25 +91,8 @@ public static class PartyTestData
 		TestGame.Start();
 		LoadMasters();
 		RuntimeData.GameMoney = 10000;
-		SceneSetting setting = SceneSetting.Instance;
-		if (!setting.groups.Any(g => g.scenes.Any(s => s.name == "PartyTestHome")))
-		{
-			var group = new SceneSetting.GroupData { type = SceneSetting.GroupType.Main, name = "PartyTest" };
-			group.scenes = new[] { new SceneSetting.SceneData { name = "PartyTestHome" } };
-			setting.groups = setting.groups.Append(group).ToArray();
-		}
-		var menu = new GameObject("GlobalMenu");
-		UnityEngine.Object.DontDestroyOnLoad(menu);
-		menu.AddComponent<GlobalMenu>();
-		var link = new GameObject("Header");
-		link.transform.SetParent(menu.transform, false);
-		link.AddComponent<TestLink>().Set(Resources.Load<GameObject>("Prefabs/Test/PartyTestHeader"));
-		SceneManager.Reboot("PartyTestHome", FadeNames.None, null);
-		Assert.True(EngineLoop.RunUntil(() => !SceneManager.IsLoading, 100));
-		AppSceneBase.ChangeScene("Party", true, (int)PartyScene.MenuType.CharaInfo);
-		Assert.True(EngineLoop.RunUntil(() => !SceneManager.IsLoading, 600));
-		var scene = Assert.IsType<PartyScene>(SceneManager.CurrentScene);
-		// The global menu's header and footer prefabs aren't there either: menus opened now leave it alone.
+		var scene = TestGame.Enter<PartyScene>((int)PartyScene.MenuType.CharaInfo);
+		// Menus opened now leave the global menu alone.
 		GlobalMenu.Clear();
 		// The 2D and front panels the scene's UI root gives.
 		TestGame.Inspect(scene, "m_2DPanel", new GameObject("2D").AddComponent<UIPanel>());
@@ -140,12 +101,6 @@ public static class PartyTestData
 	}
 
 	public static T Add<T>(string name) where T : Component => new GameObject(name).AddComponent<T>();
-
-	/// <summary>Calls a handler a button (or a dialog) sends its message to.</summary>
-	public static void Click(object target, string handler, params object[] args)
-	{
-		target.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
-	}
 
 	/// <summary>A list adapter under its scroll panel, making its items from a prefab of the given name (the stand-in puts
 	/// the class of that name on it, where one exists).</summary>
@@ -206,12 +161,6 @@ public static class PartyTestData
 		return icon;
 	}
 
-	/// <summary>Runs frames until the requests sent are answered.</summary>
-	public static void RunUntilAnswered()
-	{
-		EngineLoop.RunFrames(3);
-		Assert.True(EngineLoop.RunUntil(() => !AppHttpRequest.IsRequesting, 300));
-	}
 }
 
 public class PartyTests
@@ -239,7 +188,7 @@ public class PartyTests
 		// Leaving asks whether to save; yes sends the formation.
 		menu.Close();
 		PartyTestData.Answer();
-		PartyTestData.RunUntilAnswered();
+		TestGame.RunUntilAnswered();
 		Assert.Equal(10, party.MemberList[2].slot_no);
 		Assert.Same(unit, party.UnitList[2]);
 		Assert.Equal(new[] { 1, 2, 10, 4, 5 }, party.GetUnitSlotNoList());
@@ -284,7 +233,7 @@ public class PartyTests
 		PartyData party = PartyScene.Param.GetPartyData(2);
 
 		menu.OnClickAutoButton();
-		PartyTestData.RunUntilAnswered();
+		TestGame.RunUntilAnswered();
 		// Units of the strongest kind are in slots 15, 30, 45, 60 and 75.
 		Assert.Equal(new[] { 15, 30, 45, 60, 75 }, party.GetUnitSlotNoList().OrderBy(x => x));
 		Assert.Equal(party.UnitList.Sum(u => u.Attack), party.Attack);
@@ -306,13 +255,13 @@ public class PartyTests
 		Assert.Equal(3, adapter.ItemCount);
 		MenuFavoritePartyListItem.Data first = adapter.GetItem<MenuFavoritePartyListItem.Data>(0);
 		first.click_func(first.party_data);
-		PartyTestData.RunUntilAnswered();
+		TestGame.RunUntilAnswered();
 		Assert.Empty(chosen);
 
 		manager.OpenFavoritePartyDialog(parties, chosen.Add);
 		MenuFavoritePartyListItem.Data second = adapter.GetItem<MenuFavoritePartyListItem.Data>(1);
 		second.click_func(second.party_data);
-		PartyTestData.RunUntilAnswered();
+		TestGame.RunUntilAnswered();
 		Assert.Equal(new[] { parties[1] }, chosen);
 		Assert.True(parties[1].Formation.is_favorite);
 	}

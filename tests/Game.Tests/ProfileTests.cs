@@ -3,26 +3,41 @@ using Xunit;
 
 public class ProfileTests
 {
-	static JobFMenuScene EnterMenu()
+	/// <summary>The profile menu as its prefab gives it, with the player's two buttons and the helper button its links make.</summary>
+	public class Menu_Profile_01 : MenuProfileController
+	{
+		protected override void Awake()
+		{
+			TestGame.Fill(this);
+			TestGame.Inspect(this, "m_PlayerButtonNum", 2);
+			for (int i = 0; i < 2; i++)
+			{
+				OnCreatePlayerButton(TestLink.Number(i), TestGame.Child(transform, "PlayerButton" + i, typeof(CmnDialogButton)));
+			}
+			OnCreateHelperDetailButton(TestLink.Number(0), TestGame.Child(transform, "HelperButton", typeof(CmnDialogButton)));
+			base.Awake();
+		}
+	}
+
+	static TestMenuScene EnterMenu()
 	{
 		JobFStage.Boot();
 		JobFStage.Prefab<CmnInputDialog>(AppUtil.GetCommonDialogPrefabPath("Common_InputDialog_01"));
 		JobFStage.Prefab<CmnNameInputConfirmDialog>(AppUtil.GetCommonDialogPrefabPath("Common_NameInputConfirmationDialog_01"));
 		JobFStage.Prefab<CmnBirthdayDialog>(AppUtil.GetCommonDialogPrefabPath("Common_BirthdayInputDialog_01"));
-		return JobFStage.Enter<JobFMenuScene>(0);
+		return TestGame.Enter<TestMenuScene>((int)MenuScene.MenuType.Profile);
 	}
 
 	[Fact]
 	public void Comment_Name_AndBirthday_AreSentAndKept()
 	{
-		JobFMenuScene scene = EnterMenu();
-		// The player's own profile, as the profile menu fetches it.
-		MenuScene.Param.target_user_id = RuntimeData.UserID;
-		JobFStage.Run(scene, scene.RequestProfileInit());
-		var page = JobFStage.ProfilePage();
+		// The profile menu fetches the player's own profile.
+		EnterMenu();
+		Assert.Equal(RuntimeData.UserID, MenuScene.Param.target_user_id);
+		var page = TestGame.Opened<MenuProfileController>();
 
 		page.OnClickUpdateCommentButton();
-		var comment = JobFStage.Opened<CmnInputDialog>();
+		var comment = TestGame.Opened<CmnInputDialog>();
 		TestGame.Get<UIInput>(comment, "m_Input").value = "Hello";
 		comment.OnButtonClickYes();
 		JobFStage.Done();
@@ -31,18 +46,18 @@ public class ProfileTests
 
 		RuntimeData.UserName = "dummy";
 		AppSceneBase.CommonMenuManager.OpenInputNameDialog();
-		var name = JobFStage.Opened<CmnInputDialog>();
+		var name = TestGame.Opened<CmnInputDialog>();
 		Assert.Equal("dummy", TestGame.Get<UIInput>(name, "m_Input").value);
 		TestGame.Get<UIInput>(name, "m_Input").value = "Rin";
 		name.OnButtonClickCenter();
-		JobFStage.Opened<CmnNameInputConfirmDialog>().OnButtonClickYes();
-		JobFStage.Settle();
+		TestGame.Opened<CmnNameInputConfirmDialog>().OnButtonClickYes();
+		TestGame.RunUntilAnswered();
 		Assert.Equal("Rin", RuntimeData.UserName);
 		Assert.True(EngineLoop.RunUntil(() => !name.IsOpening, 100));
 
 		AppSceneBase.CommonMenuManager.OpenBirthdayDialog(6, 15);
-		JobFStage.Opened<CmnBirthdayDialog>().OnButtonClickCenter();
-		JobFStage.Settle();
+		TestGame.Opened<CmnBirthdayDialog>().OnButtonClickCenter();
+		TestGame.RunUntilAnswered();
 		Assert.Equal(new[] { 6, 15 }, new[] { RuntimeData.BirthMonth, RuntimeData.BirthDay });
 	}
 
@@ -51,7 +66,7 @@ public class ProfileTests
 	{
 		EnterMenu();
 		AppSceneBase.CommonMenuManager.OpenBirthdayDialog(1, 31);
-		var dialog = JobFStage.Opened<CmnBirthdayDialog>();
+		var dialog = TestGame.Opened<CmnBirthdayDialog>();
 		var month = dialog.transform.Find("m_MonthPulldown").GetComponent<CmnPulldownListButton>();
 		var day = dialog.transform.Find("m_DayPulldown").GetComponent<CmnPulldownListButton>();
 		int DayAfter(CmnPulldownListButton pulldown, int value)
@@ -70,7 +85,7 @@ public class ProfileTests
 		Assert.Equal(30, DayAfter(day, 30));
 		Assert.Equal(29, DayAfter(month, 2));
 		dialog.OnButtonClickCenter();
-		JobFStage.Settle();
+		TestGame.RunUntilAnswered();
 		Assert.Equal(new[] { 2, 29 }, new[] { RuntimeData.BirthMonth, RuntimeData.BirthDay });
 	}
 }

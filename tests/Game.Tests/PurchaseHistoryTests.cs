@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using VelveRix;
 using Xunit;
 
 public class PurchaseHistoryTests
@@ -9,8 +8,8 @@ public class PurchaseHistoryTests
 	[Fact]
 	public void History_ListsMonthsNewestFirst_AndAMonthOpensItsPurchasesNewestFirst()
 	{
-		JobGStage.Boot((int)MenuScene.MenuType.PurchaseHistory);
-		var history = JobGStage.Opened<MenuPurchaseHistoryTopController>();
+		JobGStage.Boot(MenuScene.MenuType.PurchaseHistory);
+		var history = TestGame.Opened<MenuPurchaseHistoryTopController>();
 
 		// The offline history: one purchase a month from September to December 2014, ten a month from January to October 2015.
 		var rows = JobGStage.Rows<MenuPurchaseHistoryListItem.Data>(history, "m_Adapter");
@@ -20,7 +19,7 @@ public class PurchaseHistoryTests
 
 		var march = rows.Single(r => 2015 == r.purchase_month.year && 3 == r.purchase_month.month);
 		march.click_func(march.purchase_month);
-		var month = JobGStage.Opened<MenuPurchaseMonthClassificationDialog>();
+		var month = TestGame.Opened<MenuPurchaseMonthClassificationDialog>();
 		Assert.Equal(Enumerable.Range(301, 10).Reverse(), JobGStage.Rows<PurchaseHistory>(month, "m_Adapter").Select(p => p.deposit));
 	}
 
@@ -46,15 +45,15 @@ public class PurchaseHistoryTests
 	// The menus and rows as their prefabs give them.
 	public class Menu_PurchaseHistory_01 : MenuPurchaseHistoryTopController
 	{
-		protected override void Awake() { JobGStage.List(this, "m_Adapter", "Prefabs/Test/JobGHistoryItem"); JobGStage.Fill(this); base.Awake(); }
+		protected override void Awake() { JobGStage.List(this, "m_Adapter", "Prefabs/Test/JobGHistoryItem"); TestGame.Fill(this); base.Awake(); }
 	}
 
-	public class JobGHistoryItem : MenuPurchaseHistoryListItem { void Awake() { JobGStage.Fill(this); } }
+	public class JobGHistoryItem : MenuPurchaseHistoryListItem { void Awake() { TestGame.Fill(this); } }
 
 	public class Menu_PurchaseMonthClassificationDialog : MenuPurchaseMonthClassificationDialog
 	{
-		protected override void Awake() { JobGStage.List(this, "m_Adapter", "Prefabs/Test/JobGHistoryMonthItem"); JobGStage.Fill(this); base.Awake(); }
+		protected override void Awake() { JobGStage.List(this, "m_Adapter", "Prefabs/Test/JobGHistoryMonthItem"); TestGame.Fill(this); base.Awake(); }
 	}
 
-	public class JobGHistoryMonthItem : MenuPurchaseMonthClassificationListItem { void Awake() { JobGStage.Fill(this); } }
+	public class JobGHistoryMonthItem : MenuPurchaseMonthClassificationListItem { void Awake() { TestGame.Fill(this); } }
 }

@@ -24,10 +24,10 @@ public class PurchaseTests
 	static CommonPurchaseListDialog OpenList(CommonAgeConfirmDialog.AgeType age, System.Action finished)
 	{
 		AppSceneBase.CommonMenuManager.OpenPurchaseListDialog(finished, false);
-		var ageDialog = JobGStage.Opened<CommonAgeConfirmDialog>();
-		JobGStage.Click(ageDialog.transform.Find("OnCreateLinkButtonAge" + (int)age).GetComponent<CommonAgeConfirmButton>(), "OnButtonClick");
-		JobGStage.Message().OnButtonClickYes();
-		var list = JobGStage.Opened<CommonPurchaseListDialog>();
+		var ageDialog = TestGame.Opened<CommonAgeConfirmDialog>();
+		TestGame.Click(ageDialog.transform.Find("OnCreateLinkButtonAge" + (int)age).GetComponent<CommonAgeConfirmButton>(), "OnButtonClick");
+		TestGame.Message().OnButtonClickYes();
+		var list = TestGame.Opened<CommonPurchaseListDialog>();
 		Assert.True(EngineLoop.RunUntil(() => !AppPurchaseRequest.IsProcessing && !AppHttpRequest.IsRequesting, 300));
 		return list;
 	}
@@ -54,7 +54,7 @@ public class PurchaseTests
 		var row = JobGStage.Rows<CmnPurchaseListItem.Data>(list, "m_Adapter").Single();
 		Assert.Equal(600, ((ShopProductItemData)row.data).price);
 		row.click_button_func(row);
-		JobGStage.Opened<CommonPurchaseConfirmDialog>().OnButtonClickYes();
+		TestGame.Opened<CommonPurchaseConfirmDialog>().OnButtonClickYes();
 		Assert.True(EngineLoop.RunUntil(() => finished, 300));
 
 		// dummy2 gives 5 paid stones and 2 free ones; the receipt is settled and forgotten.
@@ -71,7 +71,7 @@ public class PurchaseTests
 		RuntimeData.ChargeVMoney = 0;
 		RuntimeData.FreeVMoney = 0;
 
-		JobGStage.Run(AppPurchaseRequest.Buy(new ShopProductItemData { product_id = "dummy3" }));
+		TestGame.Run(AppPurchaseRequest.Buy(new ShopProductItemData { product_id = "dummy3" }));
 		Assert.Equal(0, RuntimeData.ChargeVMoney);
 		Assert.True(SaveDataAccessor<SDPurchase>.Load());
 		Assert.Equal(new[] { "dummy3" }, SaveDataAccessor<SDPurchase>.Data.trying);
@@ -79,7 +79,7 @@ public class PurchaseTests
 		// Next launch: the store has completed it; login asks the server for the products (offline: no answer) and restores the remembered one.
 		Store(false);
 		Bought("dummy3", 1200);
-		JobGStage.Run(AppPurchaseRequest.Restore());
+		TestGame.Run(AppPurchaseRequest.Restore());
 		Assert.Equal(10, RuntimeData.ChargeVMoney);
 		Assert.Equal(6, RuntimeData.FreeVMoney);
 		Assert.Empty(SaveDataAccessor<SDPurchase>.Data.trying);
@@ -109,21 +109,21 @@ public class PurchaseTests
 	{
 		protected override void Awake()
 		{
-			JobGStage.Fill(this);
+			TestGame.Fill(this);
 			base.Awake();
-			for (int age = 0; age < 3; age++) JobGStage.Link(this, "OnCreateLinkButtonAge", age, typeof(CommonAgeConfirmButton));
+			for (int age = 0; age < 3; age++) TestGame.MadeByLink(this, "OnCreateLinkButtonAge", age, typeof(CommonAgeConfirmButton));
 		}
 	}
 
 	public class Common_PurchaseListDialog_01 : CommonPurchaseListDialog
 	{
-		protected override void Awake() { JobGStage.List(this, "m_Adapter", "Prefabs/Test/JobGPurchaseItem"); JobGStage.Fill(this); base.Awake(); }
+		protected override void Awake() { JobGStage.List(this, "m_Adapter", "Prefabs/Test/JobGPurchaseItem"); TestGame.Fill(this); base.Awake(); }
 	}
 
-	public class JobGPurchaseItem : CmnPurchaseListItem { void Awake() { JobGStage.Fill(this); } }
+	public class JobGPurchaseItem : CmnPurchaseListItem { void Awake() { TestGame.Fill(this); } }
 
 	public class Common_PaidMoneyPurchaseConfirmationDialog_01 : CommonPurchaseConfirmDialog
 	{
-		protected override void Awake() { JobGStage.Fill(this); base.Awake(); }
+		protected override void Awake() { TestGame.Fill(this); base.Awake(); }
 	}
 }

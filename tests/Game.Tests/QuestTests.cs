@@ -54,10 +54,7 @@ public static class QuestTestScene
 		m.skill_level = new[] { new SkillLevelMaster { skill_id = 1, level = 1 }, new SkillLevelMaster { skill_id = 2, level = 1 } };
 		m.item = m.unit.Select(u => new ItemMaster { item_id = u.item_id, name = "unit", category = 401 })
 			.Concat(m.equip.Select(e => new ItemMaster { item_id = e.item_id, name = "equip", category = e.equip_category })).ToArray();
-		foreach (var f in typeof(ResponseData_DownloadMasterData).GetFields())
-			if (f.FieldType.IsArray && f.GetValue(m) == null) f.SetValue(m, Array.CreateInstance(f.FieldType.GetElementType(), 0));
-		MasterDataManager.LoadAndSave(m);
-		Assert.True(EngineLoop.RunUntil(() => MasterDataManager.MasterVersion == 9100, 300));
+		TestGame.LoadMaster(m);
 	}
 
 	/// <summary>Starts the game offline (or on a server) as a fresh run.</summary>
@@ -115,21 +112,6 @@ public static class QuestTestScene
 		return scene;
 	}
 
-	/// <summary>The global menu that every scene but Title, Startup, Download and Tutorial asks for, with its header and footer links.</summary>
-	public static void GlobalMenu()
-	{
-		var global = new GameObject("GlobalMenu");
-		UnityEngine.Object.DontDestroyOnLoad(global);
-		global.SetActive(false);
-		global.AddComponent<GlobalMenu>();
-		Part<GlobalMenuFooterMotionController>(global, "Motion");
-		Link(global, Prefab<GlobalMenuHeaderController>("Header"), "OnCreateLinkGlobalHeader");
-		var footer = Prefab<GlobalMenuFooterController>("Footer");
-		Part<GlobalMenuFooterButton>(footer.gameObject, "Button");
-		Link(global, footer, "OnCreateLinkGlobalFooter");
-		global.SetActive(true);
-	}
-
 	/// <summary>Common dialogs, which go beside the global menu, from their prefab holding the dialog and its message label; gives the messages of those open.</summary>
 	public static Func<string[]> CommonDialogs()
 	{
@@ -146,16 +128,6 @@ public static class QuestTestScene
 		go.SetActive(false);
 		UnityEngine.Object.DontDestroyOnLoad(go);
 		return go.AddComponent<T>();
-	}
-
-	/// <summary>A link to the prefab under parent, registering with the listener above it as it wakes.</summary>
-	public static void Link(GameObject parent, Component prefab, string callback = "")
-	{
-		var link = new GameObject("Link");
-		link.SetActive(false);
-		link.AddComponent<TestLink>().Set(prefab.gameObject, 0, callback);
-		link.transform.SetParent(parent.transform, false);
-		link.SetActive(true);
 	}
 
 	public static T Part<T>(GameObject parent, string name) where T : Component

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using VelveRix;
 using Xunit;
 
 public class RankingEventTests : IDisposable

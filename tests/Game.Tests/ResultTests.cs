@@ -1,32 +1,31 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using VelveRix;
 using SceneManager = VelveRix.SceneManager;
 using Xunit;
 
 public class ResultTests
 {
 	// The dialogs' prefabs (the stand-in adds the component named after the file).
-	public class Common_ItemListDialog_01 : CommonItemListDialog { protected override void Awake() { BattleTests.Fill(this); base.Awake(); } }
+	public class Common_ItemListDialog_01 : CommonItemListDialog { protected override void Awake() { TestGame.Fill(this); base.Awake(); } }
 	public class Result_StageMissionDialog : ResultStageMissionDialog
 	{
-		protected override void Awake() { BattleTests.Fill(this); OnCreateCenterButton(null, Button(transform)); base.Awake(); }
+		protected override void Awake() { TestGame.Fill(this); OnCreateCenterButton(null, Button(transform)); base.Awake(); }
 	}
 	public class Result_FriendRequestDialog : ResultFriendRequestDialog
 	{
-		protected override void Awake() { BattleTests.Fill(this); OnCreateDialogButton(null, Button(transform)); base.Awake(); }
+		protected override void Awake() { TestGame.Fill(this); OnCreateDialogButton(null, Button(transform)); base.Awake(); }
 	}
 
 	/// <summary>A dialog button, as the dialogs' links make it.</summary>
 	static GameObject Button(Transform parent)
 	{
-		var button = BattleTests.Child(parent, "Button", false).AddComponent<CmnDialogButton>();
-		BattleTests.Fill(button);
-		button.gameObject.SetActive(true);
-		return button.gameObject;
+		var button = TestGame.Child(parent, "Button");
+		button.SetActive(false);
+		TestGame.Fill(button.AddComponent<CmnDialogButton>());
+		button.SetActive(true);
+		return button;
 	}
 
 	/// <summary>The result data the battle hands to the result scene, built from the battle/Init and battle/Result answers.</summary>
@@ -46,16 +45,16 @@ public class ResultTests
 		// The global menu, whose UI root the common dialogs go under.
 		var global = new GameObject("GlobalObject");
 		UnityEngine.Object.DontDestroyOnLoad(global);
-		BattleTests.Child(global.transform, "GlobalMenu").AddComponent<GlobalMenu>();
-		GameObject root = BattleTests.SceneRoot("Result");
-		top = BattleTests.Child(root.transform, "Result_Top").AddComponent<ResultTopController>();
-		var effects = new ResultEffectBase[] { BattleTests.Child(top.transform, "ClearTime").AddComponent<ResultEffectClearTime>(),
-			BattleTests.Child(top.transform, "Exp").AddComponent<ResultEffectGetExp>(), BattleTests.Child(top.transform, "Money").AddComponent<ResultEffectItemNum>() };
+		TestGame.Child(global.transform, "GlobalMenu").AddComponent<GlobalMenu>();
+		GameObject root = TestGame.SceneRoot("Result");
+		top = TestGame.Child(root.transform, "Result_Top").AddComponent<ResultTopController>();
+		var effects = new ResultEffectBase[] { TestGame.Child(top.transform, "ClearTime").AddComponent<ResultEffectClearTime>(),
+			TestGame.Child(top.transform, "Exp").AddComponent<ResultEffectGetExp>(), TestGame.Child(top.transform, "Money").AddComponent<ResultEffectItemNum>() };
 		TestGame.Inspect(top, "m_EffectList", effects);
 		var scene = root.AddComponent<ResultScene>();
-		BattleTests.Fill(scene);
-		BattleTests.Fill(top);
-		foreach (var effect in effects) BattleTests.Fill(effect);
+		TestGame.Fill(scene);
+		TestGame.Fill(top);
+		foreach (var effect in effects) TestGame.Fill(effect);
 		root.SetActive(true);
 		return scene;
 	}
@@ -103,7 +102,7 @@ public class ResultTests
 	static int Shown(ResultEffectItemNum.EffectNumType type)
 	{
 		var effect = new GameObject(type.ToString()).AddComponent<ResultEffectItemNum>();
-		BattleTests.Fill(effect);
+		TestGame.Fill(effect);
 		TestGame.Inspect(effect, "m_EffectType", type);
 		effect.Init();
 		if (!effect.gameObject.activeSelf) return -1;

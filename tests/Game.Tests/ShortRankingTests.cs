@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using UnityEngine;
-using VelveRix;
 using Xunit;
 using SceneManager = VelveRix.SceneManager;
 
@@ -27,7 +26,7 @@ public class ShortRankingTests : IDisposable
 	{
 		QuestTestScene.Start();
 		var quest = QuestTestScene.Load(new QuestScene.QuestSceneParam());
-		QuestTestScene.GlobalMenu();
+		TestGame.GlobalMenu();
 
 		quest.GetComponentInChildren<QuestStageInfoController>(true).OnClickShortRanking();
 		Assert.True(EngineLoop.RunUntil(() => SceneManager.CurrentScene is MenuScene, 300));
@@ -36,7 +35,7 @@ public class ShortRankingTests : IDisposable
 		TestGame.Inspect(prefab, "m_MenuConfig", new GlobalMenu.MenuConfig());
 		TestGame.Inspect(prefab, "m_RankingMe", Row(prefab.gameObject, "Me"));
 		TestGame.Inspect(prefab, "m_RankingTopRanker", new[] { Row(prefab.gameObject, "1"), Row(prefab.gameObject, "2"), Row(prefab.gameObject, "3") });
-		QuestTestScene.Link(SceneManager.CurrentScene.gameObject, prefab);
+		TestGame.Link(SceneManager.CurrentScene.transform, prefab.gameObject);
 
 		Assert.True(EngineLoop.RunUntil(() => !SceneManager.IsLoading, 3000), string.Join("\n", QuestTestScene.Errors));
 		var menu = SceneManager.CurrentScene.GetComponentInChildren<MenuShortRankingController>(true);

@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using System.Reflection;
 using GameServer;
 using UnityEngine;
@@ -20,7 +19,7 @@ public static class TitleStage
 		TestGame.Start(appUrl);
 		GameObject error = Keep("ErrorDialog");
 		error.AddComponent<ErrorDialog>();
-		Link(error.transform, Resources.Load<GameObject>("Prefabs/Common/CommonDialog"), "OnCreateLinkCommonDialog");
+		TestGame.Link(error.transform, Resources.Load<GameObject>("Prefabs/Common/CommonDialog"), "OnCreateLinkCommonDialog");
 		var menu = new GameObject("GlobalMenu");
 		menu.transform.SetParent(Keep("GlobalObject").transform, false);
 		menu.AddComponent<GlobalMenu>();
@@ -42,16 +41,6 @@ public static class TitleStage
 		return go;
 	}
 
-	/// <summary>A link under parent, woken once its prefab is set, as the inspector sets it.</summary>
-	static void Link(Transform parent, GameObject prefab, string callback)
-	{
-		var go = new GameObject("Link");
-		go.SetActive(false);
-		go.transform.SetParent(parent, false);
-		go.AddComponent<TestLink>().Set(prefab, 0, callback);
-		go.SetActive(true);
-	}
-
 	/// <summary>The next scene loaded gets its UI panel and its top menu: a link to the prefab menuName holding T.</summary>
 	public static void NextScene<T>(string menuName) where T : AppMenuBase
 	{
@@ -65,7 +54,7 @@ public static class TitleStage
 			prefab.SetActive(false);
 			prefab.transform.SetParent(scene, false);
 			prefab.AddComponent<T>();
-			Link(scene, prefab, null);
+			TestGame.Link(scene, prefab, null);
 		}, DelegatePriority.Normal, true);
 	}
 
@@ -84,24 +73,10 @@ public static class TitleStage
 		return AwaitTitle();
 	}
 
-	/// <summary>The dialog of type T once it is open (by name: other tests' classes of the same prefab may be the ones loaded).</summary>
-	public static T Dialog<T>(string typeName = null) where T : CommonDialog
-	{
-		T open = null;
-		Assert.True(EngineLoop.RunUntil(() => null != (open = Object.FindObjectsOfType<T>().FirstOrDefault(d => d.IsOpen && (null == typeName || d.GetType().Name == typeName))), 300), (typeName ?? typeof(T).Name) + " not open");
-		return open;
-	}
-
-	/// <summary>The open common dialog window (CommonMenuManager's).</summary>
-	public static CommonDialog Window()
-	{
-		return Dialog<CommonDialog>("Common_DialogWindow_01");
-	}
-
 	public static CommonDialog ErrorDialog()
 	{
 		Assert.True(EngineLoop.RunUntil(() => global::ErrorDialog.IsOpen, 3000), "no error dialog");
-		return Dialog<CommonDialog>("CommonDialog");
+		return TestGame.Opened<CommonDialog>("CommonDialog");
 	}
 
 	/// <summary>Presses the dialog's button ("Yes", "No" or "Center"), giving it its buttons first if its prefab hasn't.</summary>
@@ -111,21 +86,9 @@ public static class TitleStage
 		var data = typeof(CommonDialog).GetField("m_Button" + button, any).GetValue(dialog);
 		if (null == data.GetType().GetField("gameObject").GetValue(data))
 		{
-			Buttons(dialog, Array.ConvertAll(new[] { "Yes", "No", "Center" }, made => (Action<LinkPrefab, GameObject>)typeof(CommonDialog).GetMethod("OnCreateLinkButton" + made, any).CreateDelegate(typeof(Action<LinkPrefab, GameObject>), dialog)));
+			TestGame.Buttons(dialog);
 		}
 		typeof(CommonDialog).GetMethod("OnButtonClick" + button).Invoke(dialog, null);
-	}
-
-	/// <summary>Gives a dialog its yes, no and centre buttons, as the links of its prefab do.</summary>
-	public static void Buttons(Component dialog, params Action<LinkPrefab, GameObject>[] made)
-	{
-		foreach (var link in made)
-		{
-			var go = new GameObject("Button");
-			go.transform.SetParent(dialog.transform, false);
-			go.AddComponent<UIButton>();
-			link(null, go);
-		}
 	}
 
 	/// <summary>Runs press and frames until the app asks to quit.</summary>
@@ -133,12 +96,6 @@ public static class TitleStage
 	{
 		press();
 		Assert.True(EngineLoop.RunUntil(() => Application.QuitRequested, 300), "no quit");
-	}
-
-	/// <summary>Presses a button as NGUI does: the handler named on the button.</summary>
-	public static void Click(MonoBehaviour target, string handler)
-	{
-		Assert.True(new EventDelegate(target, handler).Execute());
 	}
 }
 
@@ -150,7 +107,7 @@ public class Common_Maintenance_Dialog_01 : CommonMaintenanceDialog
 	{
 		base.Awake();
 		m_LabelMessage = gameObject.AddComponent<UILabel>();
-		TitleStage.Buttons(this, OnCreateLinkButtonYes, OnCreateLinkButtonNo, OnCreateLinkButtonCenter);
+		TestGame.Buttons(this);
 	}
 }
 
@@ -163,7 +120,7 @@ public class Common_TakeoveCode_Dialog_01 : CommonTransferCodeDialog
 	{
 		TestGame.Inspect(this, "m_InputCode", gameObject.AddComponent<UIInput>());
 		base.Awake();
-		TitleStage.Buttons(this, OnCreateLinkButtonYes, OnCreateLinkButtonNo, OnCreateLinkButtonCenter);
+		TestGame.Buttons(this);
 	}
 }
 
@@ -193,8 +150,8 @@ public class TitleTests
 			TitleTopController top = TitleStage.Title();
 			LogIn();
 
-			TitleStage.Click(top, "OnButtonClick");
-			TitleStage.Press(TitleStage.Window(), "Center");
+			TestGame.Click(top, "OnButtonClick");
+			TitleStage.Press(TestGame.Message(), "Center");
 			Assert.True(EngineLoop.RunUntil(Downloaded, 3000));
 			Assert.Equal("Download", SceneManager.CurrentSceneName);
 
@@ -202,7 +159,7 @@ public class TitleTests
 			top = TitleStage.Title();
 			TutorialManager.Initialize(RuntimeData.UserID);
 			string next = TutorialManager.GetNextProgressSceneName();
-			TitleStage.Click(top, "OnButtonClick");
+			TestGame.Click(top, "OnButtonClick");
 			Assert.True(EngineLoop.RunUntil(() => next == SceneManager.LoadingSceneName, 300));
 		}
 	}
@@ -217,7 +174,7 @@ public class TitleTests
 			RuntimeData.UserID = 0;
 			server.Maintenance = "back at noon";
 			TitleStage.Title();
-			Common_Maintenance_Dialog_01 dialog = TitleStage.Dialog<Common_Maintenance_Dialog_01>();
+			Common_Maintenance_Dialog_01 dialog = TestGame.Opened<Common_Maintenance_Dialog_01>();
 			Assert.Equal("back at noon", dialog.Message);
 
 			server.Maintenance = "back at one";
@@ -232,8 +189,8 @@ public class TitleTests
 
 			// A maintenance that starts later is found by the start button.
 			server.Maintenance = "back at two";
-			TitleStage.Click(Object.FindObjectOfType<TitleTopController>(), "OnButtonClick");
-			Assert.Equal("back at two", TitleStage.Dialog<Common_Maintenance_Dialog_01>().Message);
+			TestGame.Click(Object.FindObjectOfType<TitleTopController>(), "OnButtonClick");
+			Assert.Equal("back at two", TestGame.Opened<Common_Maintenance_Dialog_01>().Message);
 		}
 	}
 
@@ -252,8 +209,8 @@ public class TitleTests
 			System.IO.Directory.CreateDirectory(DWResources.AssetCacheDirectory);
 			System.IO.File.WriteAllText(asset, "old");
 
-			TitleStage.Click(top, "OnButtonClickClearCache");
-			TitleStage.Press(TitleStage.Window(), "Yes");
+			TestGame.Click(top, "OnButtonClickClearCache");
+			TitleStage.Press(TestGame.Message(), "Yes");
 			Assert.True(EngineLoop.RunUntil(() => "Download" == SceneManager.LoadingSceneName, 300));
 			Assert.Equal(0, MasterDataManager.MasterVersion);
 			Assert.False(System.IO.File.Exists(asset));

@@ -9,9 +9,9 @@ public class TransferTests
 	/// <summary>A device with no account at the title: the start button opens the transfer form, whose code is typed in.</summary>
 	static Common_TakeoveCode_Dialog_01 Type(TitleTopController top, string typed)
 	{
-		TitleStage.Click(top, "OnButtonClick");
-		TitleStage.Press(TitleStage.Window(), "Yes");
-		Common_TakeoveCode_Dialog_01 form = TitleStage.Dialog<Common_TakeoveCode_Dialog_01>();
+		TestGame.Click(top, "OnButtonClick");
+		TitleStage.Press(TestGame.Message(), "Yes");
+		Common_TakeoveCode_Dialog_01 form = TestGame.Opened<Common_TakeoveCode_Dialog_01>();
 		form.Input.value = typed;
 		form.OnInputChanged();
 		return form;
@@ -36,8 +36,8 @@ public class TransferTests
 			RuntimeData.AuthToken = null;
 			Common_TakeoveCode_Dialog_01 form = Type(top, code.Substring(0, 4) + "-" + code.Substring(4));
 			TitleStage.Press(form, "Yes");
-			TitleStage.Press(TitleStage.Window(), "Center");
-			Common_TakeoveCode_Dialog_01 shown = TitleStage.Dialog<Common_TakeoveCode_Dialog_01>();
+			TitleStage.Press(TestGame.Message(), "Center");
+			Common_TakeoveCode_Dialog_01 shown = TestGame.Opened<Common_TakeoveCode_Dialog_01>();
 			Assert.Equal(code, shown.Input.value.Replace("-", ""));
 			TitleStage.Press(shown, "No");
 			Assert.True(EngineLoop.RunUntil(() => "Download" == SceneManager.LoadingSceneName, 300));
@@ -72,8 +72,8 @@ public class TransferTests
 			// A code the server didn't issue: the error closes, and the transfer form is offered again.
 			TitleStage.Press(form, "Yes");
 			TitleStage.Press(TitleStage.ErrorDialog(), "Center");
-			TitleStage.Press(TitleStage.Window(), "Yes");
-			Assert.Same(form, TitleStage.Dialog<Common_TakeoveCode_Dialog_01>());
+			TitleStage.Press(TestGame.Message(), "Yes");
+			Assert.Same(form, TestGame.Opened<Common_TakeoveCode_Dialog_01>());
 			Assert.Equal(ErrorCodeDefine.CODE_FAILED_TRANSFER_CODE_NOTFOUND, StartupLoginController.LastHttpErrorCode);
 			Assert.Equal(0, RuntimeData.UserID);
 			Assert.Equal("Title", SceneManager.CurrentSceneName);
@@ -92,17 +92,17 @@ public class TransferTests
 			TitleTests.LogIn();
 			string code = RuntimeData.TransferCode;
 
-			TitleStage.Click(top, "OnButtonClickTransfarCode");
-			Common_TakeoveCode_Dialog_01 transfer = TitleStage.Dialog<Common_TakeoveCode_Dialog_01>();
+			TestGame.Click(top, "OnButtonClickTransfarCode");
+			Common_TakeoveCode_Dialog_01 transfer = TestGame.Opened<Common_TakeoveCode_Dialog_01>();
 			Assert.Equal(code.Substring(0, 4) + "-" + code.Substring(4, 4) + "-" + code.Substring(8), transfer.Input.value);
 			TitleStage.Press(transfer, "Yes");
 			Assert.Equal(code, NativeAccessor.Clipboard);
-			TitleStage.Press(TitleStage.Window(), "Center");
+			TitleStage.Press(TestGame.Message(), "Center");
 			TitleStage.Press(transfer, "No");
 
 			// The contact code, from the global menu's entry.
 			AppSceneBase.CommonMenuManager.OpenUserCodeConfirmDialog(null);
-			Common_ContactID_Dialog_01 contact = TitleStage.Dialog<Common_ContactID_Dialog_01>();
+			Common_ContactID_Dialog_01 contact = TestGame.Opened<Common_ContactID_Dialog_01>();
 			Assert.Equal(RuntimeData.UserCode.Substring(0, 4) + "-" + RuntimeData.UserCode.Substring(4, 4) + "-" + RuntimeData.UserCode.Substring(8), contact.Shown);
 			TitleStage.Press(contact, "Yes");
 			Assert.Equal(RuntimeData.UserCode, NativeAccessor.Clipboard);
@@ -118,6 +118,6 @@ public class Common_ContactID_Dialog_01 : CommonUserCodeDialog
 	{
 		TestGame.Inspect(this, "m_LabelCode", gameObject.AddComponent<UILabel>());
 		base.Awake();
-		TitleStage.Buttons(this, OnCreateLinkButtonYes, OnCreateLinkButtonNo, OnCreateLinkButtonCenter);
+		TestGame.Buttons(this);
 	}
 }

@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Collections.Generic;
 using GameServer;
 using UnityEngine;
@@ -8,20 +7,6 @@ using SceneManager = VelveRix.SceneManager;
 
 public class TutorialTests
 {
-	/// <summary>Runs a coroutine on the request host, as the scenes start TutorialManager's, until it ends.</summary>
-	static void Run(IEnumerator routine)
-	{
-		bool done = false;
-		HttpRequestManager.Instance.StartCoroutine(Then(routine, () => done = true));
-		Assert.True(EngineLoop.RunUntil(() => done, 3000));
-	}
-
-	static IEnumerator Then(IEnumerator routine, System.Action end)
-	{
-		yield return routine;
-		end();
-	}
-
 	[Fact]
 	public void ANewUsersTutorial_StoresThePushNoticeStep_ThenAfterTheNameSendsTheBattleDecision_AndGoesToBattle()
 	{
@@ -36,7 +21,7 @@ public class TutorialTests
 			// has stored them, step 1 is stored here and on the server.
 			Object.DontDestroyOnLoad(new GameObject("GlobalMenu").AddComponent<GlobalMenu>().gameObject);
 			SceneManager.Reboot("Tutorial", FadeNames.None, null);
-			TitleStage.Press(TitleStage.Window(), "Yes");
+			TitleStage.Press(TestGame.Message(), "Yes");
 			Assert.True(EngineLoop.RunUntil(() => requests.Contains("tutorial/SetProgress/ 1"), 600));
 			Assert.Contains("menu/UpdateUserOption/ 1", requests);
 			Assert.True(SaveDataAccessor<SDUserData>.Data.user.useRemotePush);
@@ -44,7 +29,7 @@ public class TutorialTests
 			requests.Clear();
 
 			// The name and birthday step ends as TutorialScene ends it: the progress is saved here and on the server.
-			Run(TutorialManager.SaveProgress(MainTutorialProgress.INPUT_NAME));
+			TestGame.Run(TutorialManager.SaveProgress(MainTutorialProgress.INPUT_NAME));
 			Assert.Contains("tutorial/SetProgress/ 1", requests);
 			Assert.True(SaveDataAccessor<SDTutorialData>.Load());
 			Assert.Equal(MainTutorialProgress.INPUT_NAME, SaveDataAccessor<SDTutorialData>.Data.tutorialData.SetSelectData(5001).progress);
@@ -57,7 +42,7 @@ public class TutorialTests
 
 			// A sub-tutorial, once seen, is kept and told to the server.
 			Assert.False(TutorialManager.IsClearSubTutorial(SubTutorialType.QUEST));
-			Run(TutorialManager.SaveSubTutorialClearFlag(SubTutorialType.QUEST));
+			TestGame.Run(TutorialManager.SaveSubTutorialClearFlag(SubTutorialType.QUEST));
 			Assert.Contains("tutorial/ClearSubTutorial/ 1", requests);
 			Assert.True(TutorialManager.IsClearSubTutorial(SubTutorialType.QUEST));
 		}
@@ -71,15 +56,15 @@ public class TutorialTests
 		// Step 3 (force select) has no scene and the reward (7) leads to the end; the gacha step and later play in Home.
 		foreach (var (progress, next, scene) in new[] { (0, 1, "Tutorial"), (2, 4, "Tutorial"), (3, 4, "Tutorial"), (4, 5, "Home"), (7, 99, "Home") })
 		{
-			Run(TutorialManager.SaveProgress(progress, false));
+			TestGame.Run(TutorialManager.SaveProgress(progress, false));
 			Assert.Equal(next, TutorialManager.GetNextProgress());
 			Assert.Equal(scene, TutorialManager.GetNextProgressSceneName());
 			Assert.False(TutorialManager.IsFinished());
 		}
-		Run(TutorialManager.SaveProgress(MainTutorialProgress.FINISH, false));
+		TestGame.Run(TutorialManager.SaveProgress(MainTutorialProgress.FINISH, false));
 		Assert.True(TutorialManager.IsFinished());
-		Run(TutorialManager.SaveSubTutorialClearFlag(SubTutorialType.BANK, false));
-		Run(TutorialManager.SaveSubTutorialClearFlag(SubTutorialType.BANK, false));
+		TestGame.Run(TutorialManager.SaveSubTutorialClearFlag(SubTutorialType.BANK, false));
+		TestGame.Run(TutorialManager.SaveSubTutorialClearFlag(SubTutorialType.BANK, false));
 		Assert.Single(SaveDataAccessor<SDTutorialData>.Data.tutorial.subTutorialClearList);
 
 		// Another account on this device (e.g. after a transfer) starts from its own progress, and the first keeps its own.

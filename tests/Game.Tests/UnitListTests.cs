@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using UnityEngine;
 using VelveRix;
 using Xunit;
 
@@ -28,10 +27,10 @@ public class UnitListTests
 		Assert.Equal(2, list.GetItemData(b).badge_num);
 
 		menu.OnClickSaleButton();
-		var dialog = Common_SaleConfirmationDialog_01.Opened();
+		var dialog = TestGame.Opened<Common_SaleConfirmationDialog_01>();
 		Assert.Equal("1100", dialog.Price.text);
 		dialog.OnButtonClickYes();
-		PartyTestData.RunUntilAnswered();
+		TestGame.RunUntilAnswered();
 		Assert.Equal(78, PartyScene.Param.unit_list.Length);
 		Assert.DoesNotContain(a, PartyScene.Param.unit_list);
 		Assert.Null(list.GetItemData(b));
@@ -62,19 +61,19 @@ public class UnitListTests
 		// The sort dialog's answer: by attack, highest first.
 		var state = new SDSortData.SortState();
 		state.SetData((int)SortKey.ATTACK, 1, new[] { 0 }, new int[1]);
-		PartyTestData.Click(list, "UnitSortFunc", DialogResult.OK, state);
+		TestGame.Click(list, "UnitSortFunc", DialogResult.OK, state);
 		Assert.Equal(new[] { 0, 15, 14, 13, 12 }, Shown(adapter, slot).Take(5));
 		// All of level 1: the rarest first (rarity 5 for units 5, 10 and 15), then by item id.
 		state.SetData((int)SortKey.LEVEL, 0, new[] { 0 }, new int[1]);
-		PartyTestData.Click(list, "UnitSortFunc", DialogResult.OK, state);
+		TestGame.Click(list, "UnitSortFunc", DialogResult.OK, state);
 		Assert.Equal(new[] { 0, 5, 10, 15, 4, 9, 14 }, Shown(adapter, slot).Take(7));
 		// Only attribute 2; the remove entry stays.
 		state.SetData((int)SortKey.ATTACK, 0, new[] { 2 }, new int[1]);
-		PartyTestData.Click(list, "UnitSortFunc", DialogResult.OK, state);
+		TestGame.Click(list, "UnitSortFunc", DialogResult.OK, state);
 		Assert.Equal(new[] { 0, 3, 7 }, Shown(adapter, slot));
 		// A cancelled dialog changes nothing.
 		var other = new SDSortData.SortState();
-		PartyTestData.Click(list, "UnitSortFunc", DialogResult.Cancel, other);
+		TestGame.Click(list, "UnitSortFunc", DialogResult.Cancel, other);
 		Assert.Equal(new[] { 0, 3, 7 }, Shown(adapter, slot));
 	}
 
