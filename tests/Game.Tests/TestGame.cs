@@ -230,11 +230,7 @@ public static class TestGame
 	/// inactive until they open.</summary>
 	public static AnimationDialog[] Furnish(AppSceneBase scene, params object[] menus)
 	{
-		var root = Child(scene.transform, "UI Root", typeof(UIRoot));
-		foreach (string layer in new[] { "BG", "2D", "Front" })
-		{
-			Child(root.transform, layer, typeof(UIPanel)).layer = LayerMask.NameToLayer(layer);
-		}
+		UIRoot(scene.transform);
 		var made = new List<AnimationDialog>();
 		for (int i = 0; i < menus.Length; i += 2)
 		{
@@ -253,12 +249,18 @@ public static class TestGame
 		s_Root.SetActive(false);
 		s_Prefabs = Child(s_Root.transform, "Prefabs");
 		s_Prefabs.SetActive(false);
-		var root = Child(s_Root.transform, "UI Root", typeof(UIRoot));
+		UIRoot(s_Root.transform);
+		return s_Root;
+	}
+
+	/// <summary>The UI root of a scene, with its BG, 2D and Front panels.</summary>
+	static void UIRoot(Transform scene)
+	{
+		var root = Child(scene, "UI Root", typeof(UIRoot));
 		foreach (string layer in new[] { "BG", "2D", "Front" })
 		{
 			Child(root.transform, layer, typeof(UIPanel)).layer = LayerMask.NameToLayer(layer);
 		}
-		return s_Root;
 	}
 
 	/// <summary>
