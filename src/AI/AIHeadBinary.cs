@@ -13,8 +13,8 @@ namespace AI{
 		public const string AI_VER = "1.04";
 		public const float FROAT_PARAM = 10000.0f;
 
-		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 6)] public string ID;
-		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 6)] public string Ver;
+		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 6)] public string ID;
+		[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 6)] public string Ver;
 		[MarshalAs(UnmanagedType.ByValArray, SizeConst = 4)] public byte[] Type;
 		public string json;
 	}
