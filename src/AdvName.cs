@@ -86,7 +86,7 @@ public static class AdvName
     public const string STORY_4_1_11 = "story_4_1_11";
     public const string STORY_4_2_11 = "story_4_2_11";
     public const string STORY_4_3_11 = "story_4_3_11";
-    public const string STORY_4_3_32 = "story_4_3_32 ";
+    public const string STORY_4_3_32 = "story_4_3_32";
     public const string STORY_5_1_11 = "story_5_1_11";
     public const string STORY_5_2_11 = "story_5_2_11";
     public const string STORY_5_3_11 = "story_5_3_11";
