@@ -698,6 +698,7 @@ public partial class BattleBullet : DWBehaviour {
 
 	protected bool Mov009() {
 		transform.localPosition += m_PresentData.m_Quat * Vector3.up * m_PresentData.m_Time;
+		m_PresentData.m_Time = 0;
 		return true;
 	}
 
