@@ -215,12 +215,13 @@ public class BattleDebris : DWBehaviour
 	public void Awake()
 	{
 		
-		// Mov001 rotates and Mov002 aims, but this array holds only three entries. Update indexes
-		// it by m_MoveType, so eDir (3) would go past the end.
+		// Mov001 rotates and Mov002 aims; eDir keeps its set direction. Update indexes
+		// it by m_MoveType.
 		m_DebrisMoveFunc	= new DebrisMoveFunc[]{
 									Mov000,								// EEnemyMoveType000
 									Mov001,								// EEnemyMoveType001
 									Mov002,								// EEnemyMoveType002
+									Mov000,								// EEnemyMoveType003
 		};
 		
 		// The inspector values are copied at Awake; later inspector changes do not affect the
