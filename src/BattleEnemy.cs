@@ -288,7 +288,7 @@ public class BattleEnemy : BattleUnit
             }
         }
         // 専用バレット射出位置がない場合.
-        if (m_TransBullets.Length >0)
+        if (m_TransBullets.Length >0 && m_TransBullets[0] != null)
         {
             return m_TransBullets[0];
         }
