@@ -133,7 +133,7 @@ public class BattleField : DWBehaviour
 		if (comebackData != null) // 帰還に関するもの
 		{
 			m_MarkGridNo = comebackData.markGridNo;
-			for (int idx = 0; idx < comebackData.fieldItemCounts.Length; idx++) {
+			for (int idx = 0; comebackData.fieldItemCounts != null && idx < comebackData.fieldItemCounts.Length; idx++) {
 				// Extra saved counters beyond the current asset count are dropped.
 				if (idx >= m_FieldItemCounts.Length) {
 					break;
