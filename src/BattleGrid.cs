@@ -912,9 +912,10 @@ public class BattleGrid : DWBehaviour {
 		bool enemyEnable,
 		PatternData pattern = null,
 		int randomCount = 0){
-		// The object is rebuilt only when the data differs; the pattern and randomCount are also
-		// kept unless the data changes.
-		if(energy.data != m_EnergyList[energyNo]){
+		// The object is rebuilt only when the data differs; the pattern and randomCount are
+		// updated when the data changes or the row is recycled.
+		bool dataChanged = (energy.data != m_EnergyList[energyNo]);
+		if(dataChanged){
 			Destroy(energy.obj);
 			energy.obj = CreateEnergyObject(
 				m_EnergyList[energyNo],
@@ -923,6 +924,8 @@ public class BattleGrid : DWBehaviour {
 				transform);
 			energy.anim = energy.obj.GetComponent<Animation>();
 			energy.data		= m_EnergyList[energyNo];
+		}
+		if(dataChanged || newData){
 			if(pattern != null){
 				// Copies into the existing pattern object, which is null when the tile was built
 				// without a pattern.
