@@ -913,6 +913,8 @@ public class BattleManager : DWBehaviour
 		PauseCount();
 		m_SkillEnable = false;
 
+		m_RealStartTime = Time.realtimeSinceStartup;
+
 		int topNo = m_Territory.GetTerritoryTopGridNo();
 		Vector2 pos = m_Territory.battleGrid.GetGridPos( topNo );
 		m_PlayerManager.GetSDPlayer().SetPosition( pos );
