@@ -115,13 +115,14 @@ public class BattleMeshLine {
 
 			switch(gridData.dir) {
 				case EGridDir.eCenter:
-					// eCenter moves the ends by Cos and Sin of half the thickness, so thickness is
-					// used as an angle, not a width. With thickness 0 the offset is (1, 0) on each
-					// side.
-					vertices[__vertexCtr]     = new Vector3(gridPos1.x - Mathf.Cos(thickness / 2), gridPos1.y - Mathf.Sin(thickness / 2));
-					vertices[__vertexCtr + 1] = new Vector3(gridPos2.x - Mathf.Cos(thickness / 2), gridPos2.y - Mathf.Sin(thickness / 2));
-					vertices[__vertexCtr + 2] = new Vector3(gridPos1.x + Mathf.Cos(thickness / 2), gridPos1.y + Mathf.Sin(thickness / 2));
-					vertices[__vertexCtr + 3] = new Vector3(gridPos2.x + Mathf.Cos(thickness / 2), gridPos2.y + Mathf.Sin(thickness / 2));
+					// eCenter moves the ends by half the thickness to each side, perpendicular to
+					// the segment, so the band is centred on it.
+					Vector2 lineDir = (gridPos2 - gridPos1).normalized;
+					Vector2 lineOfs = new Vector2(-lineDir.y, lineDir.x) * (thickness / 2);
+					vertices[__vertexCtr]     = new Vector3(gridPos1.x + lineOfs.x, gridPos1.y + lineOfs.y);
+					vertices[__vertexCtr + 1] = new Vector3(gridPos2.x + lineOfs.x, gridPos2.y + lineOfs.y);
+					vertices[__vertexCtr + 2] = new Vector3(gridPos1.x - lineOfs.x, gridPos1.y - lineOfs.y);
+					vertices[__vertexCtr + 3] = new Vector3(gridPos2.x - lineOfs.x, gridPos2.y - lineOfs.y);
 					break;
 				case EGridDir.eUp:
 					// When the segment runs right to left, slots 0/1 and 2/3 are swapped so the
