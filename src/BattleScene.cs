@@ -276,8 +276,12 @@ public class BattleScene : AppSceneBase
             yield return StartCoroutine(RequestBattleInit());
         }
         // Seeding must happen before BattleInit, since the battle manager may draw random numbers
-        // while building the field.
-        BattleRandom.Seed(m_RandomSeed);
+        // while building the field. A resumed battle is seeded in BattleLoad, before its draws
+        // are replayed.
+        if (!Param.is_resume_battle)
+        {
+            BattleRandom.Seed(m_RandomSeed);
+        }
 
         // チュートリアル初期化
         TutorialManager.Initialize(RuntimeData.UserID);
@@ -2022,6 +2026,8 @@ public class BattleScene : AppSceneBase
         var battleInitData = packer.Unpack<ResponseData_BattleInit>(m_SDBattleData.battleInitData);
         battleInitData.Convert();
         m_BattleData = battleInitData.battleData;
+
+        BattleRandom.Seed(m_SDBattleData.m_RandomSeed);
 
         // バトル乱数回数を合わせる
         for (int i = 0; i < m_SDBattleData.m_RandomCount; i++)
