@@ -454,7 +454,8 @@ public class BattleSkillSequence : DWBehaviour {
 						present.m_PresentNo = presentIndex;
 						present.m_BoundCount = effect.m_BulletData.m_BoundNum;
 						present.m_Sequence = this;
-						int lndex = j - 1;
+						present.m_Debris = action.m_debris;
+						int lndex = j;
 						m_WaitSkillList.Add (new WaitSkillData (present, effect,action, effect.m_DelayTime + ((lndex) * effect.m_LoopInterval)));
 					}
 
@@ -481,13 +482,16 @@ public class BattleSkillSequence : DWBehaviour {
 				// 作る
 				CreateSkill (waitSkill.m_CreateID,waitSkill.m_bulletSeqID,waitSkill.m_Present, waitSkill.m_EffectData, waitSkill.m_ActData.m_StatusData, waitSkill.m_ActData.m_Data, waitSkill.m_ActData.m_HitBullet);
 				if(waitSkill.m_ActData.m_EffectWaitTimingFunc != null){
-					// The entry is read again at index i because it is removed only after the
-					// callback runs.
-					waitSkill.m_ActData.m_EffectWaitTimingFunc( m_WaitSkillList[i] );
+					// The entry itself is passed and later removed by reference, because clearing
+					// during creation can shift the list.
+					waitSkill.m_ActData.m_EffectWaitTimingFunc( waitSkill );
 				}
 				
 				// 武器を削除
-				m_WaitSkillList.RemoveAt (i);
+				m_WaitSkillList.Remove (waitSkill);
+				if(i > m_WaitSkillList.Count){
+					i = m_WaitSkillList.Count;
+				}
 			}
 		}
 		
@@ -814,7 +818,7 @@ public class BattleSkillSequence : DWBehaviour {
 
 				if(effectData.m_IsReverseXCurve){
 					// カーブフラグを反転
-					if(td.position.x > 0.0f){
+					if(td != null && td.position.x > 0.0f){
 						present.m_ReverseFlag = true;
 					}
 				}
