@@ -1467,7 +1467,7 @@ public class BattleTerritory : DWBehaviour {
 				}
 			}
 
-			if( GetGrid2Territory( gridNo - 4, ELR.eLeft,  ref terNo ) ) {
+			if( GetGrid2Territory( gridNo - 4, ELR.eRight,  ref terNo ) ) {
 				if( !SearchTerritory( terNo ) ) {
 					return false;
 				}
@@ -1488,7 +1488,7 @@ public class BattleTerritory : DWBehaviour {
 				}
 			}
 
-			if( GetGrid2Territory( gridNo - 3, ELR.eRight,  ref terNo ) ) {
+			if( GetGrid2Territory( gridNo - 3, ELR.eLeft,  ref terNo ) ) {
 				if( !SearchTerritory( terNo ) ) {
 					return false;
 				}
