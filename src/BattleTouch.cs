@@ -357,21 +357,22 @@ public class BattleTouch : DWBehaviour
             // alone.
             if (m_LineList.Count > 0)//コマンドがあれば
             {
-                m_CancelCount++;
-                m_Timing = BattleType.ETiming.eLineCancel;
                 if (m_LineEnable)
                 {
+                    m_CancelCount++;
+                    m_Timing = BattleType.ETiming.eLineCancel;
                     DeleteLine(m_LineList);
+                    //コマンドを格納していない状態で終わった。
+                    if (m_Func != null && m_Func.funcLineNG != null)
+                    {
+                        m_Func.funcLineNG();
+                    }
                 }
                 else
                 {
                     //すでに領域は確定している
                     m_LineList = new List<LineObject>();
-                }
-                //コマンドを格納していない状態で終わった。
-                if (m_Func != null && m_Func.funcLineNG != null)
-                {
-                    m_Func.funcLineNG();
+                    m_Timing = BattleType.ETiming.eNon;
                 }
             }
             else
@@ -851,7 +852,7 @@ public class BattleTouch : DWBehaviour
                 {
                     //隣接先がY領域にあり、重複チェック
                     Vector2i gc = (Vector2i)m_BattleGrid.GetGridPos(t2.z);
-                    // Both outer branches test gc.x against rectVec.x.
+                    // Each outer branch tests gc.x against the box edge on its own side.
                     if (gc.x >= rectVec.x && !m_Territory.SearchTerritory(t2))
                     {
                         checkList.Add(new TerritoryCheck(t2));
@@ -866,7 +867,7 @@ public class BattleTouch : DWBehaviour
                 {
                     //隣接先がY領域にあり、重複チェック
                     Vector2i gc = (Vector2i)m_BattleGrid.GetGridPos(t2.z);
-                    if (gc.x >= rectVec.x && !m_Territory.SearchTerritory(t2))
+                    if (gc.x <= rectVec.z && !m_Territory.SearchTerritory(t2))
                     {
                         checkList.Add(new TerritoryCheck(t2));
                     }
