@@ -1772,6 +1772,7 @@ public class BattleTraitManager : DWBehaviour
 			Job000,
 			Job000,
 			Job000,
+			Job000,
 			Job081,			//ダメージ無敵
 			Job082,			//ダメージ無敵（属性）
 			Job083,			//ダメージ無敵（特性ごと）
