@@ -181,8 +181,8 @@ public class BattleUnit : DWBehaviour
 			m_Present.m_Int				= m_Present.m_IntMax;
 		}
 
-		// Reads enemyData after the null check, so null data throws here.
-		m_Present.m_Attribute		= enemyData.attribute;
+		// Attribute is read only when enemy data is present.
+		if(enemyData != null) m_Present.m_Attribute = enemyData.attribute;
 		m_Present.m_AttackId		= -1;
 		m_Present.m_TraitResult		= new BattleTraitManager.TraitResult( 1 );
 
