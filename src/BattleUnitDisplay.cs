@@ -78,7 +78,9 @@ public class BattleUnitDisplay : DWBehaviour
 
 			m_SkillEmpty.SafeActive( false );
 		} else {						// 紐付きデータなし
-			m_UnitIcon.SetData( null, UnitViewType.ICON, false );
+			if( m_UnitIcon != null ) {
+				m_UnitIcon.SetData( null, UnitViewType.ICON, false );
+			}
 			if( m_SkillGauge != null ) {
 				m_SkillGauge.gameObject.SetActive( false );
 			}
@@ -124,7 +126,9 @@ public class BattleUnitDisplay : DWBehaviour
 		// no-skill marker is shown.
 		if( valueMax <= 0 ) {
 			SetSkillReady ( false );
-			m_SkillGauge.gameObject.SafeActive( false );
+			if( m_SkillGauge != null ) {
+				m_SkillGauge.gameObject.SafeActive( false );
+			}
 			m_SkillEmpty.SafeActive( true );
 			return;
 		}
