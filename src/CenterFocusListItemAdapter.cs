@@ -463,7 +463,7 @@ public class CenterFocusListItemAdapter : DWBehaviour, IEnumerable
 		IsNeedCheckFocue = true;
 
 		if (m_LastFocusIndex >= m_Items.Length) {
-			m_LastFocusIndex = m_Items.Length - 1;
+			m_LastFocusIndex = Mathf.Max(0, m_Items.Length - 1);
 		}
 
 		// Runs the visibility pass right away so that views exist before OnCreated is raised.
@@ -1259,8 +1259,11 @@ public class CenterFocusListItemAdapter : DWBehaviour, IEnumerable
 		}
 
 		index = Mathf.Clamp(index, 0, ItemCount - 1);
-		// The item index becomes a line number by dividing by ItemPerLine.
-		index = index / ItemPerLine;
+		// The item index becomes a line number; when items run along the scroll direction a page
+		// fills its lines first.
+		index = (m_ScrollDir == m_ItemDir)
+			? ((index / ItemPerPage) * LinePerPage + (index % LinePerPage))
+			: (index / ItemPerLine);
 		SmoothScrollByLine(index);
 	}
 
@@ -1276,7 +1279,7 @@ public class CenterFocusListItemAdapter : DWBehaviour, IEnumerable
 			return;
 		}
 
-		int lengthY = m_ItemMatrix.GetLength(0);
+		int lengthY = LineCount;
 		if (m_ListLoop) {
 			index = ((index % lengthY) + lengthY) % lengthY;
 		} else {
