@@ -97,6 +97,23 @@ public class CmnButtonSwitch : DWBehaviour
 	{
 		this.ForceSetActive(this.IsActive);
 	}
+
+	/// <summary>
+	/// 無効化時の処理.
+	/// </summary>
+	private void OnDisable()
+	{
+		if (IsSwitchingOn || IsSwitchingOff)
+		{
+			StopAllCoroutines();
+			IsActive = IsSwitchingOn;
+			IsSwitchingOn = false;
+			IsSwitchingOff = false;
+
+			// 入力をアンロック.
+			DWInput.Unlock();
+		}
+	}
 	
 	/// <summary>
 	/// 設定.
