@@ -180,7 +180,7 @@ public class CmnCharaInfoDialog : AppDialogBase
 	
 	public void OnClickVoiceButton()
 	{
-		if (this.m_Unit == null)
+		if (this.m_Unit == null || this.UseVoiceIdList.Count == 0)
 		{
 			return;
 		}
