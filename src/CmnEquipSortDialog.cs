@@ -43,7 +43,8 @@ public class CmnEquipSortDialog : CmnSortDialog
 		this.SetOrderType( this.m_SortState.SortOrderType );
 		// A copy of the saved filter is passed in, so changes on screen do not alter the stored
 		// state until Decide is pressed.
-		this.m_FilterButtonGroupAttribute.SetValues( this.m_SortState.Filter1.Clone() as int[] );
+		if (this.m_FilterButtonGroupAttribute != null)
+			this.m_FilterButtonGroupAttribute.SetValues( this.m_SortState.Filter1.Clone() as int[] );
 		
 		this.SetData();
 	} // SetData()
