@@ -82,7 +82,7 @@ public class CmnExpUp : DWBehaviour
 	{
 		get
 		{
-			return m_IsPlaying && m_LevelUpAnim != null && m_LevelUpAnim.isPlaying;
+			return (m_IsPlaying && m_ExpGauge.IsPlaying) || (m_LevelUpAnim != null && m_LevelUpAnim.isPlaying);
 		}
 	}
 
