@@ -75,8 +75,8 @@ public class CmnFriendListItem : DWBehaviour, IListItem {
 		
 		// フレンドデータ
 		if(m_Data.friend_data != null) {
-			// This restores the row's scale. The Z scale of 0 flattens the row in depth.
-			gameObject.transform.localScale = new UnityEngine.Vector3( 1.0f, 1.0f, 0.0f );
+			// This restores the row's scale. The Z scale of 1 keeps the row's depth.
+			gameObject.transform.localScale = new UnityEngine.Vector3( 1.0f, 1.0f, 1.0f );
 			
 			// ユーザ名
 			if(m_UserNameLabel != null) {
