@@ -192,8 +192,9 @@ public class CmnGaugeGroup : DWBehaviour {
 	private void Update() {
 		if(IsPlaying) {
 			// The step is based on the max, not the distance, so the bar moves at a fixed speed. A
-			// full-range change takes m_Second seconds; shorter changes finish sooner.
-			float punish = m_MaxValue * (Time.deltaTime / m_Second);
+			// full-range change takes m_Second seconds; shorter changes finish sooner. A max of 0
+			// jumps to the target.
+			float punish = (m_MaxValue > 0.0f) ? m_MaxValue * (Time.deltaTime / m_Second) : Mathf.Abs(m_TargetValue - m_CurrentValue);
 			if(m_State == EGaugeState.eUp) {
 				m_CurrentValue += punish;
 				if(m_CurrentValue >= m_TargetValue) {
