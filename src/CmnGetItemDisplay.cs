@@ -127,6 +127,17 @@ public class CmnGetItemDisplay : DWBehaviour {
 	{
 		m_ItemIcon = create.GetComponent<CmnItemListDisplayListItem>();
 		// A newly created icon starts hidden, matching its state after SetData.
-		if(m_ItemIcon != null) m_ItemIcon.gameObject.SafeActive(false);
+		if(m_ItemIcon != null) {
+			if(m_Data != null) {
+				m_ItemIcon.gameObject.SafeActive(true);
+				m_ItemIcon.SetData(new CmnItemListDisplayListItem.Data(
+					m_Data,
+					CmnItemListDisplayListItem.ViewType.eItem,
+					null,
+					null
+					));
+			}
+			m_ItemIcon.gameObject.SafeActive(false);
+		}
 	}
 }
