@@ -77,13 +77,17 @@ public class CmnMissionContentsDisplay : DWBehaviour
         }
 
         int count = _contents_data.MissionList == null ? 0 : _contents_data.MissionList.Length;
-        // Caps the count at m_ItemNum so extra missions are dropped. Slots beyond count keep their
-        // earlier data and are not hidden here.
+        // Caps the count at m_ItemNum so extra missions are dropped. Slots beyond count are hidden.
         count = Mathf.Clamp(count, 0, m_ItemNum);
 
-        for (int i = 0; i < count; ++i)
+        for (int i = 0; i < m_ItemList.Length; ++i)
         {
-            m_ItemList[i].SetData(_contents_data.MissionList[i], _item_click_func);
+            if (m_ItemList[i] == null)
+            {
+                continue;
+            }
+
+            m_ItemList[i].SetData(i < count ? _contents_data.MissionList[i] : null, _item_click_func);
         }
 
         // Resetting these while a clear coroutine is still running does not stop that coroutine.
