@@ -105,7 +105,7 @@ public class CmnMissionItem : DWBehaviour
     public void PlayClearAnim(bool is_skip = false)
     {
         //今回クリア扱いでないなら終了
-        if (!m_Data.IsCurrentClear)
+        if (m_Data == null || !m_Data.IsCurrentClear)
         {
             return;
         }
@@ -144,6 +144,10 @@ public class CmnMissionItem : DWBehaviour
             // The item icon's own collider is turned off, so clicks go to this item's collider and
             // reach OnClickItem.
             m_ItemIcon.IconCollider.enabled = false;
+            if (m_Data != null && m_Data.RewardList != null)
+            {
+                m_ItemIcon.SetData(m_Data.RewardList[0].ConvertToItemData());
+            }
         }
     }
 
