@@ -26,6 +26,9 @@ public class CmnSubTutorialDialog : AppDialogBase {
 
 	// タイトル群
 	private string[] m_TitleList;
+
+	// ページ数
+	private int m_PageCount;
 	
 	// 閉じる際のコールバック
 	private System.Action m_CloseCallback;
@@ -48,6 +51,7 @@ public class CmnSubTutorialDialog : AppDialogBase {
 		}
 
 		this.m_TitleList = _title_list;
+		this.m_PageCount = _texture_list.Length;
 		this.m_CloseCallback = _callback;
 
 		// 表示初期化
@@ -106,9 +110,9 @@ public class CmnSubTutorialDialog : AppDialogBase {
 		}
 
 		if(this.m_CloseBtnObject != null) {
-			// The last page is judged by the title count, not the page count. The close button is
+			// The last page is judged by the page count. The close button is
 			// never hidden again once shown.
-			if(this.m_Adapter.Index == this.m_TitleList.Length - 1) {
+			if(this.m_Adapter.Index == this.m_PageCount - 1) {
 				this.m_CloseBtnObject.SafeActive(true);
 			}
 		}
