@@ -103,11 +103,11 @@ public class CmnTimer : DWBehaviour {
 					VelveRix.DWDebug.Log( m_debugName + " : Finish" );
 				}
 
+				ResetCount();
+
 				if( m_CountFinishFunc != null ) {
 					m_CountFinishFunc();
 				}
-
-				ResetCount();
 			}
 
 			if( !string.IsNullOrEmpty( m_debugName ) ) {
@@ -257,7 +257,7 @@ public class CmnTimer : DWBehaviour {
 	/// <summary>
 	/// 規定の形にしたカウント数の取得.
 	/// </summary>
-	public string GetCountString( string _format = "hh:mm:ss" ) {
+	public string GetCountString( string _format = "HH:mm:ss" ) {
 		int		sec 	= (int)GetCount();
 		// The fraction is kept as milliseconds, e.g. 12.345 s gives 12 s and 345 ms.
 		int		msec	= (int)( ( GetCount() - sec ) * 1000 );
