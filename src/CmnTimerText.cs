@@ -17,7 +17,7 @@ public class CmnTimerText : DWBehaviour {
 
 	public UILabel	Label { get { return m_Label; } }
 
-	public void SetData( int _end_timestamp, string _format = "hh:mm:ss", System.Action _update_text_func = null ) {
+	public void SetData( int _end_timestamp, string _format = "HH:mm:ss", System.Action _update_text_func = null ) {
 		m_EndTimestamp		= _end_timestamp;
 		m_Format			= _format;
 		// With no custom function the default label refresh runs every frame.
@@ -41,7 +41,7 @@ public class CmnTimerText : DWBehaviour {
 	/// <summary>
 	/// 規定の形にしたカウント数の取得.
 	/// </summary>
-	public string GetCountString( string _format = "hh:mm:ss" ) {
+	public string GetCountString( string _format = "HH:mm:ss" ) {
 		// Whole seconds only; a span of a day or more wraps past the hour fields of the format.
 		TimeSpan		ts = new TimeSpan( 0, 0, 0, GetCount() );
 
