@@ -117,9 +117,9 @@ public class CmnUnitListDisplay : DWBehaviour
 			_party_slot_no_list = new int[]{};
 		}
 		
-		for (int i = 0; i < m_Adapter.ItemCount; i++)
+		for (int i = 0; m_AllDispList != null && i < m_AllDispList.Length; i++)
 		{
-			CmnUnitListItem.Data item = m_Adapter.GetItem<CmnUnitListItem.Data>(i);
+			CmnUnitListItem.Data item = m_AllDispList[i];
 			if (item != null)
 			{
 				item.is_party = false;
