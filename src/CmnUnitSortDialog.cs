@@ -53,7 +53,9 @@ public class CmnUnitSortDialog : CmnSortDialog {
 		this.SetOrderType(m_SortState.SortOrderType);
 		
 		// A copy is passed so the group cannot change the saved state before OK.
-		m_FilterButtonGroupAttribute.SetValues(m_SortState.Filter1.Clone() as int[]);
+		if(m_FilterButtonGroupAttribute != null) {
+			m_FilterButtonGroupAttribute.SetValues(m_SortState.Filter1.Clone() as int[]);
+		}
 
 		SetData();
 	}
