@@ -17,6 +17,11 @@ public class DialogBackgroundController : AnimationDialog {
 		DialogManager.OnCloseStartDialogLast -= OnCloseStartLastDialog;
 	}
 
+	private void OnDestroy()
+	{
+		Destroy();
+	}
+
 	/// <summary>
 	/// Left empty so generic close requests never remove the backdrop ahead of the dialogs above
 	/// it.
