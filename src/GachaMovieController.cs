@@ -248,9 +248,9 @@ public class GachaMovieController : AppMenuBase
 		else if ( m_PrizeList.Length <= 11) PlaySEWithFinishCheck("SE_SE_0063_2");
 		else PlaySEWithFinishCheck("SE_SE_0063_3");
 		// The orbs appear across about one second in total. For example, ten prizes means a 0.1 s
-		// gap between orbs. The loop assumes there are at least as many orbs as prizes.
+		// gap between orbs. The loop stops at whichever of orbs or prizes runs out first.
 		float _wait = 1.0f / m_PrizeList.Length;
-		for ( int i = 0; i < m_PrizeList.Length; i++ )
+		for ( int i = 0; i < m_PrizeList.Length && i < m_OrbList.Length; i++ )
 		{
 			m_OrbList[i].Orb.gameObject.SafeActive(true);
 			yield return new WaitForSeconds(_wait);
