@@ -45,6 +45,8 @@ public class GlobalMenuFooterMotionController : DWBehaviour, IAwakeLinkPrefabLis
 				Destroy(_child.gameObject);
 			}
 		}
+		m_MotionPrefabs.Clear();
+		m_CurrentMotionIndex = -1;
 	}
 
 	#endregion
