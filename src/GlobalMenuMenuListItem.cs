@@ -39,6 +39,14 @@ public class GlobalMenuMenuListItem : ListItemGeneric<GlobalMenuMenuListItem.Dat
 		// The badge arrives asynchronously, so it may still be null when the item is first shown;
 		// both badge paths check for that.
 		m_Badge = create.GetComponent<CmnBadgeDisplay>();
+		if (null != m_Data) {
+			if (RuntimeValue.Contains(m_Data.badgeValueKey)) {
+				OnRuntimeValueChanged();
+			}
+			else if (null != m_Badge) {
+				m_Badge.SetData(0, true);
+			}
+		}
 	}
 	/** 破棄時に呼ばれる */
 	private void OnDestroy()
