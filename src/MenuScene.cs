@@ -388,16 +388,19 @@ public class MenuScene : AppSceneBase
 		case MenuType.AddFollow:
 		{
 			MenuManager.ExecuteAddFollow(Param.target_user_id, NetworkSuccessFunc);
+			NetworkSuccessFunc = null;
 			break;
 		}
 		case MenuType.DeleteFollow:
 		{
 			MenuManager.ExecuteDeleteFollow(Param.target_user_id, NetworkSuccessFunc);
+			NetworkSuccessFunc = null;
 			break;
 		}
 		case MenuType.DeleteFollower:
 		{
 			MenuManager.ExecuteDeleteFollower(Param.target_user_id, NetworkSuccessFunc);
+			NetworkSuccessFunc = null;
 			break;
 		}
 		case MenuType.CharaInfo:
@@ -414,6 +417,7 @@ public class MenuScene : AppSceneBase
 		}		
 		case MenuType.PresentRecieve:
 			MenuManager.ExecutePresentReceive(Param.target_present_box_ids, NetworkSuccessFunc);
+			NetworkSuccessFunc = null;
 			break;
 		case MenuType.BankOpenConfirm:
 			MenuManager.OpenBankOpenConfirmDialog(Param.bank_peyment_master, Param.bank_open_confirm_callback);
