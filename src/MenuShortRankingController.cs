@@ -46,12 +46,12 @@ public class MenuShortRankingController : AppMenuBase
 	public void	SetData(ResponseData_Short_RankingInit data)
 	{
 		// パラメータを保持
-		m_ShortRankingData = data;
-		// A null response leaves the labels as they were, but m_ShortRankingData is already null,
-		// so the buttons that read it must not be used until data arrives.
-		if( m_ShortRankingData == null ){
+		// A null response leaves the labels and the held m_ShortRankingData as they were,
+		// so the buttons keep reading the last data that arrived.
+		if( data == null ){
 			return;
 		}
+		m_ShortRankingData = data;
 		// 再作成しなくてはいけない
 		m_RewardData = null;
 
