@@ -226,6 +226,10 @@ public class ParticleController : DWBehaviour
 		{
 			foreach(var loopParticle in m_ParticleSystems)
 			{
+				if(null == loopParticle)
+				{
+					continue;
+				}
                 //Simulate="false"の処理
                 loopParticle.gameObject.SetActive(false);
                 loopParticle.Clear();
