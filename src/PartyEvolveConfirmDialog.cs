@@ -38,6 +38,7 @@ public class PartyEvolveConfirmDialog : AppDialogBase
     private CmnDialogButton m_NoButton;
 
     private EquipData m_BaseEquip;  //元となった装備のデータ
+    private bool m_IsRequesting;    //進化リクエスト送信中
     #endregion
 
     /// <summary>
@@ -135,7 +136,9 @@ public class PartyEvolveConfirmDialog : AppDialogBase
 
     public void OnClickYesButton()
     {
-        // Nothing stops a second tap from starting another request before this dialog closes.
+        // A second tap is ignored while a request is in flight.
+        if (m_IsRequesting) { return; }
+        m_IsRequesting = true;
         StartCoroutine( RequestEquipEvolve() );
     }
 
@@ -173,6 +176,7 @@ public class PartyEvolveConfirmDialog : AppDialogBase
 
             }
         );
+        m_IsRequesting = false;
     }
 
     #endregion
