@@ -479,6 +479,7 @@ public class PartyFormationTopController : AppMenuBase
 			}
 			else
 			{
+				m_SelectParty = data.party_data;
 				//スキルなし
 				m_SkillDisp.SetData((SkillData)null, (SkillData)null, false, false);
 				setEditButtonActive(false);
@@ -615,22 +616,25 @@ public class PartyFormationTopController : AppMenuBase
 			return y.Evaluation - x.Evaluation;
         });
 
-        // Always fills the first five slots, so the unit list and the party's UnitList and
-        // MemberList must each hold at least five entries or this throws.
+        // Always fills the first five slots, so the party's UnitList and MemberList must each
+        // hold at least five entries; slots beyond the unit list are left empty.
         for (int i = 0; i < 5; ++i)
         {
+            UnitData unit = i < unitDatas.Length ? unitDatas[i] : null;
+            int slot_no = unit == null ? 0 : unit.InventoryData.slot_no;
             // Once a difference is found, comparison stops, but all five slots are still
             // overwritten so the party matches the sorted list exactly.
             if (!is_update)
             {
-                if (_party.UnitList[i] == null || _party.UnitList[i].InventoryData.slot_no != unitDatas[i].InventoryData.slot_no)
+                int cur_slot_no = _party.UnitList[i] == null ? 0 : _party.UnitList[i].InventoryData.slot_no;
+                if (cur_slot_no != slot_no)
                 {
                     is_update = true;
                 }
             }
 
-            _party.UnitList[i] = unitDatas[i];
-            _party.MemberList[i].slot_no = unitDatas[i].InventoryData.slot_no;
+            _party.UnitList[i] = unit;
+            _party.MemberList[i].slot_no = slot_no;
         }
 
         // When nothing changed, returns before recalculating params or refreshing, so
