@@ -477,7 +477,7 @@ public class MissionData
 		this.m_Master = _master;
 		this.m_ConditionMaster = _condition;
 		//条件Masterのreward_idで報酬を絞り込む
-		this.m_RewardList = Array.FindAll( _reward_list, ( RewardData x ) =>
+		this.m_RewardList = ( _reward_list == null ) ? null : Array.FindAll( _reward_list, ( RewardData x ) =>
 		{
 			return x.reward_id == this.m_ConditionMaster.reward_id;
 		} );
