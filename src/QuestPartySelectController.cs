@@ -156,7 +156,7 @@ public class QuestPartySelectController : AppMenuBase
 		{
 			// Stops at the first party with no leader in slot 0, so a gap ends the list and later
 			// parties are not shown.
-			if (_party_list == null || _party_list[i].UnitList == null || _party_list[i].UnitList[0] == null)
+			if (_party_list == null || _party_list.Length <= i || _party_list[i].UnitList == null || _party_list[i].UnitList[0] == null)
 			{
 				break;
 			}
