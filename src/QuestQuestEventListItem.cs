@@ -123,6 +123,7 @@ public class QuestQuestEventListItem : DWBehaviour, IListItem
 				return;
 			}
 
+			m_Badge.SafeActive(true);
 			m_Badge.SetData(TextData.GetText(40104, bonus_data.rate), bonus_data.valid_to);
 		}
 	}
