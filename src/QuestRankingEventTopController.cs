@@ -294,6 +294,10 @@ public class QuestRankingEventTopController : AppMenuBase
 		{
 			point_per_times = lastGroup.point - group_list[ group_list.Count-2 ].point;
 		}
+		if(point_per_times <= 0)
+		{
+			return;
+		}
 		
 		// This is reached only when the score is at or past every threshold, and the last group's
 		// reward then repeats every step. For thresholds 100, 300 and 500 the step is 200. A score
