@@ -31,12 +31,15 @@ public class QuestStageMissionDialog : AppDialogBase
             var mission_list = _stage.MissionContentsList;
             // Sorts the stage's own array in place, so every other user of MissionContentsList
             // sees the new order. The subtraction orders by ascending ContentsMissionType.
-            System.Array.Sort(mission_list,
-                                (x, y) =>
-                                {
-                                    return x.ContentsMissionType - y.ContentsMissionType;
-                                }
-                            );
+            if (mission_list != null)
+            {
+                System.Array.Sort(mission_list,
+                                    (x, y) =>
+                                    {
+                                        return x.ContentsMissionType - y.ContentsMissionType;
+                                    }
+                                );
+            }
 
             // Fills only as many slots as there are missions. For example, 5 slots with 3 missions
             // fills slots 0 to 2 and leaves 3 and 4 untouched.
