@@ -132,8 +132,8 @@ public class ResultEffectClearTime : ResultEffectBase
     {
         if(m_Anim == null)
         {
-            // Without an Animation the coroutine exits and base.Skip is never reached, so
-            // IsPlaying stays true.
+            // Without an Animation there is nothing to wait for, so the effect finishes at once.
+            base.Skip();
             yield break;
         }
 
