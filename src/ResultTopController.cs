@@ -139,7 +139,7 @@ public class ResultTopController : AppMenuBase
     public void SkipEffect()
     {
         // チュートリアルの場合はスケップしない
-        if (ResultScene.Param.result_data.tutorial_enable)
+        if (ResultScene.Param.result_data != null && ResultScene.Param.result_data.tutorial_enable)
         {
             // Tutorial results cannot be skipped, so every effect always plays in full.
             return;
@@ -446,7 +446,7 @@ public class ResultTopController : AppMenuBase
     {
         // During the tutorial the result always goes to the Download scene and skips the review
         // flag.
-        if (ResultScene.Param.result_data.tutorial_enable)
+        if (ResultScene.Param.result_data != null && ResultScene.Param.result_data.tutorial_enable)
         {
             AppSceneBase.ChangeScene("Download", false, 0);
             return;
@@ -454,6 +454,13 @@ public class ResultTopController : AppMenuBase
 
         // バトルから戻って来た場合はレビューダイアログチェックフラグを立てる
         RuntimeData.IsCheckReviewShow = true;
+
+        // リザルトデータが無い場合はストーリー一覧を戻り先にする
+        if (ResultScene.Param.result_data == null)
+        {
+            AppSceneBase.BackMenu(3, true);
+            return;
+        }
         
         var battle_resume = ResultScene.Param.result_data.is_resume_battle;
         var first_quest_clear = ResultScene.Param.result_data.is_first_quest_clear;
