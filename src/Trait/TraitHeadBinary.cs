@@ -23,9 +23,9 @@ namespace Trait
         /// </summary>
         public const float FROAT_PARAM = 1000f;
 
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 6)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 6)]
         public string ID;
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 6)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 6)]
         public string Ver;
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = 4)]
         public byte[] Type;
