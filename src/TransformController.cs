@@ -112,6 +112,8 @@ public class TransformController : DWBehaviour
 	private bool			m_QuatFollowEnable;
 	//回転ルーチン.
 	private Coroutine		m_QuatCoroutine;
+	//回転アニメのカウント保持中か.
+	private bool			m_QuatCounted;
 	//初期回転方向.
 	private Quaternion	m_FromQuat 				= Quaternion.identity;
 	//目標回転方向.
@@ -203,9 +205,8 @@ public class TransformController : DWBehaviour
 		m_FromPosition = pos;
 		m_ToPosition = pos;
 		m_Distance = Vector2.zero;
-		// The point is turned by the current local rotation, so the same pos lands elsewhere once
-		// the object has rotated.
-		transform.localPosition = transform.localRotation * pos;
+		// The point is placed directly at pos in the parent's frame.
+		transform.localPosition = pos;
 	}
 
 	/// <summary>
@@ -391,7 +392,7 @@ public class TransformController : DWBehaviour
 		 		transform.localPosition = m_FromPosition + vec;
 		 		// The half-step margin ends the loop on the frame closest to 360; the final
 		 		// position is then snapped to the exact end of the cycle.
-		 		if( m_Rot.x + addSpeedX * 0.5f >= 360f && m_Rot.y + addSpeedY * 0.5f >= 360f ){
+		 		if( ( rotSpeedX == 0f || Mathf.Abs( m_Rot.x + addSpeedX * 0.5f ) >= 360f ) && ( rotSpeedY == 0f || Mathf.Abs( m_Rot.y + addSpeedY * 0.5f ) >= 360f ) ){
 		 			if( m_MoveType == EMoveType.e1 ){
 			 			vec = transform.localRotation * new Vector2( Mathf.Sin( 2f * Mathf.PI ) * dist.x / 2, Mathf.Cos( 2f * Mathf.PI ) * dist.y / 2 );
 					}else{
@@ -527,7 +528,7 @@ public class TransformController : DWBehaviour
 	/// </summary>
 	public void SetQuatLookAt( bool momentEnable )
 	{
-		m_AnimCounts[(int)EAnimType.eQuat]++;
+		StartQuatCount();
 		//回転方向固定解除.
 		m_QuatFixedEnable = false;
 		m_QuatFollowEnable = true;
@@ -558,9 +559,11 @@ public class TransformController : DWBehaviour
 		}
 		//必要ならコルーチンで追いかける.
 		if( momentEnable == false ){
-			// The follow coroutine takes back the quat count each frame the facing matches, and
+			// The follow coroutine takes back the quat count the first frame the facing matches, and
 			// keeps running because follow is on.
 			m_QuatCoroutine = StartCoroutine( yieldSetQuatLookAt() );
+		}else{
+			EndQuatCount();
 		}
 	}
 
@@ -594,7 +597,7 @@ public class TransformController : DWBehaviour
 				}
 				//回転が終わっていて移動が無い場合はアニメ終了.
 				if(  transform.localRotation == m_ToQuat ){
-					m_AnimCounts[(int)EAnimType.eQuat]--;
+					EndQuatCount();
 					//弾タイプは方向固定.
 					if( !m_QuatFollowEnable ){
 						m_QuatFixedEnable = true;
@@ -612,7 +615,7 @@ public class TransformController : DWBehaviour
 	/// </summary>
 	public void SetQuatLookAtTarget( BattleType.ETargetPosNo no, bool momentEnable, Func<BattleType.ETargetPosNo, Vector3> func )
 	{
-		m_AnimCounts[(int)EAnimType.eQuat]++;
+		StartQuatCount();
 		//回転方向固定解除.
 		m_QuatFixedEnable = false;
 		m_QuatFollowEnable = true;
@@ -652,6 +655,8 @@ public class TransformController : DWBehaviour
 		//必要ならコルーチンで追いかける.
 		if( momentEnable == false ){
 			m_QuatCoroutine = StartCoroutine( yieldSetQuatLookAtTarget() );
+		}else{
+			EndQuatCount();
 		}
 	}
 
@@ -684,7 +689,7 @@ public class TransformController : DWBehaviour
 				}
 				//回転が終わっていて移動が無い場合はアニメ終了.
 				if(  transform.localRotation == m_ToQuat ){
-					m_AnimCounts[(int)EAnimType.eQuat]--;
+					EndQuatCount();
 					//弾タイプは方向固定.
 					if( !m_QuatFollowEnable ){
 						m_QuatFixedEnable = true;
@@ -701,7 +706,7 @@ public class TransformController : DWBehaviour
 	/// </summary>
 	public void SetQuatRot( float rot, bool momentEnable )
 	{
-		m_AnimCounts[(int)EAnimType.eQuat]++;
+		StartQuatCount();
 		//回転方向固定解除.
 		m_QuatFixedEnable = false;
 		m_QuatFollowEnable = false;
@@ -716,6 +721,7 @@ public class TransformController : DWBehaviour
 		//瞬間適用か否か.
 		if( momentEnable == true ){
 			transform.localRotation = m_ToQuat;
+			EndQuatCount();
 		}else{
 			m_QuatCoroutine = StartCoroutine( yieldSetQuatRot() );
 		}
@@ -738,7 +744,7 @@ public class TransformController : DWBehaviour
 				transform.localRotation = Quaternion.RotateTowards( transform.localRotation, m_ToQuat, m_RotSpeed * ( Time.deltaTime * DEF_FRAME_RATE ) );
 				//到達すれば回転固定.
 				if(  transform.localRotation == m_ToQuat ){
-					m_AnimCounts[(int)EAnimType.eQuat]--;
+					EndQuatCount();
 					m_QuatFixedEnable = true;
 					break;
 				}
@@ -752,7 +758,7 @@ public class TransformController : DWBehaviour
 	/// </summary>
 	public void SetQuatVec( Vector2 vec, bool momentEnable )
 	{
-		m_AnimCounts[(int)EAnimType.eQuat]++;
+		StartQuatCount();
 		//回転方向固定解除.
 		m_QuatFixedEnable = false;
 		m_QuatFollowEnable = false;
@@ -779,6 +785,10 @@ public class TransformController : DWBehaviour
 				}
 			}
 		}
+		//コルーチンで回転しない場合はアニメ終了.
+		if( m_ToQuat == m_FromQuat || momentEnable == true ){
+			EndQuatCount();
+		}
 	}
 	
 	/// <summary>
@@ -798,7 +808,7 @@ public class TransformController : DWBehaviour
 				transform.localRotation = Quaternion.RotateTowards( transform.localRotation, m_ToQuat, m_RotSpeed * ( Time.deltaTime * DEF_FRAME_RATE ) );
 				//到達すれば回転固定.
 				if(  transform.localRotation == m_ToQuat ){
-					m_AnimCounts[(int)EAnimType.eQuat]--;
+					EndQuatCount();
 					m_QuatFixedEnable = true;
 					break;
 				}
@@ -813,6 +823,27 @@ public class TransformController : DWBehaviour
 	public void SetQuatFixed()
 	{
 		m_QuatFixedEnable = true;
+	}
+
+	/// <summary>
+	/// 回転カウント開始(前回分は解放).
+	/// </summary>
+	private void StartQuatCount()
+	{
+		EndQuatCount();
+		m_AnimCounts[(int)EAnimType.eQuat]++;
+		m_QuatCounted = true;
+	}
+
+	/// <summary>
+	/// 回転カウント解放(一度だけ).
+	/// </summary>
+	private void EndQuatCount()
+	{
+		if( m_QuatCounted ){
+			m_QuatCounted = false;
+			m_AnimCounts[(int)EAnimType.eQuat]--;
+		}
 	}
 
 	/// <summary>
@@ -863,6 +894,7 @@ public class TransformController : DWBehaviour
 		for( int i = 0; i < (int)EAnimType.eMax; i++ ){
 			m_AnimCounts[i] = 0;
 		}
+		m_QuatCounted = false;
 		StopAllCoroutines();
 	}
 
