@@ -160,8 +160,8 @@ public class UnitData
 	/// </summary>
 	public EquipData MainEquip
 	{
-		// Only 501, 502 and 503 map to slots; any other stored category gives null, and the
-		// members that read MainEquip.Master then throw.
+		// Only 501, 502 and 503 map to slots; any other stored category gives null, as does 503
+		// with no accessory worn. LeaderSkillData and NormalSkillData then throw.
 		get {return GetEquipData(MainEquipCategory); }
 	}
 
@@ -180,7 +180,7 @@ public class UnitData
 			}
 			// Gear counts as a costume only when its dress_change_unit_id equals this unit's item
 			// id; any other gear gives null, so the caller uses the unit's own resource.
-			if (MainEquip.Master.dress_change_unit_id == m_Master.item_id)
+			if (MainEquip != null && MainEquip.Master.dress_change_unit_id == m_Master.item_id)
 			{
 				return MainEquip.Master;
 			}
@@ -776,6 +776,9 @@ public class UnitData
 
 		// 空アイテムを設定
 		SetDefaultEquipData( _category );
+
+		// 装備が変わったので再計算
+		CalcParams(true);
 	}
 
 	/// <summary>
