@@ -142,11 +142,11 @@ namespace VelveRix
 
                 // The unload call must run before m_BundleName is cleared, because
                 // UnloadAssetBundleInternal removes the dictionary entry by loaded.Name. Entries
-                // that hold only bytes, with no AssetBundle, drop their references here and are
-                // not removed from loadedAssetBundles.
+                // that hold only bytes, with no AssetBundle, are removed from loadedAssetBundles
+                // as well.
                 if (0 >= m_RefCount)
                 {
-                    if (null != m_AssetBundle)
+                    if (null != m_BundleName)
                     {
                         UnloadAssetBundleInternal(this);
                     }
@@ -451,16 +451,16 @@ namespace VelveRix
                 foreach (string dependencie in assetBundleDependencies[assetBundleName])
                 {
                     // A bundle counts as loaded only after all of its cached dependencies are
-                    // loaded too. Dependencies are known only after LoadDependencies ran while a
-                    // manifest was loaded.
-                    if (!loadedAssetBundles.ContainsKey(dependencie))
-                    {
-                        loaded = null;
-                        break;
-                    }
-                    else if (downloadErrorAssetBundle.ContainsKey(dependencie))
+                    // loaded too, or once one of them has failed to load. Dependencies are known
+                    // only after LoadDependencies ran while a manifest was loaded.
+                    if (downloadErrorAssetBundle.ContainsKey(dependencie))
                     {
                         // ダウンロード失敗してるなら強制ロード終了.
+                        break;
+                    }
+                    else if (!loadedAssetBundles.ContainsKey(dependencie))
+                    {
+                        loaded = null;
                         break;
                     }
                 }
@@ -685,9 +685,9 @@ namespace VelveRix
         {
             while (true)
             {
-                // This polls once a frame. It succeeds when the bundle and every cached dependency
-                // are loaded. It ends with null only when this bundle's own load is recorded as
-                // failed.
+                // This polls once a frame. It succeeds when the bundle is loaded and every cached
+                // dependency is loaded or one has failed. It ends with null only when this
+                // bundle's own load is recorded as failed.
                 LoadedAssetBundle loaded = GetLoadedAssetBundle(asset.BundleName);
 
                 if (null != loaded)
@@ -790,6 +790,11 @@ namespace VelveRix
                     // 依存関係.
                     foreach (string dependencie in assetBundleDependencies[assetBundleName])
                     {
+                        // A dependency that failed to load was never added.
+                        if (!loadedAssetBundles.ContainsKey(dependencie))
+                        {
+                            continue;
+                        }
                         LoadedAssetBundle depLoaded = loadedAssetBundles[dependencie];
                         depLoaded.Release();
                     }
@@ -1053,8 +1058,8 @@ namespace VelveRix
                     {
                         // ディスク空き容量チェック.
                         SystemUtility.DiskFreeSpace diskFreeSpace = SystemUtility.GetDiskFreeSpace();
-                        // Before every file, free space must cover needFreeSize for the whole
-                        // batch. That total never shrinks as files are written. If the callback
+                        // Before every file, free space must cover needFreeSize for the rest of
+                        // the batch. That total shrinks as each asset is written. If the callback
                         // has an OnError handler, wait stays true even when the handler declined
                         // or the user cancelled, so the loop below only ends once free space
                         // reaches needFreeSize.
@@ -1277,6 +1282,8 @@ namespace VelveRix
                         // 進捗通知.
                         DispatchEvent_DownloadOne(callback, parOrderAsset, ++currentCount, total);
                     }
+
+                    needFreeSize -= parOrderAsset.Size;
                 }
             }
 
