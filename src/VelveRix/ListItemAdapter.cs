@@ -729,7 +729,9 @@ namespace VelveRix
 			}
 
 			index = Mathf.Clamp(index, 0, ItemCount - 1);
-			index /= ItemPerLine;
+			index = (m_ScrollDir == m_ItemDir)
+				? ((index / ItemPerPage) * LinePerPage + (index % LinePerPage))
+				: (index / ItemPerLine);
 
 			SmoothScrollByLine(index);
 		}
@@ -747,7 +749,7 @@ namespace VelveRix
 
 			// ループ中は、min,maxを超えたIndexを加工する
 			int baseIndex = index;
-			int maxLine = m_ItemMatrix.GetLength(0);
+			int maxLine = LineCount;
 			if (m_ListLoop)
 			{
 				index = (index % maxLine + maxLine) % maxLine;
