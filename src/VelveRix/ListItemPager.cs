@@ -134,6 +134,10 @@ namespace VelveRix
 					m_OrignText[loopLabel] = m_PageLabel[loopLabel].text;
 				}
 			}
+			if(null == m_Adapter)
+			{
+				m_Adapter = this.GetComponent<ListItemAdapter>();
+			}
 			if(null != m_Adapter)
 			{
 				m_Adapter.OnCreated += OnCreated;
