@@ -39,6 +39,7 @@ public class PartyReinforceConfirmDialog : AppDialogBase
 
 	private EquipData	m_BaseEquip;
 	private EquipData[]	m_MaterialEquipList;
+	private bool		m_IsRequesting;	//強化リクエスト送信中
 
 	public void SetData(EquipData _base, EquipData[] _material_list)
 	{
@@ -110,6 +111,9 @@ public class PartyReinforceConfirmDialog : AppDialogBase
 	// はいボタン押下
 	public void OnClickYesButton()
 	{
+		// A second tap is ignored while a request is in flight.
+		if (m_IsRequesting) { return; }
+		m_IsRequesting = true;
 		StartCoroutine(RequestEquipReinforce());
 	}
 
@@ -156,7 +160,7 @@ public class PartyReinforceConfirmDialog : AppDialogBase
 
 
 		                                                              },null, null);
-
+		m_IsRequesting = false;
 	}
 
 	// やめるボタン見た目設定
