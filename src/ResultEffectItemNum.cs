@@ -126,6 +126,7 @@ public class ResultEffectItemNum : ResultEffectBase
     {
         if(m_NumDisp == null)
         {
+            this.Skip();
             yield break;
         }
 
