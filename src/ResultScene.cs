@@ -137,7 +137,7 @@ public class ResultScene : AppSceneBase {
 	{
 		// Tutorial scenes played later through PlayAdv need this data, so it is loaded only when
 		// the tutorial is enabled.
-		if (Param.result_data.tutorial_enable)
+		if (Param.result_data != null && Param.result_data.tutorial_enable)
 		{
 			// 戦闘前・戦闘後アドバイスデータ読み込み 
 			yield return AdvManager.Load();
