@@ -218,6 +218,8 @@ public class BattleTests
 		// Won: battle/Result is sent, then a tap goes on to the result with its answer.
 		Assert.True(EngineLoop.RunUntil(() => scene.Mode == BattleScene.EMode.eResultScene, 900));
 		Assert.Equal(BattleType.EResult.eWin, bm.result);
+		// Every line closed: none counts as a cancel.
+		Assert.Equal(0, bm.resultData.line_cancel_count);
 		Input.MouseButtonsDown.Add(0);
 		Assert.True(EngineLoop.RunUntil(() => ResultScene.Param != null, 300));
 		Input.MouseButtonsDown.Clear();
@@ -373,10 +375,14 @@ public class BattleTests
 
 		// The app stops; the next start resumes from the battle save (as Home does with is_resume_battle).
 		TestGame.Start();
+		Assert.True(SaveDataAccessor<SDBattleData>.Load());
+		int battleDraws = SaveDataAccessor<SDBattleData>.Data.m_RandomCount, fieldDraws = SaveDataAccessor<SDBattleData>.Data.m_RandomFieldCount;
 		BattleScene.Param = new BattleScene.BattleSceneParam { is_resume_battle = true };
 		scene = StartBattle(resume: true);
 		bm = scene.m_BattleManager;
 		WaitMain(bm, 1);
+		// The random streams go on from the draws saved.
+		Assert.True(BattleRandom.GetBattleCount() >= battleDraws && BattleRandom.GetFieldCount() >= fieldDraws && fieldDraws > 0);
 		Assert.Equal("敵2", bm.m_EnemyManager.GetEnemy(0).data.data.name);
 		Assert.Equal(new[] { 1 }, bm.m_EnemyManager.GetDeathEnemyIDList());
 		Assert.Equal(1, bm.resultData.chara_boxed_count);
