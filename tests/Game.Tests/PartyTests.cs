@@ -238,6 +238,11 @@ public class PartyTests
 		Assert.Equal(new[] { 15, 30, 45, 60, 75 }, party.GetUnitSlotNoList().OrderBy(x => x));
 		Assert.Equal(party.UnitList.Sum(u => u.Attack), party.Attack);
 		Assert.False(menu.AutoFormation(party));
+
+		// With fewer than five units owned, the slots beyond them are left empty.
+		PartyScene.Param.unit_list = PartyScene.Param.unit_list.Take(3).ToArray();
+		Assert.True(menu.AutoFormation(party));
+		Assert.Equal(3, party.GetUnitSlotNoList().Length);
 	}
 
 	[Fact]
