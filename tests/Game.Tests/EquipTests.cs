@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -98,6 +99,8 @@ public class EquipTests
 		select.OnClickDecideButton();
 		Assert.True(EngineLoop.RunUntil(() => confirm.IsOpen, 100));
 
+		// A second tap before the answer sends nothing more.
+		confirm.OnClickYesButton();
 		confirm.OnClickYesButton();
 		TestGame.RunUntilAnswered();
 		Assert.DoesNotContain(sameKind, PartyScene.Param.equip_list);
@@ -126,7 +129,10 @@ public class EquipTests
 		PartyScene.Param.focus_equip = ready;
 		AppSceneBase.OpenDialog((int)PartyScene.MenuType.EquipEvolveConfirm);
 		Assert.True(EngineLoop.RunUntil(() => confirm.IsOpen, 100));
+		// A second tap before the answer sends nothing more.
 		confirm.OnClickYesButton();
+		confirm.OnClickYesButton();
+		Assert.Equal(1, (int)typeof(AppHttpRequest).GetField("requestCount", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null));
 		TestGame.RunUntilAnswered();
 		Assert.NotSame(ready, PartyScene.Param.before_equip);
 		Assert.Equal(5000, RuntimeData.GameMoney);
