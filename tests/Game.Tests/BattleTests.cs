@@ -387,6 +387,9 @@ public class BattleTests
 		Assert.Equal(new[] { 1 }, bm.m_EnemyManager.GetDeathEnemyIDList());
 		Assert.Equal(1, bm.resultData.chara_boxed_count);
 		Assert.Equal(500, bm.m_PlayerManager.m_Present.m_Hp);
+		// A field without items saves no item counters, and is restored all the same.
+		new GameObject("Field").AddComponent<BattleField>().SetData(bm, new BattleField.FieldItemAssetData[0], 1f,
+			new BattleField.FieldComebackData { itemList = new BattleField.FieldItemAddress[0] });
 		Assert.True(errors.Count == 0, string.Join("\n", errors));
 	}
 
