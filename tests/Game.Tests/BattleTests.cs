@@ -354,6 +354,16 @@ public class BattleTests
 		Assert.Equal(1, action.priority);
 		Assert.Equal(1, action.jobIndex);
 		Assert.Empty(action.jobReturnList);
+
+		// An instant turn (job 32) is over at once, so a wait for turns (job 7) goes straight on.
+		info.jobs = new[] { new AI.AIJobData { jobNo = 32, jobParam1 = 900000, jobParam3 = 1, jobNext = 1 },
+			Job(7, (int)TransformController.EAnimType.eQuat, 0, 0, 2), Job(2, 3, 1, 0, -1) };
+		info.strategyInfos[0].actNum = 1;
+		ai = new AI.AIControl(info);
+		ai.SetData(bm);
+		action = ai.Create(7);
+		for (int i = 0; i < 10; i++) ai.Run(action);
+		Assert.Equal(1, action.values[3]);
 		Assert.True(errors.Count == 0, string.Join("\n", errors));
 	}
 
