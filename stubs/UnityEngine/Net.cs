@@ -89,7 +89,8 @@ namespace UnityEngine
 			finally
 			{
 				m_Progress = 1f;
-				m_Done = true;
+				// As in the engine, a request is seen done from the next frame on, never inside the call that made it.
+				EngineLoop.Post(() => m_Done = true);
 				EngineLoop.EndBackgroundWork();
 			}
 		}
