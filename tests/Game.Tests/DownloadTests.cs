@@ -84,6 +84,15 @@ public class DownloadTests
 			Assert.True(EngineLoop.RunUntil(() => notified.Contains(DownloadAssetEvent.NotifyType.Complete), 3000));
 			Assert.Equal(content, File.ReadAllBytes(DWResources.AssetCacheDirectory + a.FileName));
 			Assert.Empty(Missing(a));
+			// The cached file loads as often as it is unloaded and asked for again.
+			for (int i = 0; i < 2; i++)
+			{
+				DWResources.LoadedAssetBundle loaded = null;
+				DWResources.LoadAssetBundle(a, bundle => loaded = bundle);
+				Assert.True(EngineLoop.RunUntil(() => null != loaded, 300));
+				Assert.Equal(content, loaded.Bytes);
+				DWResources.UnloadAssetBundle(a.BundleName);
+			}
 
 			AssetData failed = null;
 			events.OnError = (type, asset, args) => { failed = asset; return true; };
