@@ -308,6 +308,13 @@ public class BattleTests
 		Assert.True(EngineLoop.RunUntil(() => bm.battleTime > end, 300));
 		Assert.Empty(traits.GetTargetListData());
 		Assert.Equal(1.0f, Attack());
+
+		// 13 (job 91): each member's activation adds 3 s to the time left.
+		traits.SetData(bm, bm.m_PlayerManager, new[] { Trait(13, null, 1, null, 91, 30000, 0, 1) });
+		float left = bm.m_Header.TimeDisp.TimeLeft;
+		traits.Check(13, normal, 0, 3, null);
+		traits.CalcBuff(normal, false, false);
+		Assert.Equal(left + 6 * 3, bm.m_Header.TimeDisp.TimeLeft, 1);
 		Assert.True(errors.Count == 0, string.Join("\n", errors));
 	}
 
