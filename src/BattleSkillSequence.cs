@@ -455,8 +455,7 @@ public class BattleSkillSequence : DWBehaviour {
 						present.m_BoundCount = effect.m_BulletData.m_BoundNum;
 						present.m_Sequence = this;
 						present.m_Debris = action.m_debris;
-						int lndex = j;
-						m_WaitSkillList.Add (new WaitSkillData (present, effect,action, effect.m_DelayTime + ((lndex) * effect.m_LoopInterval)));
+						m_WaitSkillList.Add (new WaitSkillData (present, effect,action, effect.m_DelayTime + (j * effect.m_LoopInterval)));
 					}
 
 					// プレゼントタイミングが合った場合の遅延動作がある場合の処理
