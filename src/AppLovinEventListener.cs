@@ -60,7 +60,7 @@ public class AppLovinEventListener : MonoBehaviour
 					switch(req.reward_type)
 					{
 					// スタミナ回復
-					case (int)RewardedVideoType.STAMINA_RECOVER:
+					case RewardedVideoType.STAMINA_RECOVER:
 					{
 						UserData userData = response.user_data;
 						RuntimeData.SetStamina(userData.stamina, userData.stamina_recover_sec);
@@ -112,7 +112,7 @@ public class AppLovinEventListener : MonoBehaviour
 			string msg		= null;
 			switch(req.reward_type)
 			{
-			case (int)RewardedVideoType.STAMINA_RECOVER:
+			case RewardedVideoType.STAMINA_RECOVER:
 				title		= TextData.GetText(53310);
 				msg			= TextData.GetText(53311);
 				break;

@@ -34,7 +34,7 @@ public class BattleEnemyHpGaugeController : DWBehaviour
 	{
 		// Rate is cached so SetActiveGauge can choose the bar; _hpMax of 0 gives infinity or NaN,
 		// and NaN fails the comparison and shows the normal bar.
-		m_GaugeRate = (float)_hp / (float)_hpMax;
+		m_GaugeRate = _hp / _hpMax;
 		
 		// 体力ゲージ
 		if( m_HpGauge != null ){
@@ -58,7 +58,7 @@ public class BattleEnemyHpGaugeController : DWBehaviour
 	/// </summary>
 	public void SetHp( float _hp, float _hpMax , float _sec )
 	{
-		m_GaugeRate = (float)_hp / (float)_hpMax;
+		m_GaugeRate = _hp / _hpMax;
 		
 		// 体力ゲージ
 		if( m_HpGauge != null ){

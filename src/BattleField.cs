@@ -119,7 +119,7 @@ public class BattleField : DWBehaviour
 			for(int no = 0; no < assetList.Length; no++) {
 				// rate is in units of 1/10000 per grid row batch, e.g. 25000 gives 2.5 items per
 				// batch.
-				m_FieldItemNums[no] = (float)(assetList[no].data.rate / 10000.0f);
+				m_FieldItemNums[no] = assetList[no].data.rate / 10000.0f;
 				m_FieldItemCounts[no] = 0;
 			}
 		} else {

@@ -1228,7 +1228,7 @@ public class BattleGrid : DWBehaviour {
 		}else{
 			// 一つ飛びの番号を算出する変換
 			int baseNo = (no/GRID_LINE)*GRID_LINE_B + ((no%GRID_LINE >= GRID_LINE_A) ? no%GRID_LINE-GRID_LINE_A : 0 );
-			int pos = (int)(no%GRID_LINE)-GRID_LINE_A;
+			int pos = no%GRID_LINE-GRID_LINE_A;
 			float baseY = m_GridSize.y/2.0f + m_GridSize.y * (baseNo / GRID_LINE_B);
 			return new Vector2( -m_GridSize.x + (pos*m_GridSize.x), baseY);
 		}

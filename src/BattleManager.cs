@@ -4174,7 +4174,7 @@ public class BattleManager : DWBehaviour
 		if( battle_speed_max == 0 )
 		{
 			// A speed max of 0 turns off mapping and spreads the speed evenly across the units.
-			result = (int)( (float)speed / unit.unitNum );
+			result = (int)( speed / unit.unitNum );
 		}
 		else
 		{

@@ -60,7 +60,7 @@ public class BattlePlayer : DWBehaviour
 
 		// The rate that picks the gauge is set before any gauge is shown. A zero maximum yields
 		// infinity or NaN, which never counts as below the threshold.
-		m_GaugeRate = (float)_hp / (float)_hpMax;
+		m_GaugeRate = _hp / _hpMax;
 		if (m_HpGauge != null)
 		{
 			m_HpGauge.SetValue(_hp, _hpMax);
@@ -140,7 +140,7 @@ public class BattlePlayer : DWBehaviour
 		}
 
 		Vector2 pos = m_Battle.m_Territory.battleGrid.GetGridPos(gridNo);
-		transform.localPosition = (Vector2)pos;
+		transform.localPosition = pos;
 
 		m_Character.transform.localRotation = Quaternion.identity;
 		m_Character.flip = UIBasicSprite.Flip.Nothing;
@@ -153,7 +153,7 @@ public class BattlePlayer : DWBehaviour
 			return;
 		}
 
-		transform.localPosition = (Vector2)pos;
+		transform.localPosition = pos;
 
 		m_Character.transform.localRotation = Quaternion.identity;
 		m_Character.flip = UIBasicSprite.Flip.Nothing;
@@ -185,7 +185,7 @@ public class BattlePlayer : DWBehaviour
 
 	public void SetHp(float _hp, float _hpMax, float _sec)
 	{
-		m_GaugeRate = (float)_hp / (float)_hpMax;
+		m_GaugeRate = _hp / _hpMax;
 		if (m_HpGauge != null)
 		{
 			m_HpGauge.SetTarget(_hp, _hpMax, _sec);

@@ -673,7 +673,7 @@ public class BattleTraitManager : DWBehaviour
 		{
 			//パーティの場合
 			UnitData unit = m_Unit.unitList[m_MemberNo];
-			if ((int)unit.Attribute == param)
+			if (unit.Attribute == param)
 			{
 				if (list != null) list.AddRange(targetList);
 				return true;

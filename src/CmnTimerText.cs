@@ -55,7 +55,7 @@ public class CmnTimerText : DWBehaviour {
 	public int GetCount() {
 		// The end timestamp is in the same units as RuntimeData.CurrentTimestamp; time past the
 		// end shows as zero.
-		int		return_value = m_EndTimestamp - (int)RuntimeData.CurrentTimestamp;
+		int		return_value = m_EndTimestamp - RuntimeData.CurrentTimestamp;
 
 		return return_value >= 0 ? return_value : 0;
 	}

@@ -234,7 +234,7 @@ public class DownloadScene : AppSceneBase
 		TutorialManager.Initialize( RuntimeData.UserID );
 		// The full asset list is used once the tutorial is finished or has reached the battle
 		// step. Before that, only the tutorial assets are used.
-		if( TutorialManager.IsFinished() || (int)MainTutorialProgress.BATTLE <= TutorialManager.GetProgress()  )
+		if( TutorialManager.IsFinished() || MainTutorialProgress.BATTLE <= TutorialManager.GetProgress()  )
 		{
 			tmpAssetList = MasterDataManager.GetAssetBundleMasterList();
 		}

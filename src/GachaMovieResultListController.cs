@@ -62,7 +62,7 @@ public class GachaMovieResultListController : AppMenuBase
 		}
 
 		// 結果分回して各アイコンに情報を加える
-		for (int i = 0; i < (int)m_MaxIconNum; i++) 
+		for (int i = 0; i < m_MaxIconNum; i++) 
 		{
 			if (i < prize_list.Length) 
 			{

@@ -314,7 +314,7 @@ public class MenuManager
 
 			if (null != dialog)
 			{
-				Open((AppDialogBase)dialog);
+				Open(dialog);
 			}
 			else
 			{

@@ -233,7 +233,7 @@ public class ParamData
 				// Curve: base × (1 + growth_rate/100000 × (level^coefficient_a − 1)) + (level −
 				// 1), rounded up. E.g. base 100, growth_rate 50000, coefficient_a 1, level 3: 100
 				// × (1 + 0.5 × 2) + 2 = 202.
-				int param = Mathf.CeilToInt(_base * (1f + (float)growth_pattern_master.growth_rate / 100000f * (float)(Mathf.Pow((float)_level, (float)growth_pattern_master.coefficient_a) - 1f)) + (_level - 1));
+				int param = Mathf.CeilToInt(_base * (1f + (float)growth_pattern_master.growth_rate / 100000f * (Mathf.Pow((float)_level, (float)growth_pattern_master.coefficient_a) - 1f)) + (_level - 1));
 				// A max of 0 means no cap.
 				if (_max != 0 && param > _max)
 				{

@@ -53,8 +53,8 @@ public class ResultEffectItemNum : ResultEffectBase
                     foreach(var reward in rewardData)
                     {
                         var itemMaster = reward.ConvertToItemMaster();
-                        if(itemMaster.category == (int)ItemCategory.GMONEY_CHARGE ||
-                            itemMaster.category == (int)ItemCategory.GMONEY_FREE)
+                        if(itemMaster.category == ItemCategory.GMONEY_CHARGE ||
+                            itemMaster.category == ItemCategory.GMONEY_FREE)
                         {
                             m_Amount += reward.num;
                         }

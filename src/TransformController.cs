@@ -29,7 +29,7 @@ public class TransformController : DWBehaviour
 	//回転速度.
 	private const string	NAME_ROT_SPEED				= "RotSpeed";
     //30FPS.
-    private const float DEF_FRAME_RATE = (float)30f;
+    private const float DEF_FRAME_RATE = 30f;
 
 	//=============================================================
 	/// <summary>

@@ -499,8 +499,8 @@ namespace AI
             float rad = BattleRandom.BattleRange(0, 360);
 
             action.valuePos = new UnityEngine.Vector3(
-                info.jobParam1 + UnityEngine.Mathf.Sin(UnityEngine.Mathf.PI * ((float)rad / 180f)) * dist,
-                info.jobParam2 + UnityEngine.Mathf.Cos(UnityEngine.Mathf.PI * ((float)rad / 180f)) * dist,
+                info.jobParam1 + UnityEngine.Mathf.Sin(UnityEngine.Mathf.PI * (rad / 180f)) * dist,
+                info.jobParam2 + UnityEngine.Mathf.Cos(UnityEngine.Mathf.PI * (rad / 180f)) * dist,
                 0f);
 
             return false;
@@ -541,8 +541,8 @@ namespace AI
             // random offset is added.
             action.valuePos = m_Battle.m_Territory.battleGrid.GetGridPosToScreen((UnityEngine.Vector2)t.localPosition);
             action.valuePos += new UnityEngine.Vector3(
-                UnityEngine.Mathf.Sin(UnityEngine.Mathf.PI * ((float)rad / 180f)) * dist,
-                UnityEngine.Mathf.Cos(UnityEngine.Mathf.PI * ((float)rad / 180f)) * dist,
+                UnityEngine.Mathf.Sin(UnityEngine.Mathf.PI * (rad / 180f)) * dist,
+                UnityEngine.Mathf.Cos(UnityEngine.Mathf.PI * (rad / 180f)) * dist,
                 0f);
 
             return false;
@@ -559,8 +559,8 @@ namespace AI
             {
                 action.valuePos = t.localPosition;
                 action.valuePos += new UnityEngine.Vector3(
-                    UnityEngine.Mathf.Sin(UnityEngine.Mathf.PI * ((float)rad / 180f)) * dist,
-                    UnityEngine.Mathf.Cos(UnityEngine.Mathf.PI * ((float)rad / 180f)) * dist,
+                    UnityEngine.Mathf.Sin(UnityEngine.Mathf.PI * (rad / 180f)) * dist,
+                    UnityEngine.Mathf.Cos(UnityEngine.Mathf.PI * (rad / 180f)) * dist,
                     0f);
             }
 
