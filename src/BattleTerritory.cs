@@ -288,10 +288,7 @@ public class BattleTerritory : DWBehaviour {
 
             // エネルギー球無効化
             foreach( Vector3i grid in tcd.terList ) {
-                // The round trip through Vector3 only produces a Vector3i for SetEnergyEnable; the
-                // values are integers either way.
-                Vector3 gridTmp = (Vector3)grid;
-                SetEnergyEnable( (Vector3i)gridTmp, false );
+                SetEnergyEnable( grid, false );
             }
         }
     }

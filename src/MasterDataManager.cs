@@ -878,8 +878,7 @@ public static class MasterDataManager {
 		if (data.unit_resonance_effect != null) {
 			unitResonanceEffectMaster = new List<ResonanceEffectMaster>();
 			foreach (var master in data.unit_resonance_effect) {
-				var dst = master;
-				unitResonanceEffectMaster.Add(dst);
+				unitResonanceEffectMaster.Add(master);
 			}
 		}
 		if (data.unit_limitbreak != null) {
@@ -1029,8 +1028,7 @@ public static class MasterDataManager {
 		if (data.equip_resonance_effect != null) {
 			equipResonanceEffectMaster = new List<ResonanceEffectMaster>();
 			foreach (var master in data.equip_resonance_effect) {
-				var dst = master;
-				equipResonanceEffectMaster.Add(dst);
+				equipResonanceEffectMaster.Add(master);
 			}
 		}
 		if (data.limitbreak_material_group != null) {
@@ -1095,36 +1093,31 @@ public static class MasterDataManager {
 		if (data.coefficient_combo != null) {
 			coefficientComboMaster = new List<CoefficientComboMaster>();
 			foreach (var master in data.coefficient_combo) {
-				var dst = master;
-				coefficientComboMaster.Add(dst);
+				coefficientComboMaster.Add(master);
 			}
 		}
 		if (data.coefficient_energy != null) {
 			coefficientEnergyMaster = new List<CoefficientEnergyMaster>();
 			foreach (var master in data.coefficient_energy) {
-				var dst = master;
-				coefficientEnergyMaster.Add(dst);
+				coefficientEnergyMaster.Add(master);
 			}
 		}
 		if (data.coefficient_energy_attack != null) {
 			coefficientEnergyAttackMaster = new List<CoefficientEnergyMaster>();
 			foreach (var master in data.coefficient_energy_attack) {
-				var dst = master;
-				coefficientEnergyAttackMaster.Add(dst);
+				coefficientEnergyAttackMaster.Add(master);
 			}
 		}
 		if (data.coefficient_heal_combo != null) {
 			coefficientHealComboMaster = new List<CoefficientComboMaster>();
 			foreach (var master in data.coefficient_heal_combo) {
-				var dst = master;
-				coefficientHealComboMaster.Add(dst);
+				coefficientHealComboMaster.Add(master);
 			}
 		}
 		if (data.coefficient_heal_energy != null) {
 			coefficientHealEnergyMaster = new List<CoefficientEnergyMaster>();
 			foreach (var master in data.coefficient_heal_energy) {
-				var dst = master;
-				coefficientHealEnergyMaster.Add(dst);
+				coefficientHealEnergyMaster.Add(master);
 			}
 		}
 		// This is set last, so even a partial reply marks the whole data set as this version.

@@ -170,8 +170,7 @@ public class PartyItemListController : AppMenuBase
 		if (m_EquipListDisp != null)
 		{
 			array = m_EquipListDisp.GetAllDispList();
-			CmnItemListDisplayListItem.Data[] array2 = array;
-			foreach (CmnItemListDisplayListItem.Data data in array2)
+			foreach (CmnItemListDisplayListItem.Data data in array)
 			{
 				// Equipment fitted to a unit slot can never be marked for sale, so it stays masked
 				// and unclickable whatever the sale count is.

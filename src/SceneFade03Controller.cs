@@ -57,10 +57,8 @@ public class SceneFade03Controller : DWBehaviour {
 			// The object is still shown without an Animation component; only rewind and play are
 			// skipped.
 			if (null != animData.animation) {
-				var animData2 = m_CharaAnims[index];
-				animData2.animation.Rewind();
-				var animData3 = m_CharaAnims[index];
-				animData3.animation.Play();
+				animData.animation.Rewind();
+				animData.animation.Play();
 			}
 			m_CharaAnims[index].gameObject.SafeActive(true);
 			m_CurrentPlayIndex = index;

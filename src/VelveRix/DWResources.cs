@@ -1038,8 +1038,7 @@ namespace VelveRix
                 var download = downloadProcess.Values.GetEnumerator();
                 while (download.MoveNext())
                 {
-                    var data = download.Current;
-                    assetForPriorityOrder.Add(data);
+                    assetForPriorityOrder.Add(download.Current);
                 }
 
                 // The sort is ascending, so lower Priority values download first. For example, 3,

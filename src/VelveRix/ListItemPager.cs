@@ -294,8 +294,7 @@ namespace VelveRix
 				var markerData = m_CreatedMarker[this.m_CurrentMarkerIndex];
 				if(null != markerData.marker)
 				{
-					var currentMarkerData = m_CreatedMarker[this.m_CurrentMarkerIndex] ;
-					currentMarkerData.marker.OnDisableMarker(m_CurrentMarkerIndex , m_Adapter);
+					markerData.marker.OnDisableMarker(m_CurrentMarkerIndex , m_Adapter);
 				}
 				var newMarkerData = m_CreatedMarker[m_Adapter.PageIndex];
 				if(null != newMarkerData.marker)
