@@ -2445,9 +2445,9 @@ public class BattleTraitManager : DWBehaviour
 			int num = BattleRandom.BattleRange(0, length + 1);
 
 			// 要素swap
-			int aryLength = ary[num];
+			int tmp = ary[num];
 			ary[num] = ary[length];
-			ary[length] = aryLength;
+			ary[length] = tmp;
 		}
 		return ary;
 	}
