@@ -531,7 +531,7 @@ public class BattleManager : DWBehaviour
 		}
 
 		// AIファイルのロード
-		LoadAI( "AI/ai_territory" );
+		LoadAI( BattleType.FOLDER.BATTLE_AI + BattleType.AIName.AI_ENEMY );
 	
 		bool			readEnable = true;
 		do
@@ -2362,7 +2362,7 @@ public class BattleManager : DWBehaviour
 			{
 				// Icon x runs from -258 in 104 steps per unit slot, the same layout the gain
 				// energy targets use.
-				m_EffectManager.CreateEffect( "ef_btl_PlayerSkillStart_01", m_EffectManager.ui2DParent.transform, new Vector3( -258 + unitIndex * 104, -480, 0 ) );
+				m_EffectManager.CreateEffect( "ef_btl_PlayerSkillStart_01", m_EffectManager.ui2DParent.transform, new Vector3( BattleType.UI.UNIT_POS_X + unitIndex * BattleType.UI.UNIT_POS_X_SPACE, BattleType.UI.UNIT_POS_Y, 0 ) );
 				m_PlayerManager.ClearSkillShotPointValue( unitIndex );
 				m_BattleScene.PlayVoice( unitIndex, m_PlayerManager.unitList[unitIndex].NormalSkillData.SkillVoiceId );
 				SEPlayer.Play("SE_SE_0013", 1.0f, 1.0f);
@@ -2371,7 +2371,7 @@ public class BattleManager : DWBehaviour
 		}
 		else
 		{ //カットイン無し
-			m_EffectManager.CreateEffect( "ef_btl_PlayerSkillStart_01", m_EffectManager.ui2DParent.transform, new Vector3( -258 + unitIndex * 104, -480, 0 ) );
+			m_EffectManager.CreateEffect( "ef_btl_PlayerSkillStart_01", m_EffectManager.ui2DParent.transform, new Vector3( BattleType.UI.UNIT_POS_X + unitIndex * BattleType.UI.UNIT_POS_X_SPACE, BattleType.UI.UNIT_POS_Y, 0 ) );
 			m_PlayerManager.ClearSkillShotPointValue( unitIndex );
 			m_BattleScene.PlayVoice( unitIndex, m_PlayerManager.unitList[unitIndex].NormalSkillData.SkillVoiceId );
 			SEPlayer.Play("SE_SE_0013", 1.0f, 1.0f);
@@ -2917,7 +2917,7 @@ public class BattleManager : DWBehaviour
 			m_Territory.battleGrid.SetGridActive( gridNo, false );
 
 			//回復エナジー吸い込み
-			CreateGainEnergy( gridNo, GetHealPosition(), 0.5f );
+			CreateGainEnergy( gridNo, GetHealPosition(), BattleType.Energy.AGAIN_TIME_HEAL );
 
 			energyCount++;
 			break;
@@ -2934,7 +2934,7 @@ public class BattleManager : DWBehaviour
 			m_Territory.battleGrid.SetGridActive( gridNo, false );
 
 			//回復エナジー吸い込み
-			CreateGainEnergy( gridNo, GetHealPosition(), 0.5f );
+			CreateGainEnergy( gridNo, GetHealPosition(), BattleType.Energy.AGAIN_TIME_HEAL );
 
 			minecount++;
 
@@ -2962,7 +2962,7 @@ public class BattleManager : DWBehaviour
 				float attributeCoefficient = 0.25f + ((int)attribute * 0.15f);
 
 				//スキル用に吸い込まれエナジーを作ります
-				BattleGrid.EnergyObject energyObj = CreateGainEnergy( gridNo, new Vector3( -258 + ii * 104, -500, 0 ), attributeCoefficient );
+				BattleGrid.EnergyObject energyObj = CreateGainEnergy( gridNo, new Vector3( BattleType.Energy.AGAIN_POS_X + ii * BattleType.Energy.AGAIN_POS_X_SPACE, BattleType.Energy.AGAIN_POS_Y, 0 ), attributeCoefficient );
 
 				//キャラ攻撃の光
 				m_EffectManager.CreateEffect( "ef_btl_chain_01", m_EffectManager.scrollParent.transform, energyObj.obj.transform.localPosition );

@@ -119,12 +119,12 @@ public class CmnParamDisplay : DWBehaviour
         {
             _param = new ParamData();
         }
-        m_HpGroup.SetText(AppUtil.GetParamName(1), _param.Hp.ToString());
-        m_AttackGroup.SetText(AppUtil.GetParamName(2), _param.Attack.ToString());
-        m_DefenseGroup.SetText(AppUtil.GetParamName(3), _param.Defense.ToString());
-        m_SpeedGroup.SetText(AppUtil.GetParamName(4), _param.Speed.ToString());
-        m_IntGroup.SetText(AppUtil.GetParamName(5), _param.Intelligence.ToString());
-        m_LuckGroup.SetText(AppUtil.GetParamName(6), _param.Luck.ToString());
+        m_HpGroup.SetText(AppUtil.GetParamName(ParamType.HP), _param.Hp.ToString());
+        m_AttackGroup.SetText(AppUtil.GetParamName(ParamType.ATTACK), _param.Attack.ToString());
+        m_DefenseGroup.SetText(AppUtil.GetParamName(ParamType.DEFENSE), _param.Defense.ToString());
+        m_SpeedGroup.SetText(AppUtil.GetParamName(ParamType.SPEED), _param.Speed.ToString());
+        m_IntGroup.SetText(AppUtil.GetParamName(ParamType.INT), _param.Intelligence.ToString());
+        m_LuckGroup.SetText(AppUtil.GetParamName(ParamType.LUCK), _param.Luck.ToString());
     }
 
     public void SetData(PartyData _party)
@@ -195,11 +195,11 @@ public class CmnParamDisplay : DWBehaviour
         // Intelligence value, not with an attribute attack.
         if (_party != null)
         {
-            m_AttInt.SetData(11, AppUtil.GetParamName(5), GetChangeText(_party.BaseParam.Intelligence, _party.Param.Intelligence, ViewType.Replace));
+            m_AttInt.SetData(11, AppUtil.GetParamName(ParamType.INT), GetChangeText(_party.BaseParam.Intelligence, _party.Param.Intelligence, ViewType.Replace));
         }
         else
         {
-            m_AttInt.SetData(11, AppUtil.GetParamName(5), "0");
+            m_AttInt.SetData(11, AppUtil.GetParamName(ParamType.INT), "0");
         }
     }
 
@@ -243,12 +243,12 @@ public class CmnParamDisplay : DWBehaviour
             _after_param = new ParamData();
         }
 
-		m_HpGroup.SetText(AppUtil.GetParamName(1), this.GetChangeText(_before_param.Hp, _after_param.Hp, _type));
-		m_AttackGroup.SetText(AppUtil.GetParamName(2), this.GetChangeText(_before_param.Attack, _after_param.Attack, _type));
-		m_DefenseGroup.SetText(AppUtil.GetParamName(3), this.GetChangeText(_before_param.Defense, _after_param.Defense, _type));
-		m_SpeedGroup.SetText(AppUtil.GetParamName(4), this.GetChangeText(_before_param.Speed, _after_param.Speed, _type));
-		m_IntGroup.SetText(AppUtil.GetParamName(5), this.GetChangeText(_before_param.Intelligence, _after_param.Intelligence, _type));
-		m_LuckGroup.SetText(AppUtil.GetParamName(6), this.GetChangeText(_before_param.Luck, _after_param.Luck, _type));
+		m_HpGroup.SetText(AppUtil.GetParamName(ParamType.HP), this.GetChangeText(_before_param.Hp, _after_param.Hp, _type));
+		m_AttackGroup.SetText(AppUtil.GetParamName(ParamType.ATTACK), this.GetChangeText(_before_param.Attack, _after_param.Attack, _type));
+		m_DefenseGroup.SetText(AppUtil.GetParamName(ParamType.DEFENSE), this.GetChangeText(_before_param.Defense, _after_param.Defense, _type));
+		m_SpeedGroup.SetText(AppUtil.GetParamName(ParamType.SPEED), this.GetChangeText(_before_param.Speed, _after_param.Speed, _type));
+		m_IntGroup.SetText(AppUtil.GetParamName(ParamType.INT), this.GetChangeText(_before_param.Intelligence, _after_param.Intelligence, _type));
+		m_LuckGroup.SetText(AppUtil.GetParamName(ParamType.LUCK), this.GetChangeText(_before_param.Luck, _after_param.Luck, _type));
     }
 
     /// <summary>

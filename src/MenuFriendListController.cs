@@ -96,7 +96,7 @@ public class MenuFriendListController : AppMenuBase
         if (m_Input != null)
         {
             // Matches the 12-character cut in OnInputChanged.
-            m_Input.characterLimit = 12;
+            m_Input.characterLimit = MaxCharacterLength.FRIEND_CODE;
             m_Input.value = string.Empty;
             m_Input.defaultText = string.Empty;
             m_Input.label.text = string.Empty;
@@ -303,9 +303,9 @@ public class MenuFriendListController : AppMenuBase
             // "ab12cd".
             string formatedValue = Regex.Replace(m_Input.value, @"[^a-zA-Z0-9]", "");
 
-            if (12 < formatedValue.Length)
+            if (MaxCharacterLength.FRIEND_CODE < formatedValue.Length)
             {
-                m_Input.value = formatedValue.Substring(0,12);
+                m_Input.value = formatedValue.Substring(0,MaxCharacterLength.FRIEND_CODE);
             }
             else
             {

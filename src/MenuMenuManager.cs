@@ -98,8 +98,8 @@ public class MenuMenuManager : CommonMenuManager
 		// would state a different length than the dialog allows.
 		this.OpenInputDialog(preset_comment, TextData.GetText(100151, new object[]
 		{
-			40
-		}), TextData.GetText(100150, new object[0]), string.Empty, 40, TextData.GetText(20003, new object[0]), TextData.GetText(20004, new object[0]), delegate(DialogResult _result, string _input_text)
+			MaxCharacterLength.PROFILE_COMMENT
+		}), TextData.GetText(100150, new object[0]), string.Empty, MaxCharacterLength.PROFILE_COMMENT, TextData.GetText(20003, new object[0]), TextData.GetText(20004, new object[0]), delegate(DialogResult _result, string _input_text)
 		{
 			// Cancel closes the dialog and sends nothing to the server.
 			if (_result == DialogResult.OK)

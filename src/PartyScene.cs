@@ -647,7 +647,7 @@ public class PartyScene : AppSceneBase
             case MenuType.PartyName:
                 // The same limit is used both as the argument for the prompt text and as the input
                 // length cap.
-                const int maxNameLength = 10;
+                const int maxNameLength = MaxCharacterLength.PARTY_NAME;
                 // Assumes select_party_id matches a party in party_list; otherwise this throws a
                 // NullReferenceException.
                 MenuManager.OpenInputDialog(

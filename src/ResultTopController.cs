@@ -395,7 +395,7 @@ public class ResultTopController : AppMenuBase
          // 助っ人情報
         if (ResultScene.Param.result_data.helper_data != null &&
             ResultScene.Param.result_data.helper_data.is_follow == false &&
-            ResultScene.Param.result_data.helper_data.user_id != 2000000001)
+            ResultScene.Param.result_data.helper_data.user_id != DummyUser.HELPER_USER_ID)
         {
             wait_dialog = false;
             AppSceneBase.OpenDialog((int)ResultScene.MenuType.FriendRequest);

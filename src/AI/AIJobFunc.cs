@@ -691,7 +691,7 @@ namespace AI
             {
                 // The effect is placed at the collider's local position, under the effect
                 // manager's UI parent.
-                m_Battle.m_EffectManager.CreateEffect("ef_btl_EnemyMoveChange_01", m_Battle.m_EffectManager.uiParent.transform, enemy.m_EnemyCollider.transform.localPosition, UnityEngine.Quaternion.identity, (System.Action<VelveRix.ParticleEffectManager.EffectData>)null, 0, -1);
+                m_Battle.m_EffectManager.CreateEffect(BattleType.EffectName.ENEMY_CHANGE_AI, m_Battle.m_EffectManager.uiParent.transform, enemy.m_EnemyCollider.transform.localPosition, UnityEngine.Quaternion.identity, (System.Action<VelveRix.ParticleEffectManager.EffectData>)null, 0, -1);
             }
 
             return false;

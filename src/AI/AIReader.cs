@@ -23,8 +23,8 @@ namespace AI
             // The first 6 bytes hold the tag, and only their first two characters are compared.
             // Input shorter than 12 bytes throws here.
             string head = e.GetString(byteData, 0, 6);
-            head = head.Substring(0, "AI".Length);
-            if (head != "AI")
+            head = head.Substring(0, AIHeadBinary.AI_ID.Length);
+            if (head != AIHeadBinary.AI_ID)
             {
                 return false;
             }
@@ -32,8 +32,8 @@ namespace AI
             // Bytes 6 to 11 hold the version. A mismatch only logs a warning and loading
             // continues.
             string version = e.GetString(byteData, 6, 6);
-            version = version.Substring(0, "1.04".Length);
-            if (version != "1.04")
+            version = version.Substring(0, AIHeadBinary.AI_VER.Length);
+            if (version != AIHeadBinary.AI_VER)
             {
                 DWDebug.LogWarning("AIファイルのバージョンが違います。確認してください。");
             }

@@ -168,7 +168,7 @@ public class BattleTests
 		LoadMaster();
 		// The player is past the tutorial (its battle runs otherwise).
 		TutorialManager.Initialize(RuntimeData.UserID);
-		TutorialManager.SaveProgress(99, false).MoveNext();
+		TutorialManager.SaveProgress(MainTutorialProgress.FINISH, false).MoveNext();
 		s_Errors.Clear();
 		return s_Errors;
 	}

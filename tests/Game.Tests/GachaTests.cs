@@ -172,7 +172,7 @@ public static class JobFStage
 		Prefab<CommonDialog>(AppUtil.GetCommonDialogPrefabPath("Common_DialogWindow_01"));
 		RuntimeData.UserID = 6014;
 		TutorialManager.Initialize(6014);
-		foreach (IEnumerator step in new[] { TutorialManager.SaveProgress(99, false), TutorialManager.SaveSubTutorialClearFlag(SubTutorialType.GACHA, false),
+		foreach (IEnumerator step in new[] { TutorialManager.SaveProgress(MainTutorialProgress.FINISH, false), TutorialManager.SaveSubTutorialClearFlag(SubTutorialType.GACHA, false),
 			TutorialManager.SaveSubTutorialClearFlag(SubTutorialType.PROFILE, false), TutorialManager.SaveSubTutorialClearFlag(SubTutorialType.FRIEND, false) })
 		{
 			while (step.MoveNext()) { }

@@ -70,7 +70,7 @@ public static class QuestTestScene
 		// A player who reaches the quests has finished the tutorial and seen the guides of the quest screens.
 		TutorialManager.Initialize(RuntimeData.UserID);
 		var steps = new[] { SubTutorialType.HELPER, SubTutorialType.QUEST, SubTutorialType.SHORT_RANKING, SubTutorialType.GO_PARTY }.Select(t => TutorialManager.SaveSubTutorialClearFlag(t, false));
-		foreach (var step in steps.Append(TutorialManager.SaveProgress(99, false))) while (step.MoveNext()) { }
+		foreach (var step in steps.Append(TutorialManager.SaveProgress(MainTutorialProgress.FINISH, false))) while (step.MoveNext()) { }
 	}
 
 	public static void Stop() => Debug.Logged -= Log;
