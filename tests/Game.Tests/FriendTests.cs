@@ -6,7 +6,7 @@ public class FriendTests
 	[Fact]
 	public void List_Unfollow_FollowBack_RemoveFollower_AndSearchByCode()
 	{
-		JobFStage.Boot();
+		PastTutorialStage.Boot();
 		TestGame.Enter<TestMenuScene>((int)MenuScene.MenuType.Friend);
 		var list = TestGame.Opened<MenuFriendListController>();
 		List<PersonDataGroup> friends = MenuScene.Param.friend_data_list;
@@ -15,14 +15,14 @@ public class FriendTests
 
 		PersonDataGroup mutual = friends[0], follower = friends[2];
 		list.DeleteFollowClickFunc(mutual);
-		JobFStage.Confirm();
+		PastTutorialStage.Confirm();
 		Assert.False(mutual.is_follow);
 		Assert.True(mutual.is_follower);
 		list.AddFollowClickFunc(mutual);
-		JobFStage.Done();
+		PastTutorialStage.Done();
 		Assert.True(mutual.is_follow);
 		list.DeleteFollowerClickFunc(follower);
-		JobFStage.Confirm();
+		PastTutorialStage.Confirm();
 		Assert.False(follower.is_follower);
 		Assert.Equal(15, friends.Count);
 
@@ -40,7 +40,7 @@ public class FriendTests
 	[Fact]
 	public void ProfilePage_FollowActions_KeepTheCountsTheListAndTheRelationInStep()
 	{
-		JobFStage.Boot();
+		PastTutorialStage.Boot();
 		var scene = TestGame.Enter<TestMenuScene>((int)MenuScene.MenuType.Friend);
 		TestGame.Opened<MenuFriendListController>();
 		// Friend 300 follows the player only; opening its profile from the list fetches it.
@@ -51,19 +51,19 @@ public class FriendTests
 		var relation = TestGame.Get<UILabel>(page, "m_RelationLabel");
 
 		page.OnClickAddFollowButton();
-		JobFStage.Done();
+		PastTutorialStage.Done();
 		Assert.True(profile.is_follow && listed.is_follow);
 		Assert.Equal(new[] { 1, 2 }, new[] { profile.follow_num, profile.follower_num });
 		Assert.Equal("100122", relation.text);
 
 		// Removing a follower lowers the count of those that user follows; unfollowing lowers its followers.
 		page.OnClickDeleteFollowerButton();
-		JobFStage.Confirm();
+		PastTutorialStage.Confirm();
 		Assert.False(profile.is_follower || listed.is_follower);
 		Assert.Equal(new[] { 0, 2 }, new[] { profile.follow_num, profile.follower_num });
 		Assert.Equal("100120", relation.text);
 		page.OnClickDeleteFollowButton();
-		JobFStage.Confirm();
+		PastTutorialStage.Confirm();
 		Assert.False(profile.is_follow || listed.is_follow);
 		Assert.Equal(new[] { 0, 1 }, new[] { profile.follow_num, profile.follower_num });
 		Assert.Equal("100123", relation.text);

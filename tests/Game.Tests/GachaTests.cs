@@ -9,12 +9,12 @@ public class GachaTests
 {
 	static GachaScene EnterGacha()
 	{
-		JobFStage.Boot();
+		PastTutorialStage.Boot();
 		// The init request the change to Gacha makes (this test scene has another name, so it is made here).
 		ResponseData_Base init = null;
 		AppHttpRequest.SceneChangeRequest("Gacha", null, r => init = r, (code, r) => false);
 		Assert.True(EngineLoop.RunUntil(() => null != init, 100));
-		return TestGame.Enter<JobFGachaScene>(0, new GachaScene.GachaSceneParam { initResponseData = init });
+		return TestGame.Enter<TestGachaScene>(0, new GachaScene.GachaSceneParam { initResponseData = init });
 	}
 
 	[Fact]
@@ -23,7 +23,7 @@ public class GachaTests
 		GachaScene scene = EnterGacha();
 		GachaGroupData free = scene.GachaGroupDataList[0];
 		Assert.True(free.IsFree);
-		JobFStage.Prefab<GachaMovieController>(AppUtil.GetGachaPrefabPath("Gacha_Movie_01"));
+		PastTutorialStage.Prefab<GachaMovieController>(AppUtil.GetGachaPrefabPath("Gacha_Movie_01"));
 
 		TestGame.Opened<GachaTopController>().ItemClickFunc(free);
 		TestGame.Opened<GachaFreeController>().OnClickDraw(0);
@@ -43,9 +43,9 @@ public class GachaTests
 	public void PaidDraw_OffersTheFirstOpenPaymentOfEachCurrency_AndPlaysWithTheOneChosen()
 	{
 		GachaScene scene = EnterGacha();
-		JobFStage.Prefab<CommonPaymentSelectDialog>(AppUtil.GetCommonDialogPrefabPath("Common_PurchaseDialog_01"));
-		JobFStage.Prefab<CommonPaymentSelectConfirmDialog>(AppUtil.GetCommonDialogPrefabPath("Common_PurchaseConfirmationDialog_01"));
-		JobFStage.Prefab<GachaMovieController>(AppUtil.GetGachaPrefabPath("Gacha_Movie_01"));
+		PastTutorialStage.Prefab<CommonPaymentSelectDialog>(AppUtil.GetCommonDialogPrefabPath("Common_PurchaseDialog_01"));
+		PastTutorialStage.Prefab<CommonPaymentSelectConfirmDialog>(AppUtil.GetCommonDialogPrefabPath("Common_PurchaseConfirmationDialog_01"));
+		PastTutorialStage.Prefab<GachaMovieController>(AppUtil.GetGachaPrefabPath("Gacha_Movie_01"));
 		GachaGroupData charge = scene.GachaGroupDataList[1];
 		PaymentData Pay(int id, int order, int item, int num, int dailyLimit = 0)
 			=> new PaymentData(new PaymentMaster { payment_id = id, order_no = order, item_id = item, num = num, limit_count_daily = dailyLimit }, new PaymentCount { payment_id = id, count_daily = dailyLimit });
@@ -94,7 +94,7 @@ public class GachaTests
 	[Fact]
 	public void Draws_JoinTheirPayments_AndOpenByTimeOfDay_PlayLimits_AndPayments()
 	{
-		JobFStage.Boot();
+		PastTutorialStage.Boot();
 		GachaMaster Draw(int id, int group, string from, string to, int paymentGroup, int total, int daily)
 			=> new GachaMaster { gacha_id = id, gacha_group_id = group, start_time = from, end_time = to, payment_group_id = paymentGroup, limit_count_total = total, limit_count_daily = daily };
 		var init = new ResponseData_GachaInit
@@ -150,7 +150,7 @@ public class GachaTests
 }
 
 /// <summary>The Gacha scene with what its scene file holds (the stand-in writes none): the UI root and the menus.</summary>
-public class JobFGachaScene : GachaScene
+public class TestGachaScene : GachaScene
 {
 	protected override void Awake()
 	{
@@ -164,7 +164,7 @@ public class JobFGachaScene : GachaScene
 /// What the gacha, friend and profile tests share: a fresh engine, offline, with the player (user 6014) past the tutorial and
 /// the item rows the offline answers name; the prefabs the stand-in lacks.
 /// </summary>
-public static class JobFStage
+public static class PastTutorialStage
 {
 	public static void Boot()
 	{
@@ -208,7 +208,7 @@ public static class JobFStage
 			{
 				var link = TestGame.Child(asset.transform, "Button" + button);
 				link.SetActive(false);
-				link.AddComponent<TestLink>().Set(Resources.Load<GameObject>("Prefabs/JobF/Button"), 0, "OnCreateLinkButton" + button).AtOnce();
+				link.AddComponent<TestLink>().Set(Resources.Load<GameObject>("Prefabs/Test/Button"), 0, "OnCreateLinkButton" + button).AtOnce();
 				link.SetActive(true);
 			}
 		}

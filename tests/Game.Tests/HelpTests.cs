@@ -10,14 +10,14 @@ public class HelpTests
 	[Fact]
 	public void GlobalMenuHelp_ShowsTheServersHelpPage_InTheWebView()
 	{
-		JobGStage.Boot();
+		MenuStage.Boot();
 		var go = new GameObject("Menu");
 		go.SetActive(false);
 		var menu = go.AddComponent<GlobalMenuMenuDialog>();
-		JobGStage.List(menu, "m_Adapter", "Prefabs/Test/JobGMenuItem");
+		MenuStage.List(menu, "m_Adapter", "Prefabs/Test/TestMenuItem");
 		go.SetActive(true);
 		menu.SetData();
-		var help = JobGStage.Rows<GlobalMenuMenuListItem.Data>(menu, "m_Adapter").Single(r => TextData.GetText(100008) == r.title);
+		var help = MenuStage.Rows<GlobalMenuMenuListItem.Data>(menu, "m_Adapter").Single(r => TextData.GetText(100008) == r.title);
 
 		// The row's button, as the list shows it.
 		var item = new GameObject("Item").AddComponent<GlobalMenuMenuListItem>();
@@ -25,7 +25,7 @@ public class HelpTests
 		TestGame.Click(item, "OnButtonClick");
 		var page = TestGame.Opened<CommonWebViewDialog>();
 		Assert.Equal(NetworkSetting.UseNetworkInfo.appUrl + "html/Help/", View(page).Url);
-		Assert.Equal(TextData.GetText(100008), JobGStage.Text(page, "m_LabelTitle"));
+		Assert.Equal(TextData.GetText(100008), MenuStage.Text(page, "m_LabelTitle"));
 		Assert.True(EngineLoop.RunUntil(() => View(page).Visible, 10));
 
 		page.OnButtonClickCenter();
@@ -36,7 +36,7 @@ public class HelpTests
 	public void News_OpensTheListOrOneItem_AndBackGoesToThePageThatThePageNamed()
 	{
 		// The global menu's news entry goes to the Menu scene's news.
-		JobGStage.Boot(MenuScene.MenuType.News);
+		MenuStage.Boot(MenuScene.MenuType.News);
 		string index = NetworkSetting.UseNetworkInfo.appUrl + "info/Index/";
 		var news = TestGame.Opened<CommonWebViewDialog>();
 		Assert.Equal(index, View(news).Url);
@@ -61,7 +61,7 @@ public class HelpTests
 	[Fact]
 	public void WebView_IsHiddenWhileARequestRuns()
 	{
-		JobGStage.Boot();
+		MenuStage.Boot();
 		AppSceneBase.CommonMenuManager.OpenWebViewDialog("Support", URL.SUPPORT);
 		var view = View(TestGame.Opened<CommonWebViewDialog>());
 		Assert.True(EngineLoop.RunUntil(() => view.Visible, 10));
@@ -89,5 +89,5 @@ public class HelpTests
 		}
 	}
 
-	public class JobGMenuItem : GlobalMenuMenuListItem { void Awake() { TestGame.Fill(this); } }
+	public class TestMenuItem : GlobalMenuMenuListItem { void Awake() { TestGame.Fill(this); } }
 }

@@ -21,13 +21,13 @@ public class OptionTests
 	[Fact]
 	public void ChangedOptions_AreSentAndSaved_AndTheBgmVolumeFollowsItsSlider()
 	{
-		JobGStage.Boot();
+		MenuStage.Boot();
 		SaveDataAccessor<SDUserData>.Delete();
 		AppSceneBase.CommonMenuManager.OpenOptionDialog();
 		var option = TestGame.Opened<CommonOptionDialog>();
 
 		Slider(option, "m_BGMSetting").value = 0.4f;
-		Assert.Equal("40", JobGStage.Text(option, "m_BGMSetting.label"));
+		Assert.Equal("40", MenuStage.Text(option, "m_BGMSetting.label"));
 		Assert.Equal(0.2f, Volume(SeCategoryType.BGM), 3);
 		// Remote push is kept on the server: menu/UpdateUserOption answers, and its answer is saved.
 		option.OnClickSwitchButton(1, false);
@@ -41,7 +41,7 @@ public class OptionTests
 	[Fact]
 	public void Muting_SilencesAChannel_ButKeepsItsVolume_AndAVoiceVolumeSetBackToTheDefaultIsSaved()
 	{
-		JobGStage.Boot();
+		MenuStage.Boot();
 		SaveDataAccessor<SDUserData>.Delete();
 		SaveDataAccessor<SDUserData>.Data.user.voiceVolume = 0.5f;
 		SaveDataAccessor<SDUserData>.Save();
@@ -53,7 +53,7 @@ public class OptionTests
 
 		option.OnClickSoundButton(1);
 		Assert.Equal(0f, Volume(SeCategoryType.SE));
-		Assert.Equal("0", JobGStage.Text(option, "m_SESetting.label"));
+		Assert.Equal("0", MenuStage.Text(option, "m_SESetting.label"));
 		option.OnClickSoundButton(1);
 		Assert.Equal(0.8f, Volume(SeCategoryType.SE), 3);
 

@@ -21,10 +21,10 @@ public class ProfileTests
 
 	static TestMenuScene EnterMenu()
 	{
-		JobFStage.Boot();
-		JobFStage.Prefab<CmnInputDialog>(AppUtil.GetCommonDialogPrefabPath("Common_InputDialog_01"));
-		JobFStage.Prefab<CmnNameInputConfirmDialog>(AppUtil.GetCommonDialogPrefabPath("Common_NameInputConfirmationDialog_01"));
-		JobFStage.Prefab<CmnBirthdayDialog>(AppUtil.GetCommonDialogPrefabPath("Common_BirthdayInputDialog_01"));
+		PastTutorialStage.Boot();
+		PastTutorialStage.Prefab<CmnInputDialog>(AppUtil.GetCommonDialogPrefabPath("Common_InputDialog_01"));
+		PastTutorialStage.Prefab<CmnNameInputConfirmDialog>(AppUtil.GetCommonDialogPrefabPath("Common_NameInputConfirmationDialog_01"));
+		PastTutorialStage.Prefab<CmnBirthdayDialog>(AppUtil.GetCommonDialogPrefabPath("Common_BirthdayInputDialog_01"));
 		return TestGame.Enter<TestMenuScene>((int)MenuScene.MenuType.Profile);
 	}
 
@@ -40,7 +40,7 @@ public class ProfileTests
 		var comment = TestGame.Opened<CmnInputDialog>();
 		TestGame.Get<UIInput>(comment, "m_Input").value = "Hello";
 		comment.OnButtonClickYes();
-		JobFStage.Done();
+		PastTutorialStage.Done();
 		Assert.Equal("Hello", MenuScene.Param.FocusProfile.profile_comment);
 		Assert.Equal("Hello", TestGame.Get<UILabel>(page, "m_CommentLabel").text);
 

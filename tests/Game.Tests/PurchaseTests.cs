@@ -8,7 +8,7 @@ public class PurchaseTests
 	/// <summary>A launch with the purchase requests started on the store as the app starts them; fresh: with no saved purchases.</summary>
 	static void Store(bool fresh = true)
 	{
-		JobGStage.Boot();
+		MenuStage.Boot();
 		if (fresh) SaveDataAccessor<SDPurchase>.Delete();
 		AppPurchaseRequest.Initialize();
 	}
@@ -34,7 +34,7 @@ public class PurchaseTests
 
 	static ShopProductItemData[] Products(CommonPurchaseListDialog list)
 	{
-		return JobGStage.Rows<CmnPurchaseListItem.Data>(list, "m_Adapter").Select(r => (ShopProductItemData)r.data).ToArray();
+		return MenuStage.Rows<CmnPurchaseListItem.Data>(list, "m_Adapter").Select(r => (ShopProductItemData)r.data).ToArray();
 	}
 
 	[Fact]
@@ -51,7 +51,7 @@ public class PurchaseTests
 
 		Bought("dummy2", 600);
 		list = OpenList(CommonAgeConfirmDialog.AgeType.Over20, () => finished = true);
-		var row = JobGStage.Rows<CmnPurchaseListItem.Data>(list, "m_Adapter").Single();
+		var row = MenuStage.Rows<CmnPurchaseListItem.Data>(list, "m_Adapter").Single();
 		Assert.Equal(600, ((ShopProductItemData)row.data).price);
 		row.click_button_func(row);
 		TestGame.Opened<CommonPurchaseConfirmDialog>().OnButtonClickYes();
@@ -117,10 +117,10 @@ public class PurchaseTests
 
 	public class Common_PurchaseListDialog_01 : CommonPurchaseListDialog
 	{
-		protected override void Awake() { JobGStage.List(this, "m_Adapter", "Prefabs/Test/JobGPurchaseItem"); TestGame.Fill(this); base.Awake(); }
+		protected override void Awake() { MenuStage.List(this, "m_Adapter", "Prefabs/Test/TestPurchaseItem"); TestGame.Fill(this); base.Awake(); }
 	}
 
-	public class JobGPurchaseItem : CmnPurchaseListItem { void Awake() { TestGame.Fill(this); } }
+	public class TestPurchaseItem : CmnPurchaseListItem { void Awake() { TestGame.Fill(this); } }
 
 	public class Common_PaidMoneyPurchaseConfirmationDialog_01 : CommonPurchaseConfirmDialog
 	{

@@ -10,7 +10,7 @@ public class ShopTests
 	[Fact]
 	public void StaminaRecovery_PaidWithFreeStones_RefillsStaminaAndCallsBack()
 	{
-		JobGStage.Boot();
+		MenuStage.Boot();
 		RuntimeData.SetStamina(3, RuntimeData.CurrentTimestamp, 50);
 		RuntimeData.FreeVMoney = 5000;
 		bool recovered = false;
@@ -18,7 +18,7 @@ public class ShopTests
 		AppSceneBase.CommonMenuManager.OpenPaymentSelectDialogWithShopRequest(ShopCategory.STAMINA_RECOVER, () => recovered = true);
 		TestGame.Opened<CommonPaymentSelectDialog>().OnButtonClickFreeVMoney();
 		var confirm = TestGame.Opened<CommonPaymentSelectConfirmDialog>();
-		Assert.Equal(new[] { "5000", "4000" }, new[] { JobGStage.Text(confirm, "m_LabelCurrentNum"), JobGStage.Text(confirm, "m_LabelAfterNum") });
+		Assert.Equal(new[] { "5000", "4000" }, new[] { MenuStage.Text(confirm, "m_LabelCurrentNum"), MenuStage.Text(confirm, "m_LabelAfterNum") });
 		confirm.OnButtonClickYes();
 		TestGame.Message().OnButtonClickCenter();
 
@@ -29,7 +29,7 @@ public class ShopTests
 	[Fact]
 	public void SlotExtensions_ShowTheLimitAfter_AndReportTheServersNewMaximum()
 	{
-		JobGStage.Boot();
+		MenuStage.Boot();
 		RuntimeData.ChargeVMoney = 80;
 		var reported = new List<int>();
 		foreach (int category in new[] { ShopCategory.EQUIP_SLOT_EXTEND, ShopCategory.UNIT_SLOT_EXTEND })
@@ -37,7 +37,7 @@ public class ShopTests
 			AppSceneBase.CommonMenuManager.OpenPaymentSelectDialogWithShopRequest(category, null, null, 100, reported.Add);
 			var select = TestGame.Opened<CmnPossessExtendDialog>();
 			// 100 now, plus the effect value 5 of the goods' item.
-			Assert.Equal("105", JobGStage.Text(select, "m_AfterLabel"));
+			Assert.Equal("105", MenuStage.Text(select, "m_AfterLabel"));
 			select.OnButtonClickChargeVMoney();
 			TestGame.Opened<CommonPaymentSelectConfirmDialog>().OnButtonClickYes();
 			TestGame.Message().OnButtonClickCenter();
@@ -48,7 +48,7 @@ public class ShopTests
 	[Fact]
 	public void ShopInit_TakesTheFirstPaymentStillOpen_OfEachCurrency()
 	{
-		JobGStage.Boot();
+		MenuStage.Boot();
 		Func<int, int, int, int, int, PaymentMaster> pay = (id, order, item, total, daily) => new PaymentMaster
 			{ payment_id = id, payment_group_id = 1, order_no = order, item_id = item, num = id, limit_count_total = total, limit_count_daily = daily, last_reset_time = 1000 };
 		Func<int, int, int, int, int, PaymentCount> count = (goods, id, total, daily, time) => new PaymentCount
@@ -74,7 +74,7 @@ public class ShopTests
 	[Fact]
 	public void PaymentButtons_FreeStonesMustCoverThePrice_TooFewPaidStonesLeadToTheStoneShop()
 	{
-		JobGStage.Boot();
+		MenuStage.Boot();
 		RuntimeData.FreeVMoney = 999;
 		RuntimeData.ChargeVMoney = 20;
 		var button = new GameObject("Button").AddComponent<PaymentSelectButton>();
@@ -101,7 +101,7 @@ public class ShopTests
 /// What the shop, bank, purchase, history, option and help tests share: the master rows the offline answers name, the scene
 /// they start in, the dialogs as their prefabs would give them, and their lists and labels.
 /// </summary>
-public static class JobGStage
+public static class MenuStage
 {
 	public const int MasterVersion = 9019;
 
@@ -165,7 +165,7 @@ public static class JobGStage
 }
 
 /// <summary>The dialogs as their prefabs give them; the engine stand-in loads the class of the prefab's name.</summary>
-public static class JobGPrefabs
+public static class MenuPrefabs
 {
 	public class Common_PurchaseDialog_01 : CommonPaymentSelectDialog { protected override void Awake() { TestGame.Fill(this); base.Awake(); } }
 	public class Common_PossessExtendDialog : CmnPossessExtendDialog { protected override void Awake() { TestGame.Fill(this); base.Awake(); } }
