@@ -94,8 +94,8 @@ public class MenuMenuManager : CommonMenuManager
 	//======================================================================
 	public void OpenProfileCommentDialog(string preset_comment, MenuMenuManager.ProfileCommentDelegate _success_delegate)
 	{
-		// The 40 passed to the prompt text and the 40 input limit must stay equal, or the prompt
-		// would state a different length than the dialog allows.
+		// The prompt text and the input limit take the same length, so the prompt states the
+		// length the dialog allows.
 		this.OpenInputDialog(preset_comment, TextData.GetText(100151, new object[]
 		{
 			MaxCharacterLength.PROFILE_COMMENT
