@@ -125,10 +125,10 @@ public class CommonAgeConfirmDialog : CommonDialog {
 		m_SelectCallback = callback;
 		// No button callback is given; the result is reported only through the age buttons.
 		SetData(
-			// タイトル
-			TextData.GetText(30201),
 			// 本文
 			TextData.GetText(30200),
+			// タイトル
+			TextData.GetText(30201),
 			// 二つ目ラベル
 			null,
 			// ボタン種別

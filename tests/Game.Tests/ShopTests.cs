@@ -92,7 +92,8 @@ public class ShopTests
 		AppSceneBase.CommonMenuManager.OpenPaymentSelectDialogWithShopRequest(ShopCategory.STAMINA_RECOVER);
 		TestGame.Opened<CommonPaymentSelectDialog>().OnButtonClickChargeVMoney();
 		TestGame.Message().OnButtonClickYes();
-		TestGame.Opened<CommonAgeConfirmDialog>();
+		var age = TestGame.Opened<CommonAgeConfirmDialog>();
+		Assert.Equal(TextData.GetText(30201), MenuStage.Text(age, "m_LabelTitle"));
 		Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<CommonPaymentSelectConfirmDialog>(), d => d.IsOpening);
 	}
 }
