@@ -222,7 +222,8 @@ public class MenuBankController : AppMenuBase
         BankPrizeMaster show_prize = null;
         if (min_rest_prize != null)
         {
-            m_RewardDescriptionLabel1.gameObject.SafeActive(false);
+            m_RewardDescriptionLabel1.SafeText(TextData.GetText(100904));
+            m_RewardDescriptionLabel1.gameObject.SafeActive(true);
             m_RewardDescriptionLabel2.gameObject.SafeActive(false);
 
             show_prize = min_rest_prize;

@@ -41,6 +41,8 @@ public class BankTests
 		Assert.Equal(TextData.GetText(100906, 11), MenuStage.Text(bank, "m_RewardItemNumLabel"));
 		Assert.False(buyEnabled());
 		Assert.True(bank.transform.Find("m_BankPointShortageLabel").gameObject.activeSelf);
+		Assert.Equal(TextData.GetText(100904), MenuStage.Text(bank, "m_RewardDescriptionLabel1"));
+		Assert.True(bank.transform.Find("m_RewardDescriptionLabel1").gameObject.activeSelf);
 
 		// Two prizes need 2000: the one of the smaller id is next.
 		data.bank_point = 1000;
@@ -53,5 +55,6 @@ public class BankTests
 		bank.SetData(data);
 		Assert.Equal(TextData.GetText(100906, 31), MenuStage.Text(bank, "m_RewardItemNumLabel"));
 		Assert.Equal(TextData.GetText(100905), MenuStage.Text(bank, "m_RewardDescriptionLabel2"));
+		Assert.False(bank.transform.Find("m_RewardDescriptionLabel1").gameObject.activeSelf);
 	}
 }
