@@ -635,9 +635,8 @@ public class TransformController : DWBehaviour
 		}
 		//移動先を見るように回転を更新.
 		Vector3 worldPos = m_QuatTargetFunc( no );
-		// The world result is compared with localPosition, so the two only agree when the parent
-		// frame matches world space.
-		Vector3 vec = new Vector3( worldPos.x - transform.localPosition.x, worldPos.y - transform.localPosition.y, 0 );
+		// The target is in world units over the UI root's scale, as SetWorldMove takes it.
+		Vector3 vec = new Vector3( worldPos.x - transform.position.x / m_WorldScale, worldPos.y - transform.position.y / m_WorldScale, 0 );
 		Quaternion quat;
 		if( vec != Vector3.zero ){
 			quat = Quaternion.FromToRotation( Vector3.down, vec );
@@ -674,7 +673,7 @@ public class TransformController : DWBehaviour
 			if( !m_Pause ){
 				//到達地点を見るように回転を更新.
 				Vector3 worldPos = m_QuatTargetFunc( m_QuatTargetPosNo );
-				Vector3 vec = new Vector3( worldPos.x - transform.localPosition.x, worldPos.y - transform.localPosition.y, 0 );
+				Vector3 vec = new Vector3( worldPos.x - transform.position.x / m_WorldScale, worldPos.y - transform.position.y / m_WorldScale, 0 );
 				if( vec !=  Vector3.zero ){
 					Quaternion quat = Quaternion.FromToRotation( Vector3.down, vec );
 					//X軸、Y軸は回転しないのでZ軸回転だけ見る.

@@ -371,6 +371,16 @@ public class BattleTests
 		action = ai.Create(7);
 		for (int i = 0; i < 10; i++) ai.Run(action);
 		Assert.Equal(1, action.values[3]);
+
+		// A turn to the centre (job 34) looks from where the enemy stands, whatever its parent's offset.
+		Transform t = bm.m_EnemyManager.GetEnemy(0).m_TransCtrl.transform;
+		t.parent.position += new Vector3(400, 0, 0);
+		t.position = new Vector3(0, 200, 0);
+		info.jobs = new[] { new AI.AIJobData { jobNo = 34, jobParam1 = (int)BattleType.ETargetPosNo.eCenter, jobParam2 = 1, jobParam3 = 1, jobNext = -1 } };
+		ai = new AI.AIControl(info);
+		ai.SetData(bm);
+		ai.Run(ai.Create(7));
+		Assert.True(Quaternion.Angle(Quaternion.identity, t.localRotation) < 1);
 		Assert.True(errors.Count == 0, string.Join("\n", errors));
 	}
 
