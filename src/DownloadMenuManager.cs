@@ -72,7 +72,7 @@ public class DownloadMenuManager : CommonMenuManager
 	/// </summary>
 	public void OpenDownloadErrorDialog()
 	{
-		// Yes resumes the interrupted download. Any other result cancels it and goes back to the
+		// OK resumes the interrupted download. Any other result cancels it and goes back to the
 		// title scene.
 		CreateCommonDialog( ( CommonDialog menu ) => {
 			menu.SetData(
