@@ -2093,7 +2093,8 @@ public class BattleScene : AppSceneBase
         ResultScene.ResultData result_data = new ResultScene.ResultData();
 
         RequestData_BattleResult req = new RequestData_BattleResult();
-        req.result = (int)m_BattleManager.result;
+        // A battle resumed at the continue prompt has no result of its own: giving it up is a loss.
+        req.result = (int)(m_BattleManager.result == BattleType.EResult.eNon ? BattleType.EResult.eLose : m_BattleManager.result);
         req.score = m_BattleManager.score;
         // Remaining time in milliseconds, truncated, so 12.3456 s is sent as 12345.
         req.clear_time = (int)(m_BattleManager.timeLeft * 1000);        //残り
