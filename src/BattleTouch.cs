@@ -298,6 +298,8 @@ public class BattleTouch : DWBehaviour
         m_NothingEnable = true;
         if (!m_InputEnable) //入力状態でなければ実行しない
         {
+            // A double tap seen while input is off is dropped, so it cancels no line later.
+            m_DoubleTouchEnable = false;
             return;
         }
 

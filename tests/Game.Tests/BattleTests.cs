@@ -191,6 +191,18 @@ public class BattleTests
 		Assert.Equal(450, enemy.m_Present.m_Hp);
 		Assert.Equal(new Vector3(0, 200, 0), enemy.m_TransCtrl.transform.position);
 
+		// Two taps while input is off (as in a pause) cancel nothing once it is back.
+		int tapped = bm.m_Territory.GetTerritoryTopGridNo();
+		bm.m_BattleTouch.SetInputEnable(false);
+		Touch(bm.m_Territory.battleGrid, tapped);
+		Input.Touches.Clear();
+		EngineLoop.Step();
+		Touch(bm.m_Territory.battleGrid, tapped);
+		Input.Touches.Clear();
+		bm.m_BattleTouch.SetInputEnable(true);
+		EngineLoop.Step();
+		Assert.NotEqual(BattleType.ETiming.eLineCancel, bm.m_BattleTouch.timing);
+
 		// A line round one fire energy: every unit (all fire) attacks.
 		bm.m_Territory.battleGrid.ChangeEnergyScreen((int)BattleType.EGridAttribute.eFire, false);
 		BattleBullet[] bullets = Enclose(bm);
