@@ -332,8 +332,8 @@ public class TransformController : DWBehaviour
 	{
 		m_MoveType = EMoveType.e1;
 		// Type e1 starts the path at the cosine peak, so the centre sits half of dist.y below the
-		// current point and the loop begins where the object is.
-		m_FromPosition = new Vector3( transform.localPosition.x, transform.localPosition.y - dist.y / 2f, 0 );
+		// current point in the object's turned frame and the loop begins where the object is.
+		m_FromPosition = transform.localPosition - transform.localRotation * new Vector3( 0, dist.y / 2f, 0 );
 		SetLocalMove_AddRotCore( dist, rotRatio );
 	}
 

@@ -393,6 +393,15 @@ public class BattleTests
 		ai.SetData(bm);
 		ai.Run(ai.Create(7));
 		Assert.True(Quaternion.Angle(Quaternion.identity, t.localRotation) < 1);
+
+		// A loop (job 17) of a turned enemy begins where it stands.
+		t.localRotation = Quaternion.Euler(0, 0, 90);
+		Vector3 from = t.localPosition;
+		info.jobs = new[] { new AI.AIJobData { jobNo = 17, jobParam1 = 100, jobParam2 = 200, jobParam3 = 1, jobParam4 = 1, jobNext = -1 } };
+		ai = new AI.AIControl(info);
+		ai.SetData(bm);
+		ai.Run(ai.Create(7));
+		Assert.InRange((t.localPosition - from).magnitude, 0, 30);
 		Assert.True(errors.Count == 0, string.Join("\n", errors));
 	}
 
