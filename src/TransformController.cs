@@ -214,8 +214,7 @@ public class TransformController : DWBehaviour
 	/// </summary>
 	public void SetWorldMove( Vector2 pos, iTweenBattle.EaseType easyType )
 	{
-		// Taken back in EndWorldMove; if the tween is stopped before it finishes, the count stays
-		// raised until Stop resets it.
+		// Taken back in EndWorldMove, or by the next move that stops the tween before it ends.
 		m_AnimCounts[(int)EAnimType.ePos]++;
 		//現在の座標.
 		m_FromPosition = transform.position / m_WorldScale;
@@ -224,7 +223,9 @@ public class TransformController : DWBehaviour
 		//移動距離.
 		m_Distance = m_ToPosition - m_FromPosition;
 		//位置を変更するアニメを削除状態で始める.
-		iTweenBattle.StopByName( gameObject, NAME_POS );
+		if( iTweenBattle.StopByName( gameObject, NAME_POS ) ){
+			m_AnimCounts[(int)EAnimType.ePos]--;
+		}
 		iTweenBattle.ValueTo( gameObject, iTweenBattle.Hash(
 			"id",		ID_WORLD_MOVE, 
 			"name",		NAME_POS, 
@@ -264,7 +265,9 @@ public class TransformController : DWBehaviour
 		//移動距離.
 		m_Distance = m_ToPosition - m_FromPosition;
 		//位置を変更するアニメを削除状態で始める.
-		iTweenBattle.StopByName( gameObject, NAME_POS );
+		if( iTweenBattle.StopByName( gameObject, NAME_POS ) ){
+			m_AnimCounts[(int)EAnimType.ePos]--;
+		}
 		iTweenBattle.ValueTo( gameObject, iTweenBattle.Hash(
 			"id",		ID_LOCAL_MOVE, 
 			"name",		NAME_POS, 
@@ -301,7 +304,9 @@ public class TransformController : DWBehaviour
 		//移動距離.
 		m_Distance = m_ToPosition - m_FromPosition;
 		//位置を変更するアニメを削除状態で始める.
-		iTweenBattle.StopByName( gameObject, NAME_POS );
+		if( iTweenBattle.StopByName( gameObject, NAME_POS ) ){
+			m_AnimCounts[(int)EAnimType.ePos]--;
+		}
 		iTweenBattle.ValueTo( gameObject, iTweenBattle.Hash(
 			"id",		ID_LOCAL_MOVE_ROT, 
 			"name",		NAME_POS, 
@@ -420,7 +425,9 @@ public class TransformController : DWBehaviour
 			// value times the two rates.
 			m_ToSpeedDot = (float)dotSpeed;
 			//位置を変更するアニメを削除状態で始める.
-			iTweenBattle.StopByName( gameObject, NAME_SPEED );
+			if( iTweenBattle.StopByName( gameObject, NAME_SPEED ) ){
+				m_AnimCounts[(int)EAnimType.eSpeed]--;
+			}
 			iTweenBattle.ValueTo( gameObject, iTweenBattle.Hash(
 				"id",		ID_DOT_SPEED, 
 				"name",		NAME_SPEED, 
@@ -459,7 +466,9 @@ public class TransformController : DWBehaviour
 			m_FromSpeedRate = m_SpeedRate;
 			m_ToSpeedRate = speedRate;
 			//位置を変更するアニメを削除状態で始める.
-			iTweenBattle.StopByName( gameObject, NAME_SPEED_RATE );
+			if( iTweenBattle.StopByName( gameObject, NAME_SPEED_RATE ) ){
+				m_AnimCounts[(int)EAnimType.eSpeed]--;
+			}
 			iTweenBattle.ValueTo( gameObject, iTweenBattle.Hash(
 				"id",		ID_DOT_SPEED, 
 				"name",		NAME_SPEED_RATE, 
@@ -496,7 +505,9 @@ public class TransformController : DWBehaviour
 			m_FromRotSpeedDot = m_RotSpeedDot;
 			m_ToRotSpeedDot = rotSpeed;
 			//位置を変更するアニメを削除状態で始める.
-			iTweenBattle.StopByName( gameObject, NAME_ROT_SPEED );
+			if( iTweenBattle.StopByName( gameObject, NAME_ROT_SPEED ) ){
+				m_AnimCounts[(int)EAnimType.eSpeed]--;
+			}
 			iTweenBattle.ValueTo( gameObject, iTweenBattle.Hash(
 				"id",		ID_DOT_SPEED, 
 				"name",		NAME_ROT_SPEED, 

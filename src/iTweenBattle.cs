@@ -83,15 +83,21 @@ public class iTweenBattle : MonoBehaviour
 		}
 	}
 
-	public static void StopByName(GameObject target, string name)
+	/// <summary>
+	/// Stops the running tweens of that name without their "onComplete"; true when one was running.
+	/// </summary>
+	public static bool StopByName(GameObject target, string name)
 	{
+		bool stopped = false;
 		foreach (iTweenBattle tween in target.GetComponents<iTweenBattle>())
 		{
-			if (tween.m_Name == name)
+			if (tween.m_Name == name && !tween.m_Stopped)
 			{
 				tween.Finish();
+				stopped = true;
 			}
 		}
+		return stopped;
 	}
 
 	public static void Pause()

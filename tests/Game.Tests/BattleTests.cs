@@ -402,6 +402,16 @@ public class BattleTests
 		ai.SetData(bm);
 		ai.Run(ai.Create(7));
 		Assert.InRange((t.localPosition - from).magnitude, 0, 30);
+
+		// A move (job 15) given while another runs: once the last one ends, nothing is moving.
+		var mover = new GameObject("Mover").AddComponent<TransformController>();
+		info.jobs = new[] { new AI.AIJobData { jobNo = 15, jobNext = 1 }, new AI.AIJobData { jobNo = 15, jobParam1 = (int)BattleType.ETargetPosNo.eCenter, jobNext = -1 } };
+		ai = new AI.AIControl(info);
+		ai.SetData(bm);
+		action = ai.Create(7);
+		action.transCtrl = mover;
+		ai.Run(action);
+		Assert.True(EngineLoop.RunUntil(() => !mover.IsAnimation(TransformController.EAnimType.ePos), 600));
 		Assert.True(errors.Count == 0, string.Join("\n", errors));
 	}
 
